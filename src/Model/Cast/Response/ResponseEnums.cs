@@ -1,0 +1,23 @@
+namespace ValvaTo.Model.Cast.Response
+{
+    public enum CheckBtPaireState
+    {
+        NotPaired = 0,
+        IsPaired = 1,
+    }
+
+    /// <summary>
+    /// Values start at 1; 0 is unassigned.
+    /// </summary>
+    public enum ControlResult
+    {
+        Allow = 1,
+        Refuse = 2,
+    }
+
+    public enum ControlState
+    {
+        Success = 1,
+        Fail = 2,
+    }
+}

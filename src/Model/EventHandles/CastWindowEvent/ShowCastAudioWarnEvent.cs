@@ -1,0 +1,10 @@
+namespace ValvaTo.Model.EventHandles.CastWindowEvent
+{
+    /// <summary>
+    /// 显示音频提示对话框事件
+    /// </summary>
+    public class ShowCastAudioWarnEvent
+    {
+
+    }
+}

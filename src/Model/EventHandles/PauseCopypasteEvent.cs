@@ -1,0 +1,10 @@
+namespace ValvaTo.Model.EventHandles
+{
+    /// <summary>
+    /// 暂停CopyPaste
+    /// </summary>
+    public class PauseCopypasteEvent
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using Newtonsoft.Json;
+
+namespace ValvaTo.Model
+{
+    /// <summary>
+    /// 反馈意见响应信息
+    /// </summary>
+    public class FeedbackResponse
+    {
+    }
+}

@@ -1,0 +1,38 @@
+namespace ValvaTo.Model.WebApi.Response
+{
+    public class ADResponseDto
+    {
+        public string id { get; set; }
+        public string appId { get; set; }
+        public object appName { get; set; }
+        public int status { get; set; }
+        public string startTime { get; set; }
+        public string endTime { get; set; }
+        public string createTime { get; set; }
+        public string updateTime { get; set; }
+        public string adTitle { get; set; }
+        public string adDesc { get; set; }
+        /// <summary>
+        /// Sent and read as the AdType number unless a converter says otherwise.
+        /// </summary>
+        public AdType adType { get; set; }
+        public string adImg { get; set; }
+        public string jumpUrl { get; set; }
+        public int sort { get; set; }
+
+    }
+
+    /// <summary>
+    /// Values follow declaration order from 0. Inserting or reordering members changes what is sent
+    /// and parsed.
+    /// </summary>
+    public enum AdType
+    {
+        CONNECT_AD,//投屏页广告
+        PREPAID_AD,//	投屏结束页广告
+        MIDDLE_AD, //中间栏广告
+        ARI_AD, //飞空广告
+        Adv_QDPlayer, //奇点播放器广告
+        Adv_QDPlayerH5, //奇点播放器的H5广告
+    }
+}

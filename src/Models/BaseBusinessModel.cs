@@ -1,0 +1,13 @@
+namespace ValvaTo.Models
+{
+    /// <summary>
+    /// Only the command number. Ranges 1000-1999 and 3000-3999 belong to different initiators.
+    /// </summary>
+    class BaseBusinessModel
+    {
+        /**
+         * 消息命令,如果下一节点是发起者则加1, 否则遵循和发起者的约定， 目前约定[3000-3999]系列和[1000-1999]系列分别由不同的发起方发起
+         */
+        public int cmd { get; set; }
+    }
+}

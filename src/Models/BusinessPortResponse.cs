@@ -1,0 +1,54 @@
+namespace ValvaTo.Models
+{
+    /// <summary>
+    /// Peer's reply carrying its own address, MAC and ports. Check state (0 success, 1 fail, -1
+    /// invalid) before using the ports.
+    /// </summary>
+    public class BusinessPortResponse
+    {
+        /**
+         * 消息命令,如果下一节点是发起者则加1, 否则遵循和发起者的约定， 目前约定[3000-3999]系列和[1000-1999]系列分别由不同的发起方发起
+         */
+        public int cmd { get; set; }
+
+        /// <summary>
+        /// Same id that was sent in the request.
+        /// </summary>
+        public string dev_id { get; set; }
+
+        /**
+         * 端点IP地址
+         */
+        public string ip { get; set; }
+
+        /**
+         * 端点mac地址
+         */
+        public string mac { get; set; }
+
+        /**
+         * 1 - android 2 - windows 3 - linux 4 - mac
+         */
+        public int os { get; set; }
+
+        /**
+         * 端点输出音视频端口
+         */
+        public int port1 { get; set; }
+
+        /**
+         * 端点媒体文件传输端口
+         */
+        public int port2 { get; set; }
+
+        /**
+         * 端点human interface设备输入/输出端口
+         */
+        public int port3 { get; set; }
+
+        /**
+         * 0-成功 1-失败 -1-无效
+         */
+        public int state { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace ValvaTo.Services;
+
+/// <summary>
+/// 登录Service
+/// </summary>
+class EvritraLoginService
+{
+}
