@@ -1,7 +1,6 @@
 using HandyControl.Controls;
 using ValvaTo.Helper.Log;
 using ValvaTo.Model;
-using ValvaTo.Model.Rices;
 using ValvaTo.ViewModel;
 using ValvaTo.ViewModel.Settings;
 using System;

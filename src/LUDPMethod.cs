@@ -17,23 +17,14 @@ using ValvaTo.Model;
 using HandyControl.Controls;
 using Window = System.Windows.Window;
 using ValvaTo.Enums.SDKEnums;
-using ValvaTo.Model.Cast.Response.CastControl;
 using ValvaTo.Model.Cast.Response;
-using ValvaTo.ViewModels;
-using ValvaTo.ViewModels.Setting;
 using System.Windows.Controls;
 using ValvaTo.Model.Cast.Request;
 using System.Net.NetworkInformation;
 using ValvaTo.Model.WebApi.Response;
 using Windows.UI.WebUI;
 using ValvaTo.Interfaces;
-using ValvaTo.Model.AirPlay;
-using ValvaTo.ViewModels.Copypast;
-using ValvaTo.ViewModels.Language;
 using Newtonsoft.Json.Linq;
-using ValvaTo.Models.asyncAction;
-using ValvaTo.Model.Bonjour;
-using ValvaTo.Model.QRCode;
 
 namespace ValvaTo
 {

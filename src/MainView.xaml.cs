@@ -2,7 +2,6 @@ using CommunityToolkit.Mvvm.Messaging;
 using HandyControl.Tools.Extension;
 using Microsoft.Win32;
 using ValvaTo.DllAPI.Capture;
-using ValvaTo.Enumeration;
 using ValvaTo.Helper;
 using ValvaTo.Helper.Utils;
 using ValvaTo.Model;

@@ -1,4 +1,3 @@
-using ValvaTo.Helper;
 using ValvaTo.Helper.Log;
 using ValvaTo.Helper.Sockket;
 using ValvaTo.Model;

@@ -1,7 +1,6 @@
 using HandyControl.Controls;
 using Newtonsoft.Json;
 using ValvaTo.Model;
-using ValvaTo.ViewModel.Handlers;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading.Channels;

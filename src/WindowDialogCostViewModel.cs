@@ -6,7 +6,6 @@ using ValvaTo.Model;
 using HandyControl.Controls;
 using Window = System.Windows.Window;
 using System.Windows;
-using ValvaTo.Model.Rices;
 using ValvaTo.Helper.Log;
 using ValvaTo.Helper;
 

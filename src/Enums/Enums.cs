@@ -100,6 +100,7 @@ namespace ValvaTo.Enums
     /// </summary>
     public enum DevType
     {
+        MB = 0,
         IPhone = 1,
         Android = 2,
         AndroidPAD = 3,
@@ -133,6 +134,8 @@ namespace ValvaTo.Enums
     {
         PC = 1,
         NotPC = 2,
+        Sender = PC,
+        Reciever = NotPC,
     }
 
     /// <summary>
@@ -198,6 +201,8 @@ namespace ValvaTo.Enums
     {
         Lock = 0,
         Unlock = 1,
+        Home = 3,
+        EXIT_APP_PROCESS = 6,
     }
 
     /// <summary>

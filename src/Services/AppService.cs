@@ -169,7 +169,7 @@ namespace ValvaTo.Services
                 {
                     if (string.IsNullOrWhiteSpace(se.UserId))
                     {
-                        LoginService = Login.LoginServiceFactory.CreateService(ServiceSystem.PCIsEvritra() ? LoginType.EVRITRA : LoginType.Phone);
+                        LoginService = Login.LoginServiceFactory.CreateService(ServiceSystem.PCIsEvritra() ? LoginType.EVRITRA : LoginType.GALRORA);
                     }
                     else
                     {
@@ -178,7 +178,7 @@ namespace ValvaTo.Services
                 }
                 else
                 {
-                    LoginService = Login.LoginServiceFactory.CreateService(ServiceSystem.PCIsEvritra() ? LoginType.EVRITRA : LoginType.Phone);
+                    LoginService = Login.LoginServiceFactory.CreateService(ServiceSystem.PCIsEvritra() ? LoginType.EVRITRA : LoginType.GALRORA);
                 }
 
                 // Membership is checked only for a signed-in user. Because the method is async

@@ -1,9 +1,6 @@
 using CommunityToolkit.Mvvm.Messaging;
-using ValvaTo.Enum;
 using ValvaTo.Helper;
-using ValvaTo.Helper.HandyControls;
 using ValvaTo.Models;
-using ValvaTo.Models.DataBase;
 using ValvaTo.Model.EventHandles;
 using ValvaTo.Services;
 using ValvaTo.ViewModel;

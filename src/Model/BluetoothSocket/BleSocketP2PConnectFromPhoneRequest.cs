@@ -1,4 +1,3 @@
-using ValvaTo.Fan.MockProperty;
 
 namespace ValvaTo.Model.BluetoothSocket
 {

@@ -1,4 +1,3 @@
-using static ValvaTo.MinimalVC.BindingExtensions;
 
 namespace ValvaTo.Model.EventHandles
 {

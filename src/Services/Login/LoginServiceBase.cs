@@ -3,7 +3,7 @@ using ValvaTo.Interfaces;
 using ValvaTo.Model;
 using System;
 using System.Threading.Tasks;
-using static ValvaTo.Services.WebApiHelper;
+using static ValvaTo.WebApiHelper;
 
 namespace ValvaTo.Services.Login
 {

@@ -1,6 +1,5 @@
 using ValvaTo.Enums;
 using ValvaTo.Interfaces;
-using ValvaTo.Sevices;
 
 namespace ValvaTo.Services.Login
 {

@@ -1,4 +1,3 @@
-using ValvaTo.Core;
 using ValvaTo.DllAPI.Capture;
 using ValvaTo.Model;
 using ValvaTo.Model.EventHandles;

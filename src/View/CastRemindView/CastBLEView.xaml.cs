@@ -1,6 +1,5 @@
 using CommunityToolkit.Mvvm.Messaging;
 using Newtonsoft.Json.Linq;
-using ValvaTo.HttpRequest;
 using ValvaTo.Model.EventHandles;
 using ValvaTo.View.Dialog;
 using System.Windows;

@@ -1,6 +1,5 @@
 using ValvaTo.Helper;
 using ValvaTo.Services;
-using ValvaTo.ViewModel.Dialog;
 using System;
 using System.IO;
 using System.Threading;

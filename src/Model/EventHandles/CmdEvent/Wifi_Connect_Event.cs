@@ -1,4 +1,3 @@
-using ValvaTo.Fan.Model;
 
 namespace ValvaTo.Model.EventHandles.CmdEvent
 {

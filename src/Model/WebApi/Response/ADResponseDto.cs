@@ -21,18 +21,4 @@ namespace ValvaTo.Model.WebApi.Response
         public int sort { get; set; }
 
     }
-
-    /// <summary>
-    /// Values follow declaration order from 0. Inserting or reordering members changes what is sent
-    /// and parsed.
-    /// </summary>
-    public enum AdType
-    {
-        CONNECT_AD,//投屏页广告
-        PREPAID_AD,//	投屏结束页广告
-        MIDDLE_AD, //中间栏广告
-        ARI_AD, //飞空广告
-        Adv_QDPlayer, //奇点播放器广告
-        Adv_QDPlayerH5, //奇点播放器的H5广告
-    }
 }

@@ -9,11 +9,4 @@ namespace ValvaTo.Model.Cast.Request.CastControl
         BleTouch = 2,
         BleMouse = 3,
     }
-
-    public enum ScreenCalibrationState
-    {
-        Fail = 0,
-        Success = 1,
-        Cancel = 2,
-    }
 }

@@ -1,23 +1,6 @@
 namespace ValvaTo.Model.Cast.Request.CastControl
 {
     /// <summary>
-    /// The values 0 and 1 are explicit because Newtonsoft writes enums as these numbers by default;
-    /// keep them stable.
-    /// </summary>
-    public enum OECastControlMode
-    {
-        /// <summary>
-        /// 0：Hid模式
-        /// </summary>
-        Hid = 0,
-
-        /// <summary>
-        /// 1：AO模式
-        /// </summary>
-        AO = 1,
-    }
-
-    /// <summary>
     /// ==== 以下为远程控制相关协议 ====
     /// 发送远程控制请求
     /// </summary>
