@@ -1,4 +1,3 @@
-using HandyControl.Controls;
 using ValvaTo.Helper.Log;
 using ValvaTo.Model;
 using ValvaTo.ViewModel;

@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.Messaging;
-using HandyControl.Tools.Extension;
 using Microsoft.Win32;
 using ValvaTo.DllAPI.Capture;
 using ValvaTo.Helper;

@@ -1,4 +1,3 @@
-using HandyControl.Controls;
 using Newtonsoft.Json;
 using ValvaTo.Model;
 using System;

@@ -3,7 +3,6 @@ using System;
 
 using ValvaTo.ViewModel;
 using ValvaTo.Model;
-using HandyControl.Controls;
 using Window = System.Windows.Window;
 using System.Windows;
 using ValvaTo.Helper.Log;

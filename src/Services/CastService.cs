@@ -19,7 +19,6 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using WpfWebResources;
 
 namespace ValvaTo.Services
 {

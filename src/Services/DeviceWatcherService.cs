@@ -1,4 +1,3 @@
-using HandyControl.Controls;
 using ManagedNativeWifi;
 using ValvaTo.Model;
 using System;

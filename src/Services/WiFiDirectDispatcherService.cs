@@ -1,4 +1,3 @@
-using HandyControl.Tools.Extension;
 using Newtonsoft.Json;
 using ValvaTo.Enums;
 using ValvaTo.Model;

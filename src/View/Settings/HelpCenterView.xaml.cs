@@ -1,5 +1,3 @@
-using HandyControl.Controls;
-using HandyControl.Tools.Extension;
 using System;
 using System.Diagnostics;
 using System.Windows;

@@ -1,4 +1,3 @@
-using Org.BouncyCastle.Crypto.Modes.Gcm;
 using System.Net.Security;
 
 namespace ValvaTo.Model.Cast.Request

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Org.BouncyCastle.Asn1.Nist;
 
 namespace ValvaTo.Model.Cast.Request.CastControl
 {
