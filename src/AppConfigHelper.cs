@@ -17,6 +17,11 @@ namespace ValvaTo
         /// </summary>
         public static bool ShowTestView => ReadBool("ShowTestView");
 
+        /// <summary>
+        /// When set, the base URL of the web server in place of the built-in ones.
+        /// </summary>
+        public static string ServerUrl => ConfigurationManager.AppSettings["ServerUrl"];
+
         private static bool ReadBool(string key)
         {
             return bool.TryParse(ConfigurationManager.AppSettings[key], out var value) && value;

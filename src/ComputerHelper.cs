@@ -105,6 +105,14 @@ namespace ValvaTo
         }
 
         /// <summary>
+        /// The MAC address of the first network interface, "AA-BB-CC-DD-EE-FF"; "" without one.
+        /// </summary>
+        public static string GetMacAddress()
+        {
+            return GetMacByNetworkInterface().FirstOrDefault() ?? "";
+        }
+
+        /// <summary>
         /// The Bluetooth adapter's MAC address, read once.
         /// </summary>
         public static string BlueToothMac => blueToothMac ??= ServiceSystem.GetBluetoothMac().GetAwaiter().GetResult();

@@ -37,7 +37,7 @@ namespace ValvaTo
         /// <summary>
         /// 当前是否有登录
         /// </summary>
-        public override bool IsLogin => CheckLoginStatus().ReturnState == 1;
+        public override bool IsLogin => CheckLoginStatus().Item1 == 1;
 
         #endregion
 
@@ -90,7 +90,7 @@ namespace ValvaTo
         /// 校验登录状态是否有效
         /// </summary>
         /// <returns></returns>
-        public override (int ReturnState, string IsLogin) CheckLoginStatus()
+        public override (int, string) CheckLoginStatus()
         {
             var state = LsfNativeMethod.GetLoginStatus(REALM);
             // Only state 1 counts as logged in; IsLogin depends on this mapping.

@@ -119,7 +119,7 @@ namespace ValvaTo
             // only for methods whose interface declares an authorized header.
             RefitSettings refitSettings = new RefitSettings
             {
-                AuthorizationHeaderValueGetter = (m, c) => Task.FromResult(authHeader)
+                AuthorizationHeaderValueGetter = (m, c) => new ValueTask<string>(authHeader)
             };
             var api = RestService.For<IAccountApi>(apiUrl, refitSettings);
 
@@ -160,7 +160,7 @@ namespace ValvaTo
 
             RefitSettings refitSettings = new RefitSettings
             {
-                AuthorizationHeaderValueGetter = (m, c) => Task.FromResult(authHeader)
+                AuthorizationHeaderValueGetter = (m, c) => new ValueTask<string>(authHeader)
             };
             var api = RestService.For<IAccountApi>(apiUrl, refitSettings);
 
@@ -178,7 +178,7 @@ namespace ValvaTo
 
             RefitSettings refitSettings = new RefitSettings
             {
-                AuthorizationHeaderValueGetter = (m, c) => Task.FromResult(authHeader)
+                AuthorizationHeaderValueGetter = (m, c) => new ValueTask<string>(authHeader)
             };
             var api = RestService.For<IAccountApi>(apiUrl, refitSettings);
 
@@ -267,7 +267,7 @@ namespace ValvaTo
 
             RefitSettings refitSettings = new RefitSettings
             {
-                AuthorizationHeaderValueGetter = (m, c) => Task.FromResult(authHeader)
+                AuthorizationHeaderValueGetter = (m, c) => new ValueTask<string>(authHeader)
             };
             var api = RestService.For<IOrderApi>(apiUrl, refitSettings);
 
@@ -288,7 +288,7 @@ namespace ValvaTo
 
             RefitSettings refitSettings = new RefitSettings
             {
-                AuthorizationHeaderValueGetter = (m, c) => Task.FromResult(authHeader)
+                AuthorizationHeaderValueGetter = (m, c) => new ValueTask<string>(authHeader)
             };
             var api = RestService.For<IOrderApi>(apiUrl, refitSettings);
 
@@ -326,7 +326,7 @@ namespace ValvaTo
 
             RefitSettings refitSettings = new RefitSettings
             {
-                AuthorizationHeaderValueGetter = (m, c) => Task.FromResult(authHeader)
+                AuthorizationHeaderValueGetter = (m, c) => new ValueTask<string>(authHeader)
             };
             var api = RestService.For<IOrderApi>(apiUrl, refitSettings);
 

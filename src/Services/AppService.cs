@@ -20,7 +20,7 @@ namespace ValvaTo.Services
         public readonly string OsType = "Windows";
         public readonly string OsVersion = ComputerHelper.GetWindowsVersion();
         public readonly string AppVersionName = "享屏 windows";
-        public readonly string ApiEvritraUrl = "https://account-api.example";
+        public readonly string ApiEvritraUrl = string.IsNullOrWhiteSpace(AppConfigHelper.ServerUrl) ? "https://account-api.example" : AppConfigHelper.ServerUrl;
         public readonly System.Version AppVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
         private SettingsModel? _settingsModel = null;
@@ -43,7 +43,11 @@ namespace ValvaTo.Services
         {
             get
             {
-                if (AppConfigHelper.IsRC)
+                if (!string.IsNullOrWhiteSpace(AppConfigHelper.ServerUrl))
+                {
+                    return AppConfigHelper.ServerUrl;
+                }
+                else if (AppConfigHelper.IsRC)
                 {
                     return "https://business.example/active";
                 }
@@ -181,10 +185,11 @@ namespace ValvaTo.Services
                     LoginService = Login.LoginServiceFactory.CreateService(ServiceSystem.PCIsEvritra() ? LoginType.EVRITRA : LoginType.GALRORA);
                 }
 
-                // Membership is checked only for a signed-in user. Because the method is async
-                // void, callers cannot await it, and LoginService may still be null or the
-                // previous service for a short time after the call.
-                if (LoginService.IsLogin)
+                // Membership is checked only for a signed-in user, or one stored from the last
+                // session. Because the method is async void, callers cannot await it, and
+                // LoginService may still be null or the previous service for a short time after
+                // the call.
+                if (LoginService.IsLogin || !string.IsNullOrWhiteSpace(se.UserId))
                     await LoginService.VerifyMember();
             }
             catch (Exception exp)

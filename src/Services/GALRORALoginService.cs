@@ -40,6 +40,7 @@ public class GALRORALoginService : LoginServiceBase
         // A fresh completion source each call, so a second Login waits on its own first state
         // rather than on an earlier attempt's result.
         loginCompleteCTS = new TaskCompletionSource<QRCodeVerifyState>();
+        var loginComplete = loginCompleteCTS;
 
         _ = Task.Run(async () =>
         {
@@ -122,12 +123,14 @@ public class GALRORALoginService : LoginServiceBase
 
                 await Task.Delay(1000);
             }
+            // A cancel or time-out before any state also ends the wait below.
+            loginComplete.TrySetResult(QRCodeVerifyState.QRCodeExpired);
         });
 
 
 
-        // Returns once the first terminal or NotLogin state arrives, while polling may go on; if
-        // cancellation or timeout comes first, this wait never ends.
+        // Returns once the first terminal or NotLogin state arrives, while polling may go on, or
+        // once polling ends by cancellation or timeout.
         await loginCompleteCTS.Task;
         return null;
     }

@@ -12,7 +12,12 @@ namespace ValvaTo.Tests
         {
             var received = new TaskCompletionSource<SocketMsgInfo>();
             SocketServer.EventReceiveInfo += (s, e) => received.TrySetResult(e);
-            Assert.True(SocketServer.InitSocket());
+            // A run just before may leave the port in TIME_WAIT for a minute.
+            for (int i = 0; !SocketServer.InitSocket(); i++)
+            {
+                Assert.True(i < 90);
+                await Task.Delay(1000);
+            }
 
             var client = new SocketClient();
             client.Connecting("127.0.0.1", 40101);
