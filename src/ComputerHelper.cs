@@ -120,6 +120,14 @@ namespace ValvaTo
         private static string blueToothMac;
 
         /// <summary>
+        /// The folder this program runs from.
+        /// </summary>
+        public static string AssemblyDirectory()
+        {
+            return Path.GetDirectoryName(typeof(ComputerHelper).Assembly.Location);
+        }
+
+        /// <summary>
         /// "a.b.c.d", the file version of this program.
         /// </summary>
         public static string GetCurrentFileVersion()

@@ -181,14 +181,14 @@ namespace ValvaTo
         int isFileTransferInit = 99;
 
         //显示列表
-        private ObservableCollection<XTDeviceModel> mDeviceListShow = null;
-        public ObservableCollection<XTDeviceModel> DeviceListShow
+        private ObservableCollection<XTDevice> mDeviceListShow = null;
+        public ObservableCollection<XTDevice> DeviceListShow
         {
             get
             {
                 if (mDeviceListShow == null)
                 {
-                    mDeviceListShow = new ObservableCollection<XTDeviceModel>();
+                    mDeviceListShow = new ObservableCollection<XTDevice>();
                 }
                 return mDeviceListShow;
             }
@@ -200,8 +200,8 @@ namespace ValvaTo
         }
 
         //显示选中
-        private XTDeviceModel mSelectDevice = null;
-        public XTDeviceModel SelectDevice
+        private XTDevice mSelectDevice = null;
+        public XTDevice SelectDevice
         {
             get
             {
@@ -238,7 +238,7 @@ namespace ValvaTo
 
         BatchFilesTransferModel currentModel;
 
-        FileTransferRequestInfo currentFileTransferRequestInfo = null;
+        FileTransferRequestInfo currentFileTransferRequestInfo = default;
         public int ControlPort { get; private set; }
         public int DataPort { get; private set; }
 

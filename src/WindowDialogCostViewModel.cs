@@ -136,6 +136,14 @@ namespace ValvaTo
                 this.RequestClose(dialogResult);
         }
 
+        /// <summary>
+        /// The text of a key in the UI's language; the key itself where no translation is kept.
+        /// </summary>
+        private static string LT(string key)
+        {
+            return key;
+        }
+
     }
 
 

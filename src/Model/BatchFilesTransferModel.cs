@@ -8,9 +8,9 @@ namespace ValvaTo.Model
     /// </summary>
     public class BatchFilesTransferModel
     {
-        public List<XTDeviceModel> DeviceList { get; set; }
+        public List<XTDevice> DeviceList { get; set; }
         public List<string> PathList { get; set; }
-        public BatchFilesTransferModel(List<XTDeviceModel> xTDeviceModels,List<string> pathList)
+        public BatchFilesTransferModel(List<XTDevice> xTDeviceModels,List<string> pathList)
         {
             DeviceList = xTDeviceModels;
             PathList = pathList;

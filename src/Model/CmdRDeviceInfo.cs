@@ -24,6 +24,8 @@ using Windows.Devices.Enumeration;
 
 namespace ValvaTo.Model
 {
+    using ErrorCode = Cast.Response.Error.ErrorCode;
+
     /// <summary>
     /// 设备信息类
     /// </summary>

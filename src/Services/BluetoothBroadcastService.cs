@@ -19,6 +19,8 @@ using Windows.Devices.Bluetooth.GenericAttributeProfile;
 using Windows.Foundation;
 using Windows.Storage.Streams;
 using Ip = System.Net.IPAddress;
+using Buffer = System.Buffer;
+using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace ValvaTo.Services;
 

@@ -152,7 +152,7 @@ namespace ValvaTo.Services
                         if (uni.Address.AddressFamily == AddressFamily.InterNetwork)
                         {
                             // Returns the first IPv4 address, whatever its range.
-                            return BizResult.BuildSuccess((uni.Address.ToString()));
+                            return BizResult.BuildSuccess<string>((uni.Address.ToString()));
                         }
                     }
                 }

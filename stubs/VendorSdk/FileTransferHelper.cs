@@ -38,7 +38,7 @@ namespace ValvaTo
         /// Writes the new task's id, UTF-16 and ended by a 0, into the buffer that taskId starts,
         /// then reports that the peer did not answer.
         /// </summary>
-        public int RequestFileTransfer(string ip, int controlPort, int dataPort, int transferType, string nameList, ref byte taskId)
+        public int RequestFileTransfer(string ip, string controlPort, string dataPort, int transferType, string nameList, ref byte taskId)
         {
             string id = Utility.GuidTo16String();
             byte[] bytes = Encoding.Unicode.GetBytes(id + "\0");

@@ -37,7 +37,7 @@ namespace ValvaTo.View.CastDesktop
             if (Environment.OSVersion.Version.Major >= 6)
             {
                 int enabled = 0;
-                CastWindowApiHelper.DwmIsCompositionEnabled(ref enabled);
+                WindowsAPIHelper.DwmIsCompositionEnabled(ref enabled);
                 return (enabled == 1) ? true : false;
             }
             return false;
@@ -54,7 +54,7 @@ namespace ValvaTo.View.CastDesktop
                 CreateParams cp = base.CreateParams;
                 
                 if (!m_aeroEnabled)                 // 当DWM阴影关闭时可以开启窗体类阴影效果（在Win7下不必要）
-                    cp.ClassStyle |= CastWindowApiHelper.CS_DROPSHADOW; // 为窗体类开阴影
+                    cp.ClassStyle |= WindowsAPIHelper.CS_DROPSHADOW; // 为窗体类开阴影
 
                 return cp;
             }
@@ -72,15 +72,15 @@ namespace ValvaTo.View.CastDesktop
                         if (m_aeroEnabled)
                         {
                             var v = 2;
-                            CastWindowApiHelper.DwmSetWindowAttribute(this.Handle, 2, ref v, 4);
-                            CastWindowApiHelper.MARGINS margins = new CastWindowApiHelper.MARGINS()
+                            WindowsAPIHelper.DwmSetWindowAttribute(this.Handle, 2, ref v, 4);
+                            WindowsAPIHelper.MARGINS margins = new WindowsAPIHelper.MARGINS()
                             {
                                 bottomHeight = 1,
                                 leftWidth = 1,
                                 rightWidth = 1,
                                 topHeight = 1
                             };
-                            CastWindowApiHelper.DwmExtendFrameIntoClientArea(this.Handle, ref margins);
+                            WindowsAPIHelper.DwmExtendFrameIntoClientArea(this.Handle, ref margins);
                         }
                     }
                     break;
@@ -100,7 +100,7 @@ namespace ValvaTo.View.CastDesktop
             if (m.Msg == 0x0084)
             {
                 if ((int)m.Result == 0x1)
-                    m.Result = (IntPtr)CastWindowApiHelper.HTCAPTION;
+                    m.Result = (IntPtr)WindowsAPIHelper.HTCAPTION;
             }
         }
 

@@ -144,7 +144,7 @@ public partial class CastDesktopView : Window, IRecipient<StopPCCastEvent>,
             {
                 // The dialog is closed before the callback runs, so a callback that opens a new
                 // dialog does not find this one still showing.
-                if (r == Enums.ButtonResult.Yes)
+                if (r == ButtonResult.Yes)
                 {
                     windowDialogYesOrNo.Close();
                     actionYes?.Invoke();

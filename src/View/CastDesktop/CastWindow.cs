@@ -3,6 +3,8 @@ using Newtonsoft.Json;
 using ValvaTo.Helper;
 using ValvaTo.Model;
 using ValvaTo.Model.EventHandles;
+using CastWindowEvent = ValvaTo.Model.EventHandles.CastWindowEvent;
+using CmdEvent = ValvaTo.Model.EventHandles.CmdEvent;
 using ValvaTo.Properties;
 using ValvaTo.Services;
 using System;

@@ -21,7 +21,6 @@ public class MemberViewModel : ViewModelBase
 {
     #region Variables
 
-    private readonly IEventAggregator _eventAggregator;
     private OrderService _orderService => OrderService.Instance;
     private static MemberViewModel instance;
 
@@ -322,14 +321,14 @@ public class MemberViewModel : ViewModelBase
         (wnd.DataContext as WindowDialogPayWaitViewModel).Setup(SendOrder, _selectedMemberType);
         wnd.ShowDialog();
         // A null success means the wait dialog closed with no result, so no message is shown.
-        if (!wnd.RequestCloseResult.success.HasValue)
+        if (!wnd.RequestCloseResult.result.HasValue)
         {
             return;
         }
-        MessageBoxDialog messageBoxDialog = new MessageBoxDialog(wnd.RequestCloseResult.content, true, wnd.RequestCloseResult.success);
+        MessageBoxDialog messageBoxDialog = new MessageBoxDialog(wnd.RequestCloseResult.msg, true, wnd.RequestCloseResult.result);
         messageBoxDialog.ShowDialog();
         // Member status is refreshed only after a payment that succeeded.
-        if (wnd.RequestCloseResult.success == true)
+        if (wnd.RequestCloseResult.result == true)
         {
             Account = await AppService.Instance.LoginService.VerifyMember();
         }
