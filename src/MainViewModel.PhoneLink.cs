@@ -53,6 +53,8 @@ namespace ValvaTo
                 sdk.EventDeviceStatusRefreshed += (s, json) => OnDeviceStatus(json);
                 sdk.EventRecvUserData += (s, e) => OnUserData(e.Data, e.SocketId);
                 await Task.Run(() => sdk.IntFreeLink(result => LogHelper.Info("SDK 初始化结果：" + result), AppService.Instance.GetAppVersion()));
+                // The SDK logs beside the app's own, where the log upload takes them from.
+                sdk.SdkSetLog(1, System.IO.Directory.CreateDirectory(System.IO.Path.Combine(ServiceSystem.AppFolder, "logs", "xpsdk")).FullName);
                 sdk.IntWatcher(true);
                 BleSurpportType = sdk.GetIsBleSurpport();
                 DriverState = sdk.SdkGetDriverState(0) == 1;

@@ -1104,7 +1104,7 @@ namespace ValvaTo.Services
                 osType = "Windows",
                 osVersion = AppService.Instance.OsVersion, // Windows 版本号
                 appId = AppService.Instance.EvritraAppId,
-                appVersionCode = Convert.ToInt32(AppService.Instance.AppVersionName.Split(".").Last()),// INT 类型版本号
+                appVersionCode = AppService.Instance.GetVersionCode(),// INT 类型版本号
                 appVersionName = AppService.Instance.AppVersionName,
                 deviceModel = ComputerHelper.GetSystemProductName(),
                 deviceManufactor = ComputerHelper.GetSystemManufacturer(),

@@ -134,6 +134,11 @@ namespace ValvaTo.Services
 
                     return (DownloadTaskState.Finished, filePath);
                 }
+                catch (OperationCanceledException timeoutEx) when (!ct.IsCancellationRequested)
+                {
+                    // HttpClient reports its own time-out as a cancellation.
+                    return (DownloadTaskState.Timeout, timeoutEx.Message);
+                }
                 catch (OperationCanceledException cancelEx)
                 {
                     return (DownloadTaskState.Canceled, cancelEx.Message);

@@ -14,6 +14,15 @@ namespace BusinessServer
         public static Answer Fail(int code, string msg) => new Answer(code, msg, null);
     }
 
+    /// <summary>
+    /// A request in the app's envelope: who asks, its data, the whole envelope and the server's
+    /// own base URL, for the links the answer gives.
+    /// </summary>
+    public record Call(string UserId, JsonNode Data, JsonNode Envelope, string BaseUrl)
+    {
+        public string Text(string name) => (string)Data?[name];
+    }
+
     public static class BusinessServerApp
     {
         public static WebApplication Create(string[] args, ServerState state)
@@ -24,24 +33,60 @@ namespace BusinessServer
             // The release URL of the app has the path prefix /active; the test URL has none.
             app.UsePathBase("/active");
 
-            Post(app, "/login/qrcode/generate", (user, data) => state.GenerateQrCode());
-            Post(app, "/login/qrcode/verify", (user, data) => state.VerifyQrCode((string)data?["qrcodeId"]));
-            Post(app, "/user/member/info", (user, data) => state.MemberInfo(user));
-            Post(app, "/user/registration", (user, data) => state.Register((string)data?["evritraUserId"], (string)data?["userName"]));
-            Post(app, "/login/logout", (user, data) => state.Logout(user));
+            Post(app, "/login/qrcode/generate", call => state.GenerateQrCode());
+            Post(app, "/login/qrcode/verify", call => state.VerifyQrCode(call.Text("qrcodeId")));
+            Post(app, "/user/member/info", call => state.MemberInfo(call.UserId));
+            Post(app, "/user/registration", call => state.Register(call.Text("evritraUserId"), call.Text("userName")));
+            Post(app, "/login/logout", call => state.Logout(call.UserId));
+            Post(app, "/member/products", call => state.MemberProducts());
+            Post(app, "/order/create", call => state.CreateOrder(call.UserId, call.Text("memberId"), (int?)call.Data?["payment"] ?? 0));
+            Post(app, "/order/orderDetail", call => state.OrderDetail(call.Text("orderNo")));
+            Post(app, "/order/pay", call => state.PayInfo(call.Text("orderNo")));
+            Post(app, "/order/paymentResult", call => state.PaymentResult(call.Text("orderNo")));
+            Post(app, "/order/cancel", call => state.CancelOrder(call.Text("orderNo")));
+            Post(app, "/ota/appUpdate", call => state.AppUpdate((int?)call.Envelope?["appVersionCode"] ?? 0, call.BaseUrl));
+            Post(app, "/device/feedback", call => state.Feedback(call.Data));
+            Post(app, "/ad/list", call => state.Ads((int?)call.Data?["adType"] ?? 0, call.BaseUrl));
+            Post(app, "/device/getProjectionInfo", call => state.ProjectionInfo(call.Text("projectionCode")));
+
+            app.MapPost("/file/upload", async (HttpRequest request) =>
+            {
+                var form = await request.ReadFormAsync();
+                var file = form.Files["file"];
+                if (file == null)
+                {
+                    return Results.Json(Answer.Fail(400, "没有文件"));
+                }
+                using var stream = new MemoryStream();
+                await file.CopyToAsync(stream);
+                return Results.Json(state.Upload(file.FileName, stream.ToArray(), form.ToDictionary(f => f.Key, f => f.Value.ToString()), BaseUrl(request)));
+            });
+            app.MapGet("/files/{id}/{name}", (string id, string name) => File(state.UploadedFile(id)));
+            app.MapGet("/dl/{name}", (string name) => File(state.DownloadFile(name)));
+            app.MapGet("/img/{name}", (string name) => File(state.AdImage(name)));
             return app;
         }
 
+        private static IResult File(byte[] bytes)
+        {
+            return bytes == null ? Results.NotFound() : Results.Bytes(bytes, "application/octet-stream");
+        }
+
+        private static string BaseUrl(HttpRequest request)
+        {
+            return $"{request.Scheme}://{request.Host}{request.PathBase}";
+        }
+
         /// <summary>
-        /// Maps a POST whose body is the app's envelope: the handler gets its userId and data.
+        /// Maps a POST whose body is the app's envelope.
         /// </summary>
-        private static void Post(WebApplication app, string path, Func<string, JsonNode, Answer> handler)
+        private static void Post(WebApplication app, string path, Func<Call, Answer> handler)
         {
             app.MapPost(path, async (HttpRequest request) =>
             {
                 using var reader = new StreamReader(request.Body);
                 var envelope = JsonNode.Parse(await reader.ReadToEndAsync());
-                return Results.Json(handler((string)envelope?["userId"], envelope?["data"]));
+                return Results.Json(handler(new Call((string)envelope?["userId"], envelope?["data"], envelope, BaseUrl(request))));
             });
         }
     }

@@ -3,7 +3,7 @@
 // is a member only while a paid order of theirs lasts.
 namespace BusinessServer
 {
-    public class ServerState
+    public partial class ServerState
     {
         private const int NotFound = 404;
         private const int Unauthorized = 401;

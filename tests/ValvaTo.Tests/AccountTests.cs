@@ -13,7 +13,7 @@ namespace ValvaTo.Tests
             SettingsService.Instance.ClearUserInfo();
         }
 
-        private static void StoreUser(string userId)
+        internal static void StoreUser(string userId)
         {
             var settings = SettingsService.Instance.GetUserSettings();
             settings.UserId = userId;
