@@ -88,6 +88,10 @@ namespace ValvaTo
         /// </summary>
         public static async Task<bool> GetBluetoothIsEnabledAsync()
         {
+            if (!OperatingSystem.IsWindowsVersionAtLeast(10, 0, 19041))
+            {
+                return false;
+            }
             try
             {
                 var adapter = await BluetoothAdapter.GetDefaultAsync();
@@ -110,6 +114,10 @@ namespace ValvaTo
         /// </summary>
         public static async Task<string> GetBluetoothMac()
         {
+            if (!OperatingSystem.IsWindowsVersionAtLeast(10, 0, 19041))
+            {
+                return "";
+            }
             try
             {
                 var adapter = await BluetoothAdapter.GetDefaultAsync();

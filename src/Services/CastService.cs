@@ -398,7 +398,8 @@ namespace ValvaTo.Services
 
         private void DecoderVideo(byte[] data)
         {
-            byte[] emptyPacket = new byte[data.Length - 13];
+            // The frame body is an 8-byte timestamp followed by the H.264 data.
+            byte[] emptyPacket = new byte[data.Length - 8];
             Array.Copy(data, 8, emptyPacket, 0, emptyPacket.Length);
 
             SmartControlSDKService.Instance.Decoder(emptyPacket, (int)emptyPacket.Length);

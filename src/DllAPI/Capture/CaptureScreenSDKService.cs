@@ -23,8 +23,8 @@ namespace ValvaTo.DllAPI.Capture
         private static readonly object instanceLockObj = new object();
 
         /// <summary>
-        /// Preset capture settings keyed by quality; empty until InitCapturScreen runs, so
-        /// GetCaptureInfo returns null before that.
+        /// Preset capture settings keyed by quality, filled by the constructor through
+        /// InitCapturScreen.
         /// </summary>
         private Dictionary<CaptureQuality, CaptureInfo> capturInfos = new Dictionary<CaptureQuality, CaptureInfo>();
 
@@ -47,7 +47,7 @@ namespace ValvaTo.DllAPI.Capture
 
         public CaptureScreenSDKService()
         {
-
+            InitCapturScreen();
         }
 
 

@@ -13,6 +13,8 @@ namespace ValvaTo
     /// </summary>
     public static class LogHelper
     {
+        private const string RepositoryName = "ValvaTo";
+
         private static readonly ILog log = CreateLog();
 
         private static ILog CreateLog()
@@ -30,11 +32,11 @@ namespace ValvaTo
                 Layout = layout,
             };
             appender.ActivateOptions();
-            var hierarchy = (Hierarchy)LogManager.GetRepository(typeof(LogHelper).Assembly);
+            var hierarchy = (Hierarchy)LogManager.CreateRepository(RepositoryName);
             hierarchy.Root.AddAppender(appender);
             hierarchy.Root.Level = log4net.Core.Level.All;
             hierarchy.Configured = true;
-            return LogManager.GetLogger(typeof(LogHelper));
+            return LogManager.GetLogger(RepositoryName, typeof(LogHelper));
         }
 
         public static void Info(string msg)
@@ -62,7 +64,7 @@ namespace ValvaTo
         /// </summary>
         public static string GetLogFilePath()
         {
-            return LogManager.GetRepository(typeof(LogHelper).Assembly).GetAppenders().OfType<FileAppender>().FirstOrDefault()?.File;
+            return LogManager.GetRepository(RepositoryName).GetAppenders().OfType<FileAppender>().FirstOrDefault()?.File;
         }
     }
 }
