@@ -431,13 +431,22 @@ namespace ValvaTo
         private WiFiDirectDispatcherService WiFiDirectDispatcher => wiFiDirectDispatcher ??= new WiFiDirectDispatcherService(DeviceType.Android);
 
         /// <summary>
-        /// Starts this PC's Wi-Fi Direct group for the phones; the result says whether it runs.
+        /// Starts this PC's Wi-Fi Direct group for the phones when none runs; the result says
+        /// whether one can be used.
         /// </summary>
         public async Task<BizResult<bool>> WiFiDirectStart()
         {
             try
             {
-                return await WiFiDirectDispatcher.NeedStartWifiDirect();
+                var need = await WiFiDirectDispatcher.NeedStartWifiDirect();
+                if (!need.Result)
+                {
+                    // Codes 0 and 1: the group runs or can be used; 2 and 3: it cannot start.
+                    return BizResult.BuildSuccess(need.Code <= 1, need.Code);
+                }
+                var settings = SettingsService.Instance.GetUserSettings();
+                var started = await WiFiDirectDispatcher.StartWiFiDirectForConnect(settings.SSID, settings.SSIDPassword);
+                return BizResult.BuildSuccess(started.Success, started.Code);
             }
             catch (Exception ex)
             {

@@ -67,6 +67,7 @@ namespace ValvaTo.Services
             rfcommProvider = await RfcommServiceProvider.CreateAsync(RfcommServiceId.FromUuid(serviceId));
             // Create a listener for this service and start listening
             socketListener = new StreamSocketListener();
+            socketListener.ConnectionReceived += SocketListener_ConnectionReceived;
             socketListener.BindServiceNameAsync(rfcommProvider.ServiceId.AsString(), SocketProtectionLevel.BluetoothEncryptionAllowNullAuthentication);
             AppService.Instance.TraceWriteline("serviceId = " + rfcommProvider.ServiceId.AsString());
             LogHelper.Info("serviceId = " + rfcommProvider.ServiceId.AsString()); 

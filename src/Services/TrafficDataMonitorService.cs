@@ -49,7 +49,11 @@ namespace ValvaTo.Services
             // Binding here makes the constructor throw a SocketException if another socket already
             // holds the port, so only one instance can exist per process.
             listener = new UdpClient(port);
-            listener.AllowNatTraversal(true);
+            // NAT traversal is a Windows socket option; elsewhere the socket goes without it.
+            if (OperatingSystem.IsWindows())
+            {
+                listener.AllowNatTraversal(true);
+            }
             IPEndPoint point = new IPEndPoint(IPAddress.Any, 0);
             // 设置缓冲区大小 10 MB
             listener.Client.ReceiveBufferSize = 10 * 1024 * 1024; 
@@ -58,8 +62,7 @@ namespace ValvaTo.Services
                 SocketOptionName.IpTimeToLive,
                 true);
             // The receive loop runs outside any measuring window too. Packets that arrive between
-            // windows still go into counter, so the next window's packet total includes them
-            // unless counter was reset.
+            // windows go into counter, which StartMonitor resets, so a window counts only its own.
             Task.Run(async () =>
             {
                 AppService.Instance.TraceWriteline("等待接收数据");
@@ -119,14 +122,15 @@ namespace ValvaTo.Services
         /// <param name="monitorTimeout">监测超时时间，单位毫秒</param>
         public void StartMonitor(Action<long> finishAction, int monitorTimeout = 3000)
         {
-            // StartMonitor resets all per-window state. finishAction is not stored, and the
-            // timeout value is kept but not enforced here.
+            // StartMonitor resets all per-window state, the byte counter included. finishAction is
+            // not stored, and the timeout value is kept but not enforced here.
             monitorStartTime = DateTime.Now;
             stopwatch = new Stopwatch();
             traffice.Clear();
             stopwatch.Start();
             totalDataSize = 0;
             dataList.Clear();
+            counter.SampleAndReset();
             AppService.Instance.TraceWriteline($"流量监控服务已启动");
             _monitorTimeout = monitorTimeout;
             packetCount = 0;

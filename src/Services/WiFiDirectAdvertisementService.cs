@@ -237,14 +237,36 @@ public class WiFiDirectAdvertisementService
         }
     }
 
-    private void _listener_ConnectionRequested(WiFiDirectConnectionListener sender, WiFiDirectConnectionRequestedEventArgs args)
+    /// <summary>
+    /// A device asks to join the group: it is connected, and its endpoints are handed on.
+    /// </summary>
+    private async void _listener_ConnectionRequested(WiFiDirectConnectionListener sender, WiFiDirectConnectionRequestedEventArgs args)
     {
-
+        try
+        {
+            using var request = args.GetConnectionRequest();
+            var pair = (await HandleConnectionRequestAsync(request))?.FirstOrDefault();
+            if (pair != null)
+            {
+                OnDevicePair?.Invoke(pair, request.DeviceInformation.Id);
+            }
+        }
+        catch (Exception exp)
+        {
+            LogHelper.Info($"处理 p2p 连接请求发生异常,Message:{exp.Message},Stacktrace:{exp.StackTrace}");
+        }
     }
 
+    /// <summary>
+    /// Connects the requesting device; its disconnect is reported through
+    /// OnDeviceConnectionStatusChanged.
+    /// </summary>
     private async Task<IReadOnlyCollection<EndpointPair>> HandleConnectionRequestAsync(WiFiDirectConnectionRequest connectionRequest)
     {
-        return null;
+        var wfdDevice = await WiFiDirectDevice.FromIdAsync(connectionRequest.DeviceInformation.Id);
+        _pendingConnections[wfdDevice.DeviceId] = connectionRequest.DeviceInformation.Name;
+        wfdDevice.ConnectionStatusChanged += WfdDevice_ConnectionStatusChanged;
+        return wfdDevice.GetConnectionEndpointPairs();
     }
 
     private void WfdDevice_ConnectionStatusChanged(WiFiDirectDevice? sender, object? args)
@@ -321,8 +343,7 @@ public class WiFiDirectAdvertisementService
 
     /// <summary>
     /// Waits at most 10 seconds for tethering to stop. A timeout or error is logged and swallowed,
-    /// and the handlers are still detached afterwards. This assumes StartAdvertiseHostspot created
-    /// _publisher and _listener first; otherwise the detach dereferences null.
+    /// and the handlers are still detached afterwards, where StartAdvertiseHostspot attached them.
     /// </summary>
     public async Task StopAdvertise()
     {
@@ -338,8 +359,14 @@ public class WiFiDirectAdvertisementService
         }
         LogHelper.Info($"停止系统热点完成");
 
-        _publisher.StatusChanged -= _publisher_StatusChanged;
-        _listener.ConnectionRequested -= _listener_ConnectionRequested;
+        if (_publisher != null)
+        {
+            _publisher.StatusChanged -= _publisher_StatusChanged;
+        }
+        if (_listener != null)
+        {
+            _listener.ConnectionRequested -= _listener_ConnectionRequested;
+        }
 
         _publisher = null;
         _listener = null;
