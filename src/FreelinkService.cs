@@ -82,9 +82,6 @@ namespace ValvaTo
                 return;
             }
 
-            // 初始化一个同步访问器
-            asyncLock = new SemaphoreLocker();
-
             // Every callback delegate is created before SdkInitFreeLink because the library
             // receives them during initialization and may call back at any time afterwards.
             callbackResponseMsg = new ResponseMsg(callbackResponseMsgHandler);
@@ -397,7 +394,7 @@ namespace ValvaTo
 
 		private SemaphoreSlim _semaphore = new SemaphoreSlim(1, 1);
 
-		private SemaphoreLocker asyncLock;
+		private SemaphoreLocker asyncLock = new SemaphoreLocker();
 
 		private TaskCompletionSource startBroadcastCS = null;
 
@@ -684,11 +681,18 @@ namespace ValvaTo
 			return result;
 		}
 
+		/// <summary>
+		/// The payload is copied at once because the native pointer is only guaranteed during the
+		/// callback.
+		/// </summary>
 		private void CallbackRecvBleDataHandler(int cmd, IntPtr data, int length)
 		{
-			// Data arriving through this callback is raised on EventRecvBleCmd with empty
-			// arguments; its payload is not copied.
-			EventRecvBleCmd?.Invoke(this, new RecvBleEventArgs());
+			byte[] result = new byte[length];
+			Marshal.Copy(data, result, 0, result.Length);
+			EventRecvBleData?.Invoke(this, new RecvBleEventArgs()
+			{
+				data = result
+			});
 		}
 
 		/// <summary>

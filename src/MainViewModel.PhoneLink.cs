@@ -30,10 +30,17 @@ namespace ValvaTo
         /// </summary>
         internal Func<BusinessModel, int, int> SendUserData = (model, socketId) => FreelinkService.Instance.SdkSendUserData<object>(model, socketId);
 
+        /// <summary>
+        /// The ports this PC takes files on, which the phones and TVs are told.
+        /// </summary>
+        private const int FileControlPort = 7735;
+        private const int FileDataPort = 7736;
+
         private ObservableCollection<CmdRDeviceInfo> deviceList;
         private TrafficDataMonitorService trafficMonitor;
         private DLNAService dlnaService;
         private int connectedSocketId = -1;
+        private DeviceType connectedDeviceType = DeviceType.None;
 
         /// <summary>
         /// The devices the SDK has found.
@@ -52,13 +59,16 @@ namespace ValvaTo
                 sdk.EventDeviceRefreshed += (s, json) => OnDeviceRefreshed(json);
                 sdk.EventDeviceStatusRefreshed += (s, json) => OnDeviceStatus(json);
                 sdk.EventRecvUserData += (s, e) => OnUserData(e.Data, e.SocketId);
+                sdk.EventBluetoothData += (s, data) => OnBluetoothData(data);
                 await Task.Run(() => sdk.IntFreeLink(result => LogHelper.Info("SDK 初始化结果：" + result), AppService.Instance.GetAppVersion()));
                 // The SDK logs beside the app's own, where the log upload takes them from.
                 sdk.SdkSetLog(1, System.IO.Directory.CreateDirectory(System.IO.Path.Combine(ServiceSystem.AppFolder, "logs", "xpsdk")).FullName);
                 sdk.IntWatcher(true);
                 BleSurpportType = sdk.GetIsBleSurpport();
                 DriverState = sdk.SdkGetDriverState(0) == 1;
+                FileTransferViewModel.Instance.TransferInit(AppService.Instance.GetDeviceName(), FileControlPort, FileDataPort);
                 StartDlna();
+                await StartBleBroadcast(sdk);
             }
             catch (Exception ex)
             {
@@ -80,7 +90,45 @@ namespace ValvaTo
             var ip = ComputerHelper.GetIPAddress();
             if (!string.IsNullOrEmpty(ip))
             {
-                dlnaService.BroadcastMyself(AppService.Instance.GetDeviceName(), ip, FileTransferViewModel.Instance.ControlPort.ToString(), ComputerHelper.BlueToothMac);
+                dlnaService.BroadcastMyself(AppService.Instance.GetDeviceName(), ip, FileControlPort.ToString(), ComputerHelper.BlueToothMac);
+            }
+        }
+
+        /// <summary>
+        /// Where the SDK supports Bluetooth LE, it announces this PC's address to the phones.
+        /// </summary>
+        private async Task StartBleBroadcast(FreelinkService sdk)
+        {
+            var ip = ComputerHelper.GetIPAddress();
+            var mac = ComputerHelper.BlueToothMac;
+            if (BleSurpportType != 1 || string.IsNullOrEmpty(ip) || string.IsNullOrEmpty(mac))
+            {
+                return;
+            }
+            await sdk.SdkStartBroadcast(0, NetworkInterfaceService.IPAddressToInt(ip), NetworkInterfaceService.MacAddressStringToByte(mac));
+        }
+
+        /// <summary>
+        /// A phone asks over Bluetooth to connect by Wi-Fi Direct: its group is found, and the
+        /// addresses, or the failure, go back over the same channel.
+        /// </summary>
+        private async void OnBluetoothData(byte[] data)
+        {
+            try
+            {
+                var request = JsonConvert.DeserializeObject<Model.BluetoothSocket.BleSocketP2PConnectFromPhoneRequest>(Encoding.UTF8.GetString(data));
+                if (string.IsNullOrEmpty(request?.p2p_name))
+                {
+                    return;
+                }
+                using var timeout = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(30));
+                var result = await WiFiDirectDispatcher.GetAndroidIp(request.p2p_name, request.p2p_mac, System.Threading.CancellationToken.None, timeout.Token);
+                FreelinkService.Instance.SdkSendRFCommData(result.Result?.RemoteIPAddress, result.Result?.LocalIPAddress, FileControlPort,
+                    BLSocketConnectType.StartConnect, result.Success ? BLSocketResponseType.Success : BLSocketResponseType.Fail);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error("处理蓝牙连接请求失败：" + ex.Message);
             }
         }
 
@@ -153,10 +201,18 @@ namespace ValvaTo
                 LogHelper.Error("解析 SDK 消息失败：" + ex.Message);
                 return;
             }
-            if (info == null)
+            if (info != null)
             {
-                return;
+                DispatchStatus(info, json);
             }
+        }
+
+        /// <summary>
+        /// Sends on the event that stands for the message's msgid, with the fields its receivers
+        /// read; json is the message as the SDK gave it.
+        /// </summary>
+        internal void DispatchStatus(SDKMsgInfo info, string json)
+        {
             LogHelper.Info($"SDK 消息 {info.msgid} {info.msgidDetail}");
             if (!string.IsNullOrEmpty(info.sdkversion))
             {
@@ -200,7 +256,7 @@ namespace ValvaTo
                     var screen = JsonConvert.DeserializeObject<DeviceCastMsgInfo>(json);
                     VisibilityCosting = true;
                     EventDeviceScreenInfoRefreshed?.Invoke(this, screen);
-                    messenger.Send(new Android_Video_Size_Event { ShowAudio = SelectItem?.devicetype == DeviceType.Android, DeviceScreen = screen });
+                    messenger.Send(new Android_Video_Size_Event { ShowAudio = connectedDeviceType == DeviceType.Android, DeviceScreen = screen });
                     break;
                 case MSG_ID.Server_Airplay_Decoder:
                     EventAirplayDecoder?.Invoke(this, json);
@@ -256,6 +312,7 @@ namespace ValvaTo
         private void OnPhoneConnected(SDKMsgInfo info, string json)
         {
             connectedSocketId = info.socketid;
+            connectedDeviceType = info.dev_type;
             var device = DeviceList.FirstOrDefault(d => !string.IsNullOrEmpty(info.mac) && d.mac == info.mac) ?? new CmdRDeviceInfo { mac = info.mac };
             device.name = info.dev_name ?? info.name ?? device.name;
             device.devicetype = info.dev_type;
@@ -280,6 +337,7 @@ namespace ValvaTo
         private void OnDeviceExit()
         {
             connectedSocketId = -1;
+            connectedDeviceType = DeviceType.None;
             VisibilityCosting = false;
             VisibilityWifiConnect = false;
             EventCostExit?.Invoke(this, null);

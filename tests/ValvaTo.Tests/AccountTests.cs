@@ -5,6 +5,7 @@ using Xunit;
 
 namespace ValvaTo.Tests
 {
+    [Collection("Settings")]
     public class AccountTests
     {
         public AccountTests()

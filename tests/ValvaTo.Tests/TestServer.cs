@@ -2,8 +2,6 @@ using System.Configuration;
 using BusinessServer;
 using Xunit;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace ValvaTo.Tests
 {
     /// <summary>

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace ValvaTo.Tests
 {
+    [Collection("Settings")]
     public class WebTests
     {
         public WebTests()
