@@ -33,7 +33,8 @@ namespace ValvaTo
     /// <summary>
     /// MainView.xaml 的交互逻辑
     /// </summary>
-    public partial class MainView : Window, IRecipient<OpenCopyPastePageEvent>, IRecipient<ReceiveCopyPasteEvent>, IRecipient<ShareCopyPasteResponseEvent>, IRecipient<CodeInputBoxDisableFocusEvent>, IRecipient<Device_Exit_Cmd_Event>, IRecipient<PauseCopypasteEvent>, IRecipient<OpenWLANEvent>
+    public partial class MainView : Window, IRecipient<OpenCopyPastePageEvent>, IRecipient<ReceiveCopyPasteEvent>, IRecipient<ShareCopyPasteResponseEvent>, IRecipient<CodeInputBoxDisableFocusEvent>, IRecipient<Device_Exit_Cmd_Event>, IRecipient<PauseCopypasteEvent>, IRecipient<OpenWLANEvent>,
+        IRecipient<OpenSettingPageEvent>, IRecipient<OpenHelpCenterEvent>, IRecipient<CloseSubViewEventHandle>, IRecipient<MemberEventHandle>
     {
         private OOBEUC oOBEUC = null;
 
@@ -326,10 +327,20 @@ namespace ValvaTo
         }
 
 
+        /// <summary>
+        /// The window's close ends the program: the clean-up runs, then the process ends.
+        /// </summary>
+        private bool closing = false;
+
         private async void MainView_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            Process.GetCurrentProcess().Kill();
-
+            // The window stays until CloseApplication ends the process.
+            e.Cancel = true;
+            if (closing)
+            {
+                return;
+            }
+            closing = true;
             _monitorCTS.Cancel();
             _monitorCTS.Dispose();
 
@@ -473,7 +484,6 @@ namespace ValvaTo
                     });
                     Environment.Exit(0);
                 });
-                Process.GetCurrentProcess().Kill();
             }
             else
             {
@@ -676,6 +686,18 @@ namespace ValvaTo
                 homePageView = new HomePageView();
                 gridContent.Children.Add(homePageView);
                 gridContent.Children.Add(prepareCastView);
+                ShowDevicePage();
+                MainViewModel.Instance.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == nameof(MainViewModel.VisibilityWifiConnect))
+                    {
+                        ShowDevicePage();
+                    }
+                    else if (e.PropertyName == nameof(MainViewModel.ShowP2PRemind) && MainViewModel.Instance.ShowP2PRemind)
+                    {
+                        AppService.Instance.DispatcherInvoke(() => new WindowDialogP2PRemind(MainViewModel.Instance.SelectItem?.devicetype ?? Enums.DeviceType.Android).Show());
+                    }
+                };
             });
 
             this.Closing += MainView_Closing;
@@ -758,6 +780,10 @@ namespace ValvaTo
                          // Waits no more than 5 seconds for the device watcher to start.
                          await Task.WhenAny(DeviceWatcherH.Start(), Task.Delay(5000));
                          LogHelper.Info("DeviceWatcher 完成事件触发");
+                         if (MainViewModel.Instance.DeviceList.Count == 0)
+                         {
+                             this.Dispatcher.Invoke(() => new NoDeviceView { Owner = this }.Show());
+                         }
                      }
                      catch
                      {
@@ -887,12 +913,58 @@ namespace ValvaTo
 
         private void ToggleButtonImageSet_Click(object sender, RoutedEventArgs e)
         {
-
+            MainViewModel.Instance.CommandSettings.Execute(null);
         }
 
+        /// <summary>
+        /// Shows the page over the main window (Type 1), or takes it away (Type 0).
+        /// </summary>
         private void MainWindow_EventSettingPageChange(object sender, EventArgsSetItem e)
         {
+            AppService.Instance.DispatcherInvoke(() =>
+            {
+                bool show = e.Type == 1 && e.Page != null;
+                pageHost.Content = show ? e.Page : null;
+                pageHost.Visibility = show ? Visibility.Visible : Visibility.Collapsed;
+            });
+        }
 
+        public void Receive(OpenSettingPageEvent message)
+        {
+            AppService.Instance.DispatcherInvoke(() => MainViewModel.Instance.ShowSetPage(new EventArgsSetItem(1, new SettingsPage())));
+        }
+
+        public void Receive(OpenHelpCenterEvent message)
+        {
+            AppService.Instance.DispatcherInvoke(() => MainViewModel.Instance.ShowSetPage(new EventArgsSetItem(1, new View.Settings.HelpCenterView())));
+        }
+
+        /// <summary>
+        /// A page asks to close; going back to the settings shows them again.
+        /// </summary>
+        public void Receive(CloseSubViewEventHandle message)
+        {
+            AppService.Instance.DispatcherInvoke(() => MainViewModel.Instance.ShowSetPage(message.NavigateTo == ChildPage.Setting
+                ? new EventArgsSetItem(1, new SettingsPage())
+                : new EventArgsSetItem(0, null)));
+        }
+
+        public void Receive(MemberEventHandle message)
+        {
+            AppService.Instance.DispatcherInvoke(() => MainViewModel.Instance.ShowSetPage(new EventArgsSetItem(1, new MemberView(message.MemberType))));
+        }
+
+        /// <summary>
+        /// The home page while no device is connected, the connected page while one is.
+        /// </summary>
+        private void ShowDevicePage()
+        {
+            AppService.Instance.DispatcherInvoke(() =>
+            {
+                bool connected = MainViewModel.Instance.VisibilityWifiConnect;
+                homePageView.Visibility = connected ? Visibility.Collapsed : Visibility.Visible;
+                prepareCastView.Visibility = connected ? Visibility.Visible : Visibility.Collapsed;
+            });
         }
 
         /// <summary>

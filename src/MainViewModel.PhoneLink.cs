@@ -42,10 +42,28 @@ namespace ValvaTo
         private int connectedSocketId = -1;
         private DeviceType connectedDeviceType = DeviceType.None;
 
+        private ObservableCollection<CmdRDeviceInfo> pairDeviceList;
+        private System.Windows.Input.ICommand commandSelectPairDevice;
+        private WindowDialogPairList pairListDialog;
+
         /// <summary>
         /// The devices the SDK has found.
         /// </summary>
         public ObservableCollection<CmdRDeviceInfo> DeviceList => deviceList ??= new ObservableCollection<CmdRDeviceInfo>();
+
+        /// <summary>
+        /// The devices the SDK offers for pairing.
+        /// </summary>
+        public ObservableCollection<CmdRDeviceInfo> PairDeviceList => pairDeviceList ??= new ObservableCollection<CmdRDeviceInfo>();
+
+        /// <summary>
+        /// Pairs with the device chosen from the pairing list.
+        /// </summary>
+        public System.Windows.Input.ICommand CommandSelectPairDevice => commandSelectPairDevice ??= new ViewModel.Command(o =>
+        {
+            FreelinkService.Instance.SdkSelectPairDevice(JsonConvert.SerializeObject(o));
+            pairListDialog?.Close();
+        });
 
         /// <summary>
         /// Starts the phone-link SDK with the app's version, then its device watcher and the DLNA
@@ -273,8 +291,13 @@ namespace ValvaTo
                     messenger.Send(new Bluetooth_Mac_Event { newData = info });
                     break;
                 case MSG_ID.Device_Mirror_Start:
+                    AskAcceptMirror(info, json);
+                    break;
                 case MSG_ID.Start_mirror:
                     EventStartCostWorkingArea?.Invoke(this, true);
+                    break;
+                case MSG_ID.Show_PairDevice:
+                    ShowPairList(info);
                     break;
                 case MSG_ID.Disconnect_Ok:
                     messenger.Send(new Device_Disconnect_Ok_Event());
@@ -304,6 +327,51 @@ namespace ValvaTo
                     RunWiFiDirectStartAPCheck(info);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The pairing list of the SDK's message; closing it refuses the pairing.
+        /// </summary>
+        private void ShowPairList(SDKMsgInfo info)
+        {
+            AppService.Instance.DispatcherInvoke(() =>
+            {
+                PairDeviceList.Clear();
+                foreach (var device in info.list ?? Array.Empty<CmdRDeviceInfo>())
+                {
+                    PairDeviceList.Add(device);
+                }
+                if (pairListDialog == null)
+                {
+                    pairListDialog = new WindowDialogPairList();
+                    pairListDialog.Closed += (s, e) => pairListDialog = null;
+                    pairListDialog.Show();
+                }
+            });
+        }
+
+        /// <summary>
+        /// A phone asks to cast to this PC: the user accepts or refuses.
+        /// </summary>
+        private void AskAcceptMirror(SDKMsgInfo info, string json)
+        {
+            AppService.Instance.DispatcherInvoke(() =>
+            {
+                var dialog = new WindowDialogYesOrNoCost("", "", "", "");
+                var viewModel = new WindowDialogCostViewModel("投屏请求", info.dev_name ?? info.name, "请求投屏至本机", "接受", "拒绝");
+                dialog.DataContext = viewModel;
+                viewModel.RequestClose += result =>
+                {
+                    dialog.Close();
+                    FreelinkService.Instance.SdkAcceptMirror(result == ButtonResult.Yes ? 1 : 0, json);
+                    if (result == ButtonResult.Yes)
+                    {
+                        EventStartCostWorkingArea?.Invoke(this, true);
+                    }
+                };
+                dialog.Topmost = true;
+                dialog.Show();
+            });
         }
 
         /// <summary>

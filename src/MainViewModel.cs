@@ -446,6 +446,11 @@ namespace ValvaTo
                 }
                 var settings = SettingsService.Instance.GetUserSettings();
                 var started = await WiFiDirectDispatcher.StartWiFiDirectForConnect(settings.SSID, settings.SSIDPassword);
+                if (started.Success && started.Result != null)
+                {
+                    // The phone joins the hotspot by scanning its code.
+                    AppService.Instance.DispatcherInvoke(() => new View.Dialog.WindowDialogHotspot(started.Result.SSID, started.Result.Password).Show());
+                }
                 return BizResult.BuildSuccess(started.Success, started.Code);
             }
             catch (Exception ex)

@@ -54,7 +54,7 @@ namespace ValvaTo
                 }
                
             }
-            set { this.mMessage = value; this.RaisePropertyChanged("mMessage"); }
+            set { this.mMessage = value; this.RaisePropertyChanged("Message"); }
         }
 
         public string Content

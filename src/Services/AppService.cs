@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using ValvaTo.Enums;
 using ValvaTo.Interfaces;
 using ValvaTo.Model;
@@ -184,6 +185,8 @@ namespace ValvaTo.Services
                 {
                     LoginService = Login.LoginServiceFactory.CreateService(ServiceSystem.PCIsEvritra() ? LoginType.EVRITRA : LoginType.GALRORA);
                 }
+                // The pages that follow the account take the new service.
+                WeakReferenceMessenger.Default.Send(new Model.EventHandles.LoginServiceUpdateEvent());
 
                 // Membership is checked only for a signed-in user, or one stored from the last
                 // session. Because the method is async void, callers cannot await it, and

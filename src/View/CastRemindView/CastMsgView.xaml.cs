@@ -31,12 +31,10 @@ namespace ValvaTo.View.CastRemindView
 
                 textNetError.Text = "蓝牙开启失败，请前往系统蓝牙并打开";
                 await Task.Delay(3000);
-                // Receivers must register with the same "ShowCastMsgViewEvent" token to get this
-                // request.
                 WeakReferenceMessenger.Default.Send(new ShowCastMsgViewEvent()
                 {
                     Show = false
-                }, "ShowCastMsgViewEvent");
+                });
             }
         }
 

@@ -225,8 +225,10 @@ public class MemberViewModel : ViewModelBase
         this.PCCheck = false;
         this.Account = AppService.Instance.LoginService.Account;
         var result = await _orderService.GetMemberProduct(_account);
-        if (!result.Success)
+        if (!result.Success || result.Data == null)
         {
+            MainViewModel.Instance.SetTostMsg("获取会员套餐失败，请重试", false);
+            return;
         }
         var pcInfo = result.Data.Where(p => p.productCategory == "product_pc").FirstOrDefault();
         var tvInfo = result.Data.Where(p => p.productCategory == "product_tv").FirstOrDefault();

@@ -143,7 +143,13 @@ namespace ValvaTo.ViewModel.Settings
                 RaisePropertyChanged("Settings");
             }
         }
-        public string FileSavePath { get; set; }
+        private string fileSavePath;
+
+        public string FileSavePath
+        {
+            get { return fileSavePath; }
+            set { fileSavePath = value; RaisePropertyChanged(); }
+        }
 
         public bool IsEvritra
         {
