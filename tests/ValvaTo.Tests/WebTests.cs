@@ -63,6 +63,24 @@ namespace ValvaTo.Tests
         }
 
         [Fact]
+        public async Task TheMembershipPageListsBothKindsOfPlans()
+        {
+            string userId = TestServer.State.CreateUser("fay");
+            AccountTests.StoreUser(userId);
+            AppService.Instance.CheckAccount();
+            await TestServer.Until(() => AppService.Instance.LoginService.Account?.userId == userId);
+            var page = new ViewModel.Settings.MemberViewModel();
+
+            page.Setup("TV");
+
+            await TestServer.Until(() => page.SelectedMemberType != null);
+            Assert.Equal(new[] { 365, 90, 30 }, page.PCMemberTypes.Select(p => p.validity));
+            Assert.Equal(3, page.TVMemberTypes.Count);
+            Assert.True(page.PCCheck);
+            Assert.Same(page.PCMemberTypes[0], page.SelectedMemberType);
+        }
+
+        [Fact]
         public async Task AnOrderNeverPaidEndsCancelledAndNoMember()
         {
             var service = await SignedIn("erin");
