@@ -698,7 +698,7 @@ namespace ValvaTo
 
         public void Receive(ShowCastAudioEvent message)
         {
-            popup.IsOpen = true;
+            new CostAudioCheck(this).Show();
         }
 
         private void popup_Closed(object sender, EventArgs e)

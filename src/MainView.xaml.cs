@@ -34,7 +34,8 @@ namespace ValvaTo
     /// MainView.xaml 的交互逻辑
     /// </summary>
     public partial class MainView : Window, IRecipient<OpenCopyPastePageEvent>, IRecipient<ReceiveCopyPasteEvent>, IRecipient<ShareCopyPasteResponseEvent>, IRecipient<CodeInputBoxDisableFocusEvent>, IRecipient<Device_Exit_Cmd_Event>, IRecipient<PauseCopypasteEvent>, IRecipient<OpenWLANEvent>,
-        IRecipient<OpenSettingPageEvent>, IRecipient<OpenHelpCenterEvent>, IRecipient<CloseSubViewEventHandle>, IRecipient<MemberEventHandle>
+        IRecipient<OpenSettingPageEvent>, IRecipient<OpenHelpCenterEvent>, IRecipient<CloseSubViewEventHandle>, IRecipient<MemberEventHandle>,
+        IRecipient<Model.EventHandles.SmartControlEvent.StopSmartControlEvent>
     {
         private OOBEUC oOBEUC = null;
 
@@ -57,6 +58,11 @@ namespace ValvaTo
         /// 桌面投屏页面
         /// </summary>
         private View.CastDesktop.SmartControlWindow smartControlWindow;
+
+        /// <summary>
+        /// The phone's mirror, drawn by the SDK; it waits off-screen between casts.
+        /// </summary>
+        private View.CastDesktop.CastWindow castWindow;
 
 
         /// <summary>
@@ -682,6 +688,10 @@ namespace ValvaTo
 
             this.Dispatcher.Invoke(() =>
             {
+                // The SDK draws into the cast window's video panel, so it exists before the SDK starts.
+                castWindow = new View.CastDesktop.CastWindow(5000);
+                castWindow.Show();
+                CreateSmartControlWindow();
                 prepareCastView = new PrepareCastView();
                 homePageView = new HomePageView();
                 gridContent.Children.Add(homePageView);
@@ -1264,6 +1274,20 @@ namespace ValvaTo
         }
 
         /// <summary>
+        /// The smart control ended: a window still showing it closes.
+        /// </summary>
+        public void Receive(Model.EventHandles.SmartControlEvent.StopSmartControlEvent message)
+        {
+            Dispatcher.BeginInvoke(() =>
+            {
+                if (!smartControlWindow.IsDisposed && smartControlWindow.Visible)
+                {
+                    smartControlWindow.Close();
+                }
+            });
+        }
+
+        /// <summary>
         /// 创建桌面投屏控制窗口
         /// </summary>
         private void CreateSmartControlWindow()
@@ -1278,6 +1302,8 @@ namespace ValvaTo
             smartControlWindow.Left = 5000;
             smartControlWindow.Height = halfSpace;
             smartControlWindow.Load += SmartControlWindow_Load;
+            // Closing destroys its decoder, so the next smart control gets a new window.
+            smartControlWindow.FormClosed += (s, e) => Dispatcher.BeginInvoke(CreateSmartControlWindow);
             smartControlWindow.Show();
             smartControlWindow.Visible = false;
             smartControlWindow.Width = 1920;

@@ -309,6 +309,7 @@ namespace ValvaTo
                     VisibilityCosting = false;
                     EventCostExit?.Invoke(this, info);
                     messenger.Send(new Diconnect_mirror_Event());
+                    messenger.Send(new Model.EventHandles.CastWindowEvent.CastExitEvent());
                     break;
                 case MSG_ID.RequestHidCtrol:
                     messenger.Send(new RequestHidControl_Event { EnableHid = info.hidenable == 1, VisibilityHidIsConnected = info.hidenable == 1 });
@@ -464,7 +465,8 @@ namespace ValvaTo
                     break;
                 case BizType.SmartControl:
                     var control = JsonConvert.DeserializeObject<BusinessModel<SmartControlRequestPayload>>(json);
-                    if (control.payload?.type == BusinessSmartControlType.BeginControl)
+                    smartControlByPhone = control.payload?.type == BusinessSmartControlType.BeginControl;
+                    if (smartControlByPhone)
                     {
                         messenger.Send(new StartMirrorFromWindowPCEvent());
                     }

@@ -60,6 +60,7 @@ namespace ValvaTo
             CommandSettings = new Command(o => WeakReferenceMessenger.Default.Send(new OpenSettingPageEvent()));
             CommandClose = new Command(o => EventSystemExit?.Invoke(this, o));
             WeakReferenceMessenger.Default.Register<StartConnectByCodeEvent>(this, (r, m) => _ = ConnectByCode(m.Code));
+            RegisterCastWindowEvents();
         }
 
         #region 事件

@@ -85,5 +85,33 @@ namespace ValvaTo.Tests
                 Assert.True(message != null, $"{id} sent no {eventType.Name}");
             }
         }
+
+        [Fact]
+        public void TheSmartControlClosedHereIsEndedOnThePhoneButNotEchoed()
+        {
+            var requests = new List<BusinessModel>();
+            var link = MainViewModel.Instance;
+            var send = link.SendUserData;
+            link.SendUserData = (model, socketId) => { requests.Add(model); return 0; };
+            byte[] Control(int type) => Encoding.UTF8.GetBytes("{\"msgType\":1,\"bizType\":2,\"taskId\":\"T8\",\"payload\":{\"type\":" + type + "}}");
+            try
+            {
+                link.OnUserData(Control(1), 7);
+                WeakReferenceMessenger.Default.Send(new Model.EventHandles.SmartControlEvent.StopSmartControlEvent());
+                var end = Assert.Single(requests);
+                Assert.Equal(BizType.SmartControl, end.bizType);
+                Assert.Equal(MsgType.MessageRequest, end.msgType);
+                Assert.Contains("\"type\":0", JsonConvert.SerializeObject(end));
+
+                requests.Clear();
+                link.OnUserData(Control(1), 7);
+                link.OnUserData(Control(0), 7);
+                Assert.Empty(requests);
+            }
+            finally
+            {
+                link.SendUserData = send;
+            }
+        }
     }
 }

@@ -1809,10 +1809,12 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
 
     public void Receive(CmdEvent.Device_A2dp_SUCCESSED_Event message)
     {
+        a2dpConnect = message.VisibilityA2dpIsConnected;
+        Invoke(SetA2dp);
     }
 
     /// <summary>
-    /// This lays out the top bar for the audio state recorded by the A2DP disconnect event.
+    /// This lays out the top bar for the audio state recorded by the A2DP events.
     /// </summary>
     private void SetA2dp()
     {
@@ -1851,8 +1853,8 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
 
     public void Receive(CmdEvent.Device_A2dp_DISCONNECT_Event message)
     {
-        // This only records the flag. The layout changes when SetA2dp runs.
         a2dpConnect = message.VisibilityA2dpIsConnected;
+        Invoke(SetA2dp);
     }
     #endregion
 

@@ -88,6 +88,7 @@ namespace ValvaTo.View.CastDesktop
             SetButton(btnMinize);
             SetButton(btnNormalMax);
             SetButton(btnClose);
+            WeakReferenceMessenger.Default.Register<StartMirrorFromWindowPCEvent>(this);
             
         }
         public void SetWindowTitle(string name)
@@ -260,12 +261,15 @@ namespace ValvaTo.View.CastDesktop
         }
 
         /// <summary>
-        /// Closes the dialog first, then this window, which triggers FormClosing and FormClosed.
+        /// Closes the dialog first, then on Yes this window, which triggers FormClosing and FormClosed.
         /// </summary>
         private void RemoteControlWindow_RequestClose(ButtonResult obj)
         {
             closeCastWindow.Close();
-            this.Close();
+            if (obj == ButtonResult.Yes)
+            {
+                this.Close();
+            }
         }
 
         private void BtnMinize_Click(object sender, EventArgs e)
@@ -361,7 +365,7 @@ namespace ValvaTo.View.CastDesktop
         /// </summary>
         private void RemoteControlWindow_FormClosed(object sender, FormClosedEventArgs e)
         {
-            
+            WeakReferenceMessenger.Default.Unregister<StartMirrorFromWindowPCEvent>(this);
             WeakReferenceMessenger.Default.Send(new StopSmartControlEvent());
         }
         /// <summary>
