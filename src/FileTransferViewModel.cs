@@ -133,12 +133,10 @@ namespace ValvaTo
                     if (File.Exists(path))
                     {
                         hasFile = true;
-                        break;
                     }
                     if (Directory.Exists(path))
                     {
                         hasDirectory = true;
-                        break;
                     }
                 }
 
@@ -408,7 +406,7 @@ namespace ValvaTo
                         return false;
                     }
                     LogHelper.Info($"文件传输SDK初始化成功 ret: {ret}");
-                    isFileTransferInit = 1;
+                    isFileTransferInit = ret;
 
                     return true;
                 }
@@ -424,7 +422,7 @@ namespace ValvaTo
         public void SendFile(int transferType, string fileNames, XTDevice device, string id ,bool isshowsendview)
         {
             SendFileEventModel fileEventModel = new SendFileEventModel { Id = id, Ip = device.ip, controlPort = device.commport, dataPort = device.dataport, DeviceName = device.customizedName, TransferType = transferType, NameList = fileNames };
-            if (isFileTransferInit != 0)
+            if (isFileTransferInit == 0)
             {
                 SendFile(fileEventModel, device, isshowsendview);
             }

@@ -452,7 +452,7 @@ namespace ValvaTo
                     if (message.msgType == MsgType.MessageRequest)
                     {
                         var copy = JsonConvert.DeserializeObject<BusinessModel<CopyPastShareRequestPayload>>(json);
-                        messenger.Send(new ReceiveCopyPasteEvent { CopyPasteContent = copy.payload?.clipboardData, DeviceName = copy.devName });
+                        messenger.Send(new ReceiveCopyPasteEvent { CopyPasteContent = Encoding.UTF8.GetString(Convert.FromBase64String(copy.payload?.clipboardData ?? "")), DeviceName = copy.devName });
                         var reply = TransDataService.CreateBusinessResponse<CopyPastShartResponsePayload>(BizType.CopyPastShare, message.taskId);
                         reply.payload = new CopyPastShartResponsePayload();
                         SendUserData(reply, socketId);
@@ -501,6 +501,17 @@ namespace ValvaTo
                     _ = AnswerTrafficMonitor(traffic.payload?.flag ?? TrafficMonitorActionType.Begin, socketId);
                     break;
             }
+        }
+
+        /// <summary>
+        /// Shares the PC's copied text, base64 as the phones read it, with the connected phone;
+        /// its answer comes back as ShareCopyPasteResponseEvent.
+        /// </summary>
+        internal void ShareCopyPaste(string text)
+        {
+            var request = TransDataService.CreateBusinessRequest<CopyPastShareRequestPayload>(BizType.CopyPastShare, AppService.Instance.GetDeviceId(), Helper.Utils.Utility.GuidTo16String());
+            request.payload = new CopyPastShareRequestPayload { clipboardData = Convert.ToBase64String(Encoding.UTF8.GetBytes(text)) };
+            SendUserData(request, connectedSocketId);
         }
 
         /// <summary>

@@ -61,6 +61,7 @@ namespace ValvaTo
             CommandClose = new Command(o => EventSystemExit?.Invoke(this, o));
             WeakReferenceMessenger.Default.Register<StartConnectByCodeEvent>(this, (r, m) => _ = ConnectByCode(m.Code));
             RegisterCastWindowEvents();
+            WeakReferenceMessenger.Default.Register<SendShareCopyPasteEvent>(this, (r, m) => ShareCopyPaste(m.ShareContent));
         }
 
         #region 事件

@@ -36,8 +36,7 @@ namespace ValvaTo.Model
         /// <summary>
         /// The transfer ended without its files: refused, cancelled or failed.
         /// </summary>
-        public bool IsFailed => CurrentState == TaskState.InError || CurrentState == TaskState.RemoteInError || CurrentState == TaskState.Reject
-            || CurrentState == TaskState.TransferCancel || CurrentState == TaskState.Cancel;
+        public bool IsFailed => CurrentState == TaskState.Reject || CurrentState >= TaskState.TransferCancel && CurrentState != TaskState.TransferDone;
 
         public bool IsFile { get; set; }
 
@@ -148,8 +147,11 @@ namespace ValvaTo.Model
             }
             if (IsFailed || info.stat == TaskState.TransferDone)
             {
-                TransferRateVisibility = Visibility.Collapsed;
-                TaskStateVisibility = Visibility.Visible;
+                // Set through the fields, so that a state takes without the WPF types loaded.
+                transferRateVisible = false;
+                taskStateVisible = true;
+                RaisePropertyChanged(nameof(TransferRateVisibility));
+                RaisePropertyChanged(nameof(TaskStateVisibility));
                 TaskStateForeground = IsFailed ? "#EB5757" : "#99FFFFFF";
                 ProgressBarForeground = IsFailed ? "#EB5757" : "#1A6BFC";
             }

@@ -17,15 +17,19 @@ namespace ValvaTo.Services
 
         private readonly object fileLock = new object();
 
+        /// <summary>
+        /// The saved settings; received files go to the user's documents until a folder is chosen.
+        /// </summary>
         public SettingsModel GetUserSettings()
         {
+            SettingsModel settings = null;
             try
             {
                 lock (fileLock)
                 {
                     if (File.Exists(settingsPath))
                     {
-                        return JsonConvert.DeserializeObject<SettingsModel>(File.ReadAllText(settingsPath)) ?? new SettingsModel();
+                        settings = JsonConvert.DeserializeObject<SettingsModel>(File.ReadAllText(settingsPath));
                     }
                 }
             }
@@ -33,7 +37,12 @@ namespace ValvaTo.Services
             {
                 LogHelper.Error("读取设置失败" + ex.Message);
             }
-            return new SettingsModel();
+            settings ??= new SettingsModel();
+            if (string.IsNullOrEmpty(settings.FilesTransferPath))
+            {
+                settings.FilesTransferPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+            }
+            return settings;
         }
 
         public void SaveSettings(SettingsModel settings)

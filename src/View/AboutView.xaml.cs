@@ -156,6 +156,22 @@ namespace ValvaTo.View
         }
 
 
+        /// <summary>
+        /// The upload button picks the files as the cast window's file button does.
+        /// </summary>
+        private void butUpFile_Click(object sender, RoutedEventArgs e)
+        {
+            WeakReferenceMessenger.Default.Send(new ButtonTransfileClickEvent());
+        }
+
+        /// <summary>
+        /// An ended transfer is put away, which lets the next one start.
+        /// </summary>
+        private void ButtonCloseTask_Click(object sender, RoutedEventArgs e)
+        {
+            MainViewModel.Instance.TaskModel.IsVisible = false;
+        }
+
         public void Receive(BeginCastDesktopEvent message)
         {
             // The message may arrive off the UI thread, and the new window must be created on the

@@ -33,7 +33,7 @@ namespace ValvaTo.Tests
             var link = MainViewModel.Instance;
             var send = link.SendUserData;
             link.SendUserData = (model, socketId) => { replies.Add((model, socketId)); return 0; };
-            string json = "{\"msgType\":1,\"bizType\":1,\"devName\":\"小米手机\",\"taskId\":\"T7\",\"payload\":{\"clipboardData\":\"你好 world\"}}";
+            string json = "{\"msgType\":1,\"bizType\":1,\"devName\":\"小米手机\",\"taskId\":\"T7\",\"payload\":{\"clipboardData\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes("你好 world")) + "\"}}";
             try
             {
                 var copy = Received<ReceiveCopyPasteEvent>(() => link.OnUserData(Encoding.UTF8.GetBytes(json), 42));
@@ -107,6 +107,29 @@ namespace ValvaTo.Tests
                 link.OnUserData(Control(1), 7);
                 link.OnUserData(Control(0), 7);
                 Assert.Empty(requests);
+            }
+            finally
+            {
+                link.SendUserData = send;
+            }
+        }
+
+        [Fact]
+        public void TheSharedClipboardGoesToThePhoneAsItReadsIt()
+        {
+            var requests = new List<BusinessModel>();
+            var link = MainViewModel.Instance;
+            var send = link.SendUserData;
+            link.SendUserData = (model, socketId) => { requests.Add(model); return 0; };
+            try
+            {
+                WeakReferenceMessenger.Default.Send(new SendShareCopyPasteEvent { ShareContent = "复制的 text" });
+
+                var json = JsonConvert.SerializeObject(Assert.Single(requests));
+                var share = JsonConvert.DeserializeObject<BusinessModel<CopyPastShareRequestPayload>>(json);
+                Assert.Equal(BizType.CopyPastShare, share.bizType);
+                Assert.Equal(MsgType.MessageRequest, share.msgType);
+                Assert.Equal("复制的 text", Encoding.UTF8.GetString(Convert.FromBase64String(share.payload.clipboardData)));
             }
             finally
             {

@@ -1,3 +1,4 @@
+using CommunityToolkit.Mvvm.Messaging;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -14,11 +15,11 @@ namespace ValvaTo.View.PrepareCast
         }
 
         /// <summary>
-        /// Back handler wired from XAML; it does nothing when clicked.
+        /// Back handler wired from XAML; it closes this page.
         /// </summary>
         private void ButtonImage_Click_Back(object sender, RoutedEventArgs e)
         {
-
+            WeakReferenceMessenger.Default.Send(new Model.EventHandles.CloseSubViewEventHandle());
         }
     }
 }
