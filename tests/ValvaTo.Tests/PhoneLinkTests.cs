@@ -26,30 +26,40 @@ namespace ValvaTo.Tests
             return message;
         }
 
-        [Fact]
-        public void APhonesCopyIsHandedOnAndAnswered()
+        /// <summary>
+        /// The business messages that act sends to phones, with their sockets.
+        /// </summary>
+        private static List<(BusinessModel model, int socketId)> Sent(Action act)
         {
-            var replies = new List<(BusinessModel model, int socketId)>();
+            var sent = new List<(BusinessModel model, int socketId)>();
             var link = MainViewModel.Instance;
             var send = link.SendUserData;
-            link.SendUserData = (model, socketId) => { replies.Add((model, socketId)); return 0; };
-            string json = "{\"msgType\":1,\"bizType\":1,\"devName\":\"小米手机\",\"taskId\":\"T7\",\"payload\":{\"clipboardData\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes("你好 world")) + "\"}}";
+            link.SendUserData = (model, socketId) => { sent.Add((model, socketId)); return 0; };
             try
             {
-                var copy = Received<ReceiveCopyPasteEvent>(() => link.OnUserData(Encoding.UTF8.GetBytes(json), 42));
-
-                Assert.Equal("你好 world", copy.CopyPasteContent);
-                Assert.Equal("小米手机", copy.DeviceName);
-                var (reply, socketId) = Assert.Single(replies);
-                Assert.Equal(42, socketId);
-                Assert.Equal(BizType.CopyPastShare, reply.bizType);
-                Assert.Equal(MsgType.MessageResponse, reply.msgType);
-                Assert.Equal("T7", reply.taskId);
+                act();
             }
             finally
             {
                 link.SendUserData = send;
             }
+            return sent;
+        }
+
+        [Fact]
+        public void APhonesCopyIsHandedOnAndAnswered()
+        {
+            string json = "{\"msgType\":1,\"bizType\":1,\"devName\":\"小米手机\",\"taskId\":\"T7\",\"payload\":{\"clipboardData\":\"" + Convert.ToBase64String(Encoding.UTF8.GetBytes("你好 world")) + "\"}}";
+            ReceiveCopyPasteEvent copy = null;
+            var replies = Sent(() => copy = Received<ReceiveCopyPasteEvent>(() => MainViewModel.Instance.OnUserData(Encoding.UTF8.GetBytes(json), 42)));
+
+            Assert.Equal("你好 world", copy.CopyPasteContent);
+            Assert.Equal("小米手机", copy.DeviceName);
+            var (reply, socketId) = Assert.Single(replies);
+            Assert.Equal(42, socketId);
+            Assert.Equal(BizType.CopyPastShare, reply.bizType);
+            Assert.Equal(MsgType.MessageResponse, reply.msgType);
+            Assert.Equal("T7", reply.taskId);
         }
 
         [Fact]
@@ -89,52 +99,34 @@ namespace ValvaTo.Tests
         [Fact]
         public void TheSmartControlClosedHereIsEndedOnThePhoneButNotEchoed()
         {
-            var requests = new List<BusinessModel>();
             var link = MainViewModel.Instance;
-            var send = link.SendUserData;
-            link.SendUserData = (model, socketId) => { requests.Add(model); return 0; };
             byte[] Control(int type) => Encoding.UTF8.GetBytes("{\"msgType\":1,\"bizType\":2,\"taskId\":\"T8\",\"payload\":{\"type\":" + type + "}}");
-            try
+
+            var (end, _) = Assert.Single(Sent(() =>
             {
                 link.OnUserData(Control(1), 7);
                 WeakReferenceMessenger.Default.Send(new Model.EventHandles.SmartControlEvent.StopSmartControlEvent());
-                var end = Assert.Single(requests);
-                Assert.Equal(BizType.SmartControl, end.bizType);
-                Assert.Equal(MsgType.MessageRequest, end.msgType);
-                Assert.Contains("\"type\":0", JsonConvert.SerializeObject(end));
+            }));
+            Assert.Equal(BizType.SmartControl, end.bizType);
+            Assert.Equal(MsgType.MessageRequest, end.msgType);
+            Assert.Contains("\"type\":0", JsonConvert.SerializeObject(end));
 
-                requests.Clear();
+            Assert.Empty(Sent(() =>
+            {
                 link.OnUserData(Control(1), 7);
                 link.OnUserData(Control(0), 7);
-                Assert.Empty(requests);
-            }
-            finally
-            {
-                link.SendUserData = send;
-            }
+            }));
         }
 
         [Fact]
         public void TheSharedClipboardGoesToThePhoneAsItReadsIt()
         {
-            var requests = new List<BusinessModel>();
-            var link = MainViewModel.Instance;
-            var send = link.SendUserData;
-            link.SendUserData = (model, socketId) => { requests.Add(model); return 0; };
-            try
-            {
-                WeakReferenceMessenger.Default.Send(new SendShareCopyPasteEvent { ShareContent = "复制的 text" });
+            var (sent, _) = Assert.Single(Sent(() => WeakReferenceMessenger.Default.Send(new SendShareCopyPasteEvent { ShareContent = "复制的 text" })));
 
-                var json = JsonConvert.SerializeObject(Assert.Single(requests));
-                var share = JsonConvert.DeserializeObject<BusinessModel<CopyPastShareRequestPayload>>(json);
-                Assert.Equal(BizType.CopyPastShare, share.bizType);
-                Assert.Equal(MsgType.MessageRequest, share.msgType);
-                Assert.Equal("复制的 text", Encoding.UTF8.GetString(Convert.FromBase64String(share.payload.clipboardData)));
-            }
-            finally
-            {
-                link.SendUserData = send;
-            }
+            var share = JsonConvert.DeserializeObject<BusinessModel<CopyPastShareRequestPayload>>(JsonConvert.SerializeObject(sent));
+            Assert.Equal(BizType.CopyPastShare, share.bizType);
+            Assert.Equal(MsgType.MessageRequest, share.msgType);
+            Assert.Equal("复制的 text", Encoding.UTF8.GetString(Convert.FromBase64String(share.payload.clipboardData)));
         }
     }
 }
