@@ -9,8 +9,8 @@ namespace ValvaTo.Tests
 {
     /// <summary>
     /// A TV on a loopback port that speaks the cast control frames, [type][u32 BE length][body]:
-    /// it sends a heartbeat every 700 ms, keeps every frame the PC sends, and answers each one
-    /// through Reply.
+    /// it sends a heartbeat every 200 ms (the PC counts one only a second after its connect and
+    /// waits two), keeps every frame the PC sends, and answers each one through Reply.
     /// </summary>
     public sealed class FakeTv : IDisposable
     {
@@ -43,7 +43,7 @@ namespace ValvaTo.Tests
             {
                 while (!stop.IsCancellationRequested)
                 {
-                    await Task.Delay(700);
+                    await Task.Delay(200);
                     Send(0, "\"0\"");
                 }
             });
