@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
-using System.Net.Sockets;
 using Microsoft.Win32;
 
 namespace ValvaTo
@@ -81,15 +80,12 @@ namespace ValvaTo
         }
 
         /// <summary>
-        /// The first IPv4 address of an interface that is up, other than loopback; "" without one.
+        /// This PC's address on its network, as NetworkInterfaceService chooses it; "" without one.
         /// </summary>
         public static string GetIPAddress()
         {
-            return NetworkInterface.GetAllNetworkInterfaces()
-                .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                .SelectMany(n => n.GetIPProperties().UnicastAddresses)
-                .Select(a => a.Address)
-                .FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork)?.ToString() ?? "";
+            var ip = Services.NetworkInterfaceService.GetLocalIPAddress();
+            return ip == "0.0.0.0" ? "" : ip;
         }
 
         /// <summary>
