@@ -39,13 +39,22 @@ namespace ValvaTo
                     TVPort = port,
                     mac = info.deviceMac,
                     name = info.deviceName,
-                    devicetype = (DeviceType)info.deviceType,
+                    // The lookup counts 0 pc, 1 tv, 2 projector, 3 tablet, 4 phone.
+                    devicetype = info.deviceType switch
+                    {
+                        0 => DeviceType.WindowsPC,
+                        1 or 2 => DeviceType.TV,
+                        3 => DeviceType.AndroidPad,
+                        4 => DeviceType.Android,
+                        _ => DeviceType.None,
+                    },
                 };
                 using var cts = AppService.Instance.CreateCancellationTokenSource(15000);
                 var result = await tv.Connect(info.deviceId ?? info.deviceMac, cts.Token, OnCastCallback, OnCastConnectError, OnTVTransdata, null);
                 if (!result.Success)
                 {
                     LogHelper.Info($"投屏码连接失败，{result.Code}:{result.Message}");
+                    tv.Dispose();
                     SetTostMsg("连接大屏失败，请重试", false);
                     return false;
                 }
@@ -110,7 +119,6 @@ namespace ValvaTo
             }
             StopCastToTV();
             await tv.Disconnect(tv.mac);
-            tv.Dispose();
             OnTVGone();
         }
 
@@ -131,17 +139,18 @@ namespace ValvaTo
 
         private void OnCastStoppedByTV()
         {
-            if (SelectItem != null)
-            {
-                SelectItem.IsCasting = false;
-            }
-            VisibilityCosting = false;
+            StopCastToTV();
             WeakReferenceMessenger.Default.Send(new StopCastFromTVEvent());
             WeakReferenceMessenger.Default.Send(new StopCastFromFlowDestEvent(CastDesktopFlowType.FlowToTV));
         }
 
+        /// <summary>
+        /// The TV is left or has left: its cast stops and its connection is closed.
+        /// </summary>
         private void OnTVGone()
         {
+            StopCastToTV();
+            SelectItem?.Dispose();
             SelectItem = null;
             OnDeviceExit();
         }

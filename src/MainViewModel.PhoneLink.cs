@@ -401,7 +401,8 @@ namespace ValvaTo
         }
 
         /// <summary>
-        /// The connected phone left: its cast ends and the home page comes back.
+        /// The connected phone left: its cast ends, the desktop cast's float with it, and the home
+        /// page comes back.
         /// </summary>
         private void OnDeviceExit()
         {
@@ -411,6 +412,7 @@ namespace ValvaTo
             VisibilityWifiConnect = false;
             EventCostExit?.Invoke(this, null);
             WeakReferenceMessenger.Default.Send(new Model.EventHandles.CastWindowEvent.CastExitEvent());
+            WeakReferenceMessenger.Default.Send(new StopCaptureDesktopByPhoneEvent());
             WeakReferenceMessenger.Default.Send(new Device_Exit_Cmd_Event());
         }
 

@@ -8,7 +8,9 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using CommunityToolkit.Mvvm.Messaging;
+using Newtonsoft.Json;
 using ValvaTo.Enums;
+using ValvaTo.Model.Capture;
 using ValvaTo.Model.EventHandles;
 using ValvaTo.Model.EventHandles.CastDesktopEvent;
 using ValvaTo.Model.EventHandles.CastWindowEvent;
@@ -38,9 +40,25 @@ namespace ValvaTo.View
         /// the earlier window is not closed here.
         /// </summary>
         private CastDesktopView? castDesktopView;
+
+        /// <summary>
+        /// The quality the next cast to a TV takes, chosen under cbCastQuality.
+        /// </summary>
+        private CaptureQuality castQuality = CaptureQuality.High;
+
         public PrepareCastView()
         {
             InitializeComponent();
+            foreach (var quality in Enum.GetValues<CaptureQuality>())
+            {
+                var radio = new RadioButton { Content = quality.ToString(), IsChecked = quality == castQuality };
+                radio.Checked += (s, e) =>
+                {
+                    castQuality = quality;
+                    cbCastQuality.IsChecked = false;
+                };
+                GroupRadioButton.Children.Add(radio);
+            }
 
             // RegisterAll uses weak references, so this control gets the eight cast and connection
             // messages only while something else keeps it alive.
@@ -162,6 +180,54 @@ namespace ValvaTo.View
         private void butUpFile_Click(object sender, RoutedEventArgs e)
         {
             WeakReferenceMessenger.Default.Send(new ButtonTransfileClickEvent());
+        }
+
+        /// <summary>
+        /// Leaves the connected device: a TV through its cast service, a phone through the SDK.
+        /// </summary>
+        private async void butSocketConnec_Click(object sender, RoutedEventArgs e)
+        {
+            WeakReferenceMessenger.Default.Send(new StopPCConnectFromPrepareWindowEvent());
+            if (MainViewModel.Instance.SelectItem?.ConnectByCastService() == true)
+            {
+                await MainViewModel.Instance.DisconnectTV();
+            }
+            else
+            {
+                MainViewModel.Instance.ClostSocket();
+            }
+        }
+
+        /// <summary>
+        /// Casts this PC to the connected TV at the chosen quality, or stops the cast that runs.
+        /// </summary>
+        private async void btnTV_Click(object sender, RoutedEventArgs e)
+        {
+            if (MainViewModel.Instance.SelectItem?.IsCasting == true)
+            {
+                MainViewModel.Instance.StopCastToTV();
+                WeakReferenceMessenger.Default.Send(new StopCaptureDesktopByPrepareWindowEvent());
+            }
+            else
+            {
+                await MainViewModel.Instance.StartCastToTV(castQuality);
+            }
+        }
+
+        /// <summary>
+        /// Asks the connected phone to mirror its screen here.
+        /// </summary>
+        private void btnPhone_Click(object sender, RoutedEventArgs e)
+        {
+            FreelinkService.Instance.StartMirror(JsonConvert.SerializeObject(MainViewModel.Instance.SelectItem));
+        }
+
+        /// <summary>
+        /// The phone's sound, here or on the phone, chosen as in the mirror window.
+        /// </summary>
+        private void tbutAudio_Click(object sender, RoutedEventArgs e)
+        {
+            WeakReferenceMessenger.Default.Send(new ShowCastAudioEvent());
         }
 
         /// <summary>
