@@ -58,7 +58,8 @@ namespace ValvaTo
         public MainViewModel()
         {
             CommandSettings = new Command(o => WeakReferenceMessenger.Default.Send(new OpenSettingPageEvent()));
-            CommandClose = new Command(o => EventSystemExit?.Invoke(this, o));
+            // Closing the main window runs the whole clean-up, as the tray's exit does.
+            CommandClose = new Command(o => Application.Current.MainWindow?.Close());
             WeakReferenceMessenger.Default.Register<StartConnectByCodeEvent>(this, (r, m) => _ = ConnectByCode(m.Code));
             RegisterCastWindowEvents();
             WeakReferenceMessenger.Default.Register<SendShareCopyPasteEvent>(this, (r, m) => ShareCopyPaste(m.ShareContent));

@@ -338,6 +338,8 @@ namespace ValvaTo
         {
             _orderInfo = orderInfo;
             _memberType = memberInfo;
+            RaisePropertyChanged(nameof(PayTypeName));
+            RaisePropertyChanged(nameof(PayPrice));
             Loaded(null);
         }
 

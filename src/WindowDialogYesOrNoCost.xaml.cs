@@ -33,9 +33,12 @@ namespace ValvaTo
             this.DataContext = this.viewModel;
         }
 
+        /// <summary>
+        /// The × answers No; the caller's answer handler closes the dialog.
+        /// </summary>
         private void ButtonImage_Click_Close(object sender, RoutedEventArgs e)
         {
-            this.Close();
+            (DataContext as WindowDialogCostViewModel)?.CloseDialogCommand.Execute(bool.FalseString);
         }
     }
 }
