@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Windows;
 using ValvaTo.Helper.Log;
 using ValvaTo.Helper.Sockket;
@@ -29,7 +28,11 @@ namespace ValvaTo
                 }
                 else
                 {
-                    client.SendMsg(101, JsonHelper.ToJson(e.Args.ToArray()));
+                    // MsgWnd 每条消息只读一个路径，一秒内到达的路径合并发送
+                    foreach (var path in e.Args)
+                    {
+                        client.SendMsg(101, JsonHelper.ToJson(new[] { path }));
+                    }
                 }
                 Shutdown();
                 return;

@@ -133,10 +133,12 @@ namespace ValvaTo
                     if (File.Exists(path))
                     {
                         hasFile = true;
+                        break;
                     }
                     if (Directory.Exists(path))
                     {
                         hasDirectory = true;
+                        break;
                     }
                 }
 

@@ -74,9 +74,9 @@ namespace ValvaTo
             try
             {
                 var sdk = FreelinkService.Instance;
-                sdk.EventDeviceRefreshed += (s, json) => OnDeviceRefreshed(json);
-                sdk.EventDeviceStatusRefreshed += (s, json) => OnDeviceStatus(json);
-                sdk.EventRecvUserData += (s, e) => OnUserData(e.Data, e.SocketId);
+                sdk.EventDeviceRefreshed += (s, json) => RunLogged(() => OnDeviceRefreshed(json));
+                sdk.EventDeviceStatusRefreshed += (s, json) => RunLogged(() => OnDeviceStatus(json));
+                sdk.EventRecvUserData += (s, e) => RunLogged(() => OnUserData(e.Data, e.SocketId));
                 sdk.EventBluetoothData += (s, data) => OnBluetoothData(data);
                 await Task.Run(() => sdk.IntFreeLink(result => LogHelper.Info("SDK 初始化结果：" + result), AppService.Instance.GetAppVersion()));
                 // The SDK logs beside the app's own, where the log upload takes them from.
@@ -95,6 +95,21 @@ namespace ValvaTo
             finally
             {
                 BlueLoaded?.Invoke(this, SdkVersion);
+            }
+        }
+
+        /// <summary>
+        /// Runs the app's part of an SDK callback; what it throws is logged, not let into the SDK.
+        /// </summary>
+        private static void RunLogged(Action work)
+        {
+            try
+            {
+                work();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.Error($"处理 SDK 回调失败，Message:{ex.Message},StackTrace:{ex.StackTrace}");
             }
         }
 
@@ -204,7 +219,8 @@ namespace ValvaTo
         #region SDK 状态消息
 
         /// <summary>
-        /// One status message of the SDK, sent on as the event that stands for its msgid.
+        /// One status message of the SDK, sent on as the event that stands for its msgid, on the UI
+        /// thread since its receivers are windows.
         /// </summary>
         public void OnDeviceStatus(string json)
         {
@@ -221,7 +237,7 @@ namespace ValvaTo
             }
             if (info != null)
             {
-                DispatchStatus(info, json);
+                System.Windows.Application.Current?.Dispatcher.BeginInvoke(() => RunLogged(() => DispatchStatus(info, json)));
             }
         }
 
@@ -454,7 +470,7 @@ namespace ValvaTo
                     if (message.msgType == MsgType.MessageRequest)
                     {
                         var copy = JsonConvert.DeserializeObject<BusinessModel<CopyPastShareRequestPayload>>(json);
-                        messenger.Send(new ReceiveCopyPasteEvent { CopyPasteContent = Encoding.UTF8.GetString(Convert.FromBase64String(copy.payload?.clipboardData ?? "")), DeviceName = copy.devName });
+                        messenger.Send(new ReceiveCopyPasteEvent { CopyPasteContent = ReadClipboardData(copy.payload?.clipboardData ?? ""), DeviceName = copy.devName });
                         var reply = TransDataService.CreateBusinessResponse<CopyPastShartResponsePayload>(BizType.CopyPastShare, message.taskId);
                         reply.payload = new CopyPastShartResponsePayload();
                         SendUserData(reply, socketId);
@@ -503,6 +519,26 @@ namespace ValvaTo
                     _ = AnswerTrafficMonitor(traffic.payload?.flag ?? TrafficMonitorActionType.Begin, socketId);
                     break;
             }
+        }
+
+        /// <summary>
+        /// A phone's clipboardData is a file's absolute path, base64 text or a base64 image: text
+        /// is decoded, a path or an image is handed on as it came.
+        /// </summary>
+        private static string ReadClipboardData(string data)
+        {
+            var bytes = new byte[data.Length];
+            if (Convert.TryFromBase64String(data, bytes, out int length))
+            {
+                try
+                {
+                    return new UTF8Encoding(false, true).GetString(bytes, 0, length);
+                }
+                catch (DecoderFallbackException)
+                {
+                }
+            }
+            return data;
         }
 
         /// <summary>

@@ -6,8 +6,8 @@ using ValvaTo.Model;
 namespace ValvaTo.Services
 {
     /// <summary>
-    /// Keeps the user's settings as JSON in the app folder. Each read gives a new copy; a change
-    /// counts once it is saved.
+    /// Keeps the user's settings as JSON in the app folder: one object, read from the file once,
+    /// that every read returns and every save writes.
     /// </summary>
     public class SettingsService
     {
@@ -17,38 +17,44 @@ namespace ValvaTo.Services
 
         private readonly object fileLock = new object();
 
+        private SettingsModel settings;
+
         /// <summary>
-        /// The saved settings; received files go to the user's documents until a folder is chosen.
+        /// The settings; received files go to the user's documents until a folder is chosen.
         /// </summary>
         public SettingsModel GetUserSettings()
         {
-            SettingsModel settings = null;
-            try
+            lock (fileLock)
             {
-                lock (fileLock)
+                if (settings != null)
+                {
+                    return settings;
+                }
+                try
                 {
                     if (File.Exists(settingsPath))
                     {
                         settings = JsonConvert.DeserializeObject<SettingsModel>(File.ReadAllText(settingsPath));
                     }
                 }
+                catch (Exception ex)
+                {
+                    LogHelper.Error("读取设置失败" + ex.Message);
+                }
+                settings ??= new SettingsModel();
+                if (string.IsNullOrEmpty(settings.FilesTransferPath))
+                {
+                    settings.FilesTransferPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
+                }
+                return settings;
             }
-            catch (Exception ex)
-            {
-                LogHelper.Error("读取设置失败" + ex.Message);
-            }
-            settings ??= new SettingsModel();
-            if (string.IsNullOrEmpty(settings.FilesTransferPath))
-            {
-                settings.FilesTransferPath = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            }
-            return settings;
         }
 
         public void SaveSettings(SettingsModel settings)
         {
             lock (fileLock)
             {
+                this.settings = settings;
                 Directory.CreateDirectory(Path.GetDirectoryName(settingsPath));
                 File.WriteAllText(settingsPath, JsonConvert.SerializeObject(settings));
             }

@@ -63,6 +63,17 @@ namespace ValvaTo.Tests
         }
 
         [Fact]
+        public void APhonesCopyOfAFileIsHandedOnAsItsPath()
+        {
+            string json = "{\"msgType\":1,\"bizType\":1,\"taskId\":\"T9\",\"payload\":{\"clipboardData\":\"/storage/emulated/0/DCIM/a.jpg\"}}";
+            ReceiveCopyPasteEvent copy = null;
+            var replies = Sent(() => copy = Received<ReceiveCopyPasteEvent>(() => MainViewModel.Instance.OnUserData(Encoding.UTF8.GetBytes(json), 42)));
+
+            Assert.Equal("/storage/emulated/0/DCIM/a.jpg", copy.CopyPasteContent);
+            Assert.Equal("T9", Assert.Single(replies).model.taskId);
+        }
+
+        [Fact]
         public void EachStatusMessageSendsItsEvent()
         {
             var table = new (MSG_ID id, Type eventType)[]
