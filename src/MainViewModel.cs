@@ -47,7 +47,6 @@ namespace ValvaTo
         private bool isPaire;
         private List<BannerAD> bannerADs = new List<BannerAD>();
         private string tostMsg;
-        private bool tostSuccess = true;
         private bool visibilityTost;
         private int tostVersion;
         private WindowDialogYesOrNo windowDialogYesOrNo;
@@ -247,12 +246,6 @@ namespace ValvaTo
             set { tostMsg = value; RaisePropertyChanged(); }
         }
 
-        public bool TostSuccess
-        {
-            get { return tostSuccess; }
-            set { tostSuccess = value; RaisePropertyChanged(); }
-        }
-
         public bool VisibilityTost
         {
             get { return visibilityTost; }
@@ -283,7 +276,6 @@ namespace ValvaTo
             LogHelper.Info("提示：" + msg);
             int version = ++tostVersion;
             TostMsg = msg;
-            TostSuccess = isSuccess;
             VisibilityTost = true;
             Task.Delay(TimeSpan.FromSeconds(seconds)).ContinueWith(t =>
             {

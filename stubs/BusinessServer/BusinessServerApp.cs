@@ -64,6 +64,27 @@ namespace BusinessServer
             app.MapGet("/files/{id}/{name}", (string id, string name) => File(state.UploadedFile(id)));
             app.MapGet("/dl/{name}", (string name) => File(state.DownloadFile(name)));
             app.MapGet("/img/{name}", (string name) => File(state.AdImage(name)));
+
+            // Tests alone call these: the phone's scan, the payment and the server's own data.
+            Test(app, "scanQrCode", body => state.ScanQrCode((string)body["qrcodeId"], (string)body["userName"]));
+            Test(app, "payOrder", body => state.PayOrder((string)body["orderNo"]));
+            Test(app, "isSignedOut", body => state.IsSignedOut((string)body["userId"]));
+            Test(app, "setRelease", body =>
+            {
+                state.SetRelease((int)body["versionCode"], (string)body["versionName"], (string)body["fileName"], Bytes(body["installer"]), (bool?)body["force"] ?? false);
+                return null;
+            });
+            Test(app, "addAd", body =>
+            {
+                state.AddAd((int)body["type"], (DateTime)body["start"], (DateTime)body["end"], (string)body["image"], Bytes(body["bytes"]), (string)body["jumpUrl"]);
+                return null;
+            });
+            Test(app, "addProjectionDevice", body =>
+            {
+                state.AddProjectionDevice((string)body["code"], (int)body["deviceType"], (string)body["ip"], (int)body["port"], (string)body["mac"], (string)body["name"]);
+                return null;
+            });
+            Test(app, "feedbacks", body => state.Feedbacks);
             return app;
         }
 
@@ -75,6 +96,17 @@ namespace BusinessServer
         private static string BaseUrl(HttpRequest request)
         {
             return $"{request.Scheme}://{request.Host}{request.PathBase}";
+        }
+
+        private static byte[] Bytes(JsonNode base64) => Convert.FromBase64String((string)base64);
+
+        /// <summary>
+        /// Maps a test's call, POST /test/{name}, whose body names the parameters of the call.
+        /// </summary>
+        private static void Test(WebApplication app, string name, Func<JsonNode, object> call)
+        {
+            app.MapPost("/test/" + name, async (HttpRequest request) =>
+                Results.Json(Answer.Ok(call(await JsonNode.ParseAsync(request.Body)))));
         }
 
         /// <summary>

@@ -182,16 +182,5 @@ namespace BusinessServer
                 return true;
             }
         }
-
-        /// <summary>
-        /// The orders of a user, newest last.
-        /// </summary>
-        public IReadOnlyList<string> OrdersOf(string userId)
-        {
-            lock (sync)
-            {
-                return orders.Values.Where(o => o.UserId == userId).OrderBy(o => o.Created).Select(o => o.OrderNo).ToList();
-            }
-        }
     }
 }

@@ -19,8 +19,6 @@ namespace HPSocket
     /// </summary>
     public enum SocketOperation
     {
-        Unknown = 0,
-        Accept = 1,
         Connect = 2,
         Send = 3,
         Receive = 4,

@@ -2,13 +2,10 @@
 // NotifyIcon that MainView uses, a tray icon over System.Windows.Forms.NotifyIcon.
 using System;
 using System.Diagnostics;
-using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using System.Windows.Media;
-using System.Windows.Media.Imaging;
 
 [assembly: XmlnsDefinition("https://handyorg.github.io/handycontrol", "HandyControl.Controls")]
 
@@ -17,15 +14,12 @@ namespace HandyControl.Controls
     /// <summary>
     /// An icon in the taskbar's notification area. A left click raises Click, a double click
     /// MouseDoubleClick, and a right click opens ContextMenu between ContextMenuOpening and
-    /// ContextMenuClosing. Without an Icon it shows the program's own icon.
+    /// ContextMenuClosing. It shows the program's own icon.
     /// </summary>
     public class NotifyIcon : FrameworkElement, IDisposable
     {
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
             nameof(Text), typeof(string), typeof(NotifyIcon), new PropertyMetadata("", (d, e) => ((NotifyIcon)d).Update()));
-
-        public static readonly DependencyProperty IconProperty = DependencyProperty.Register(
-            nameof(Icon), typeof(ImageSource), typeof(NotifyIcon), new PropertyMetadata(null, (d, e) => ((NotifyIcon)d).Update()));
 
         public static readonly RoutedEvent ClickEvent = EventManager.RegisterRoutedEvent(
             nameof(Click), RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(NotifyIcon));
@@ -45,12 +39,6 @@ namespace HandyControl.Controls
         {
             get => (string)GetValue(TextProperty);
             set => SetValue(TextProperty, value);
-        }
-
-        public ImageSource Icon
-        {
-            get => (ImageSource)GetValue(IconProperty);
-            set => SetValue(IconProperty, value);
         }
 
         public event RoutedEventHandler Click
@@ -79,7 +67,7 @@ namespace HandyControl.Controls
             }
             // The tip of a tray icon holds at most 127 characters.
             icon.Text = Text?.Length > 127 ? Text.Substring(0, 127) : Text;
-            icon.Icon = ToIcon(Icon) ?? System.Drawing.Icon.ExtractAssociatedIcon(Process.GetCurrentProcess().MainModule.FileName);
+            icon.Icon = System.Drawing.Icon.ExtractAssociatedIcon(Process.GetCurrentProcess().MainModule.FileName);
             icon.Visible = true;
         }
 
@@ -119,20 +107,6 @@ namespace HandyControl.Controls
             args.RoutedEvent = routedEvent;
             args.Source = this;
             return args;
-        }
-
-        private static System.Drawing.Icon ToIcon(ImageSource source)
-        {
-            if (source is not BitmapSource bitmap)
-            {
-                return null;
-            }
-            var encoder = new PngBitmapEncoder();
-            encoder.Frames.Add(BitmapFrame.Create(bitmap));
-            using var stream = new MemoryStream();
-            encoder.Save(stream);
-            using var image = new System.Drawing.Bitmap(stream);
-            return System.Drawing.Icon.FromHandle(image.GetHicon());
         }
 
         [System.Runtime.InteropServices.DllImport("user32.dll")]

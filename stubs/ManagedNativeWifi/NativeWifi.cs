@@ -5,9 +5,7 @@ namespace ManagedNativeWifi
 {
     public enum BssType
     {
-        Any = 0,
         Infrastructure = 1,
-        Independent = 2,
     }
 
     /// <summary>
@@ -15,17 +13,6 @@ namespace ManagedNativeWifi
     /// </summary>
     public class NetworkIdentifier
     {
-        private readonly string ssid;
-
-        public NetworkIdentifier(string ssid)
-        {
-            this.ssid = ssid;
-        }
-
-        public override string ToString()
-        {
-            return ssid;
-        }
     }
 
     public class InterfaceInfo

@@ -16,11 +16,6 @@ namespace OpenSource.UPnP
         /// The device's unique name (UDN), without the "uuid:" prefix.
         /// </summary>
         public string UniqueDeviceName { get; set; }
-
-        /// <summary>
-        /// Where the device's announcement came from; null for a device of this PC.
-        /// </summary>
-        public IPEndPoint RemoteEndPoint { get; set; }
     }
 
     /// <summary>
@@ -109,12 +104,12 @@ namespace OpenSource.UPnP
                 }
                 else if (headers.TryGetValue("USN", out var usn) && usn.StartsWith("uuid:"))
                 {
-                    Found(usn, headers, result.RemoteEndPoint);
+                    Found(usn, headers);
                 }
             }
         }
 
-        private void Found(string usn, Dictionary<string, string> headers, IPEndPoint from)
+        private void Found(string usn, Dictionary<string, string> headers)
         {
             string udn = usn.Substring(5).Split("::")[0];
             lock (localDevices)
@@ -125,7 +120,7 @@ namespace OpenSource.UPnP
                 }
             }
             headers.TryGetValue("X-FRIENDLY-NAME", out var name);
-            var device = new UPnPDevice { UniqueDeviceName = udn, FriendlyName = Uri.UnescapeDataString(name ?? ""), RemoteEndPoint = from };
+            var device = new UPnPDevice { UniqueDeviceName = udn, FriendlyName = Uri.UnescapeDataString(name ?? "") };
             bool isNew;
             lock (found)
             {

@@ -32,7 +32,7 @@ namespace ValvaTo.Tests
             string qrcodeId = service.GetQrCodeContent().Split('=')[1];
             Assert.False(service.IsLogin);
 
-            string userId = TestServer.State.ScanQrCode(qrcodeId, "alice");
+            string userId = (string)await TestServer.Call("scanQrCode", new { qrcodeId, userName = "alice" });
 
             await TestServer.Until(() => SettingsService.Instance.GetUserSettings().UserId == userId);
             var settings = SettingsService.Instance.GetUserSettings();
@@ -70,7 +70,7 @@ namespace ValvaTo.Tests
 
             await service.Logout();
 
-            Assert.True(TestServer.State.IsSignedOut(userId));
+            Assert.True((bool)await TestServer.Call("isSignedOut", new { userId }));
             Assert.Null(SettingsService.Instance.GetUserSettings().UserId);
             Assert.Null(service.Account);
             Assert.False(service.IsLogin);
@@ -84,6 +84,7 @@ namespace ValvaTo.Tests
 
             Assert.False(result.Success);
             Assert.Equal(401, result.Code);
+            StoreUser("nobody");
             Assert.Null(await new GALRORALoginService().VerifyMember());
         }
     }

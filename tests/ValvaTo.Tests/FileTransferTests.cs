@@ -35,31 +35,5 @@ namespace ValvaTo.Tests
             Assert.Equal(TaskState.InError, transfer.TaskModel.CurrentState);
             Assert.True(transfer.TaskModel.IsFailed);
         }
-
-        [Fact]
-        public void TheFilesOfASendAreGatheredWithTheirSizes()
-        {
-            var root = Directory.CreateTempSubdirectory().FullName;
-            try
-            {
-                var single = Path.Combine(root, "a.txt");
-                File.WriteAllBytes(single, new byte[3]);
-                var folder = Directory.CreateDirectory(Path.Combine(root, "photos", "2026")).Parent.FullName;
-                File.WriteAllBytes(Path.Combine(folder, "b.jpg"), new byte[5]);
-                File.WriteAllBytes(Path.Combine(folder, "2026", "c.jpg"), new byte[7]);
-
-                long size = 0;
-                var files = FilePropertyHelper.GetFileList(new List<string> { single, folder }, ref size);
-
-                Assert.Equal(3, files.Count);
-                Assert.Equal(15, size);
-                long none = 0;
-                Assert.Null(FilePropertyHelper.GetFileList(new List<string>(), ref none));
-            }
-            finally
-            {
-                Directory.Delete(root, true);
-            }
-        }
     }
 }

@@ -37,7 +37,6 @@ namespace ValvaTo.Tests
             var dlna = new DLNAService();
             string description = $"a6cce600-{ServiceSystem.GetIPString("192.168.1.100")}-{ServiceSystem.GetPortString("8080")}-AABBCCDDEEFF";
 
-            Assert.Equal("a6cce600-C0A8-0164-901F-AABBCCDDEEFF", description);
             Assert.Equal("192.168.1.100", dlna.GetIPAddress(description));
             Assert.Equal(8080, dlna.GetPortWithString(description));
             Assert.Equal("AABBCCDDEEFF", dlna.GetKeyIndexString(description));

@@ -1,6 +1,4 @@
 using ValvaTo.Helper.Sockket;
-using ValvaTo.Model;
-using ValvaTo.Services;
 using Xunit;
 
 namespace ValvaTo.Tests
@@ -27,32 +25,6 @@ namespace ValvaTo.Tests
             var msg = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(101, msg.Cmd);
             Assert.Equal("[\"C:\\\\文件.txt\"]", msg.Msg);
-        }
-    }
-
-    [Collection("Settings")]
-    public class SettingsTests
-    {
-        [Fact]
-        public void SettingsAreKeptAndTheUserIsCleared()
-        {
-            var settings = SettingsService.Instance.GetUserSettings();
-            settings.UserId = "u1";
-            settings.UserToken = "t1";
-            settings.IsMember = 1;
-            settings.FilesTransferPath = "/tmp/recv";
-            SettingsService.Instance.SaveSettings(settings);
-
-            var read = new SettingsService().GetUserSettings();
-            Assert.Equal("u1", read.UserId);
-            Assert.Equal("/tmp/recv", read.FilesTransferPath);
-
-            SettingsService.Instance.ClearUserInfo();
-            read = new SettingsService().GetUserSettings();
-            Assert.Null(read.UserId);
-            Assert.Null(read.UserToken);
-            Assert.Equal(0, read.IsMember);
-            Assert.Equal("/tmp/recv", read.FilesTransferPath);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System.Configuration;
+using System.Net.Http.Json;
+using System.Text.Json.Nodes;
 using BusinessServer;
 using Xunit;
 
@@ -27,6 +29,17 @@ namespace ValvaTo.Tests
             config.Save();
             ConfigurationManager.RefreshSection("appSettings");
             return serverUrl;
+        }
+
+        private static readonly HttpClient http = new HttpClient();
+
+        /// <summary>
+        /// A test's own call of the server, POST {Url}/test/{name}; the data of its answer.
+        /// </summary>
+        public static async Task<JsonNode> Call(string name, object body)
+        {
+            var answer = await http.PostAsJsonAsync($"{Url}/test/{name}", body);
+            return JsonNode.Parse(await answer.Content.ReadAsStringAsync())["data"];
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace ValvaTo.Tests
             var payment = OrderService.Instance.PaymentInProgress(order, null, CancellationToken.None);
             await Task.Delay(1500);
             Assert.False(payment.IsCompleted);
-            Assert.True(TestServer.State.PayOrder(order.orderNo));
+            Assert.True((bool)await TestServer.Call("payOrder", new { order.orderNo }));
 
             var result = await payment.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(PayState.Finished, result.state);
@@ -91,7 +91,7 @@ namespace ValvaTo.Tests
 
             var result = await payment.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(PayState.Canceled, result.state);
-            Assert.False(TestServer.State.PayOrder(order.orderNo));
+            Assert.False((bool)await TestServer.Call("payOrder", new { order.orderNo }));
             Assert.Equal(0, (await service.VerifyMember()).isMember);
         }
 
@@ -99,10 +99,10 @@ namespace ValvaTo.Tests
         public async Task ANewerVersionIsDownloadedWhole()
         {
             var installer = Enumerable.Range(0, 300_000).Select(i => (byte)i).ToArray();
-            TestServer.State.SetRelease(AppService.Instance.GetVersionCode(), "same", "ValvaToSetup.exe", installer);
+            await TestServer.Call("setRelease", new { versionCode = AppService.Instance.GetVersionCode(), versionName = "same", fileName = "ValvaToSetup.exe", installer });
             Assert.Equal(UpdateCheckState.None, (await VersionUpdateService.Instance.CheckUpdate()).UpdateCheckState);
 
-            TestServer.State.SetRelease(AppService.Instance.GetVersionCode() + 1, "newer", "ValvaToSetup.exe", installer);
+            await TestServer.Call("setRelease", new { versionCode = AppService.Instance.GetVersionCode() + 1, versionName = "newer", fileName = "ValvaToSetup.exe", installer });
             var check = await VersionUpdateService.Instance.CheckUpdate();
             Assert.Equal(UpdateCheckState.Update, check.UpdateCheckState);
 
@@ -128,7 +128,7 @@ namespace ValvaTo.Tests
             {
                 Assert.Contains(zip.Entries, e => e.Name.EndsWith(".log"));
             }
-            string content = (string)TestServer.State.Feedbacks.Last()["content"];
+            string content = (string)(await TestServer.Call("feedbacks", new { })).AsArray().Last()["content"];
             Assert.StartsWith("连接失败日志：", content);
             Assert.EndsWith(Uri.EscapeDataString(name), content);
         }
@@ -137,8 +137,8 @@ namespace ValvaTo.Tests
         public async Task OnlyTheAdInItsTimeWindowIsShown()
         {
             var image = new byte[] { 1, 2, 3 };
-            TestServer.State.AddAd(2, DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1), "now.png", image, "https://example.com/now");
-            TestServer.State.AddAd(2, DateTime.Now.AddHours(1), DateTime.Now.AddHours(2), "later.png", image, "https://example.com/later");
+            await TestServer.Call("addAd", new { type = 2, start = DateTime.Now.AddHours(-1), end = DateTime.Now.AddHours(1), image = "now.png", bytes = image, jumpUrl = "https://example.com/now" });
+            await TestServer.Call("addAd", new { type = 2, start = DateTime.Now.AddHours(1), end = DateTime.Now.AddHours(2), image = "later.png", bytes = image, jumpUrl = "https://example.com/later" });
 
             var ads = await ServiceHttp.GetADFromGALRORA();
 
@@ -154,7 +154,7 @@ namespace ValvaTo.Tests
         [Fact]
         public async Task AProjectionCodeGivesTheDevicesAddress()
         {
-            TestServer.State.AddProjectionDevice("246810", (int)DeviceType.TV, "192.168.5.20", 7100, "AABBCCDDEEFF", "客厅电视");
+            await TestServer.Call("addProjectionDevice", new { code = "246810", deviceType = 1, ip = "192.168.5.20", port = 7100, mac = "AABBCCDDEEFF", name = "客厅电视" });
             var cast = new CastService();
 
             var device = await cast.GetProjectionDevice("246810");
