@@ -351,20 +351,17 @@ namespace ValvaTo
         /// </summary>
         private void ShowPairList(SDKMsgInfo info)
         {
-            AppService.Instance.DispatcherInvoke(() =>
+            PairDeviceList.Clear();
+            foreach (var device in info.list ?? Array.Empty<CmdRDeviceInfo>())
             {
-                PairDeviceList.Clear();
-                foreach (var device in info.list ?? Array.Empty<CmdRDeviceInfo>())
-                {
-                    PairDeviceList.Add(device);
-                }
-                if (pairListDialog == null)
-                {
-                    pairListDialog = new WindowDialogPairList();
-                    pairListDialog.Closed += (s, e) => pairListDialog = null;
-                    pairListDialog.Show();
-                }
-            });
+                PairDeviceList.Add(device);
+            }
+            if (pairListDialog == null)
+            {
+                pairListDialog = new WindowDialogPairList();
+                pairListDialog.Closed += (s, e) => pairListDialog = null;
+                pairListDialog.Show();
+            }
         }
 
         /// <summary>
@@ -372,23 +369,20 @@ namespace ValvaTo
         /// </summary>
         private void AskAcceptMirror(SDKMsgInfo info, string json)
         {
-            AppService.Instance.DispatcherInvoke(() =>
+            var dialog = new WindowDialogYesOrNoCost("", "", "", "");
+            var viewModel = new WindowDialogCostViewModel("投屏请求", info.dev_name ?? info.name, "请求投屏至本机", "接受", "拒绝");
+            dialog.DataContext = viewModel;
+            viewModel.RequestClose += result =>
             {
-                var dialog = new WindowDialogYesOrNoCost("", "", "", "");
-                var viewModel = new WindowDialogCostViewModel("投屏请求", info.dev_name ?? info.name, "请求投屏至本机", "接受", "拒绝");
-                dialog.DataContext = viewModel;
-                viewModel.RequestClose += result =>
+                dialog.Close();
+                FreelinkService.Instance.SdkAcceptMirror(result == ButtonResult.Yes ? 1 : 0, json);
+                if (result == ButtonResult.Yes)
                 {
-                    dialog.Close();
-                    FreelinkService.Instance.SdkAcceptMirror(result == ButtonResult.Yes ? 1 : 0, json);
-                    if (result == ButtonResult.Yes)
-                    {
-                        EventStartCostWorkingArea?.Invoke(this, true);
-                    }
-                };
-                dialog.Topmost = true;
-                dialog.Show();
-            });
+                    EventStartCostWorkingArea?.Invoke(this, true);
+                }
+            };
+            dialog.Topmost = true;
+            dialog.Show();
         }
 
         /// <summary>

@@ -415,7 +415,7 @@ namespace ValvaTo
             pendingFiles = null;
             if (files != null)
             {
-                AppService.Instance.DispatcherInvoke(() => SendFileCmd(SelectItem, files));
+                SendFileCmd(SelectItem, files);
             }
         }
 
