@@ -31,6 +31,8 @@ namespace ValvaTo
                     // MsgWnd 每条消息只读一个路径，一秒内到达的路径合并发送
                     foreach (var path in e.Args)
                     {
+                        // SendMsg 每条消息后关闭连接，下一条前重新连接
+                        if (!client.IsConnect) client.Connecting(MsgServerIp, MsgServerPort);
                         client.SendMsg(101, JsonHelper.ToJson(new[] { path }));
                     }
                 }
