@@ -28,19 +28,23 @@ namespace ValvaTo
                 LogHelper.Info($"获取Banner广告失败：{result.Message}");
                 return new List<BannerAD>();
             }
-            return result.Data
-                .Where(ad => DateTime.TryParse(ad.startTime, out var start) && DateTime.TryParse(ad.endTime, out var end) && DateTime.Now > start && DateTime.Now < end)
-                .OrderBy(ad => ad.sort)
-                .Select(ad => new BannerAD
+            var banners = new List<BannerAD>();
+            foreach (var ad in result.Data.OrderBy(ad => ad.sort))
+            {
+                if (DateTime.TryParse(ad.startTime, out var start) && DateTime.TryParse(ad.endTime, out var end) && DateTime.Now > start && DateTime.Now < end)
                 {
-                    ADUrl = ad.adImg,
-                    JumpUrl = ad.jumpUrl,
-                    Start = DateTime.Parse(ad.startTime),
-                    End = DateTime.Parse(ad.endTime),
-                    BannerType = BannerType.GALRORA,
-                    NATIVEUrlDes = ad.adDesc,
-                })
-                .ToList();
+                    banners.Add(new BannerAD
+                    {
+                        ADUrl = ad.adImg,
+                        JumpUrl = ad.jumpUrl,
+                        Start = start,
+                        End = end,
+                        BannerType = BannerType.GALRORA,
+                        NATIVEUrlDes = ad.adDesc,
+                    });
+                }
+            }
+            return banners;
         }
 
         /// <summary>
