@@ -15,6 +15,8 @@ namespace ValvaTo
             InitializeComponent();
             DataContext = MainViewModel.Instance;
             owner.LocationChanged += Owner_LocationChanged;
+            // The owner lets go of a closed notice, so it is freed and no longer moved.
+            Closed += (s, e) => owner.LocationChanged -= Owner_LocationChanged;
             SyncPosition();
         }
         public void SyncPosition()

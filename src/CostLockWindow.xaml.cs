@@ -197,6 +197,12 @@ namespace ValvaTo
         [DllImport("user32")]
         private static extern bool SetWindowPos(IntPtr hWnd,IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint uFlags);
 
+        [DllImport("user32")]
+        private static extern bool GetKeyboardState(byte[] lpKeyState);
+
+        [DllImport("user32", CharSet = CharSet.Unicode)]
+        private static extern int ToUnicode(uint wVirtKey, uint wScanCode, byte[] lpKeyState, [Out] char[] pwszBuff, int cchBuff, uint wFlags);
+
         private void Grid_PreviewMouseLeftButtonDown_CloseCost(object sender, MouseButtonEventArgs e)
         {
             MainViewModel.Instance.ClostSocket();
@@ -411,8 +417,15 @@ namespace ValvaTo
             Key key = ConverKeyPadNumToKeyboardNum(e.Key);
             int wParam = KeyInterop.VirtualKeyFromKey(key);
             // Only WM_CHAR is forwarded here, with no keydown or keyup, because the password box
-            // needs just the typed character.
-            SendMessage(FreelinkService.hWnd, WM_CHAR, (IntPtr)wParam, 0);
+            // needs just the typed character: the key's character as Shift and Caps Lock make it.
+            // Keys that type none, such as Shift, send nothing.
+            var keyState = new byte[256];
+            var typed = new char[2];
+            if (!GetKeyboardState(keyState) || ToUnicode((uint)wParam, 0, keyState, typed, typed.Length, 0) != 1)
+            {
+                return;
+            }
+            SendMessage(FreelinkService.hWnd, WM_CHAR, typed[0], 0);
         }
         /// <summary>
         /// This always returns 1 whatever the SDK call does. wParam and lParam are narrowed to

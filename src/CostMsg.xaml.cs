@@ -20,6 +20,8 @@ namespace ValvaTo
             InitializeComponent();
             DataContext = MainViewModel.Instance;
             owner.LocationChanged += Owner_LocationChanged;
+            // The owner lets go of a closed notice, so it is freed and no longer moved.
+            Closed += (s, e) => owner.LocationChanged -= Owner_LocationChanged;
             Closed += CostMsg_Closed;
             // Positioning waits for Loaded, so centring uses the Width set below and the laid-out
             // window.

@@ -138,7 +138,7 @@ namespace ValvaTo
             switch ((WinMsg)msg)
             {
                 case WinMsg.WM_ACTIVATE:
-                    int loWord = (int)wParam;
+                    int loWord = (int)wParam & 0xFFFF;
                     WinMsg winMsg = WinMsg.WM_ACTIVATE;
                     SetKeyboardToEnglish((WindowActive)loWord, winMsg.ToString());
                     break;
@@ -246,7 +246,7 @@ namespace ValvaTo
                 for (int i = 0; i < s.Length; i++)
                 {
                     string path = s.GetValue(i).ToString();
-                    if (System.IO.Path.HasExtension(path))
+                    if (!System.IO.Directory.Exists(path))
                     {
                         isFile = true;
                     }

@@ -312,6 +312,12 @@ namespace ValvaTo
                                 });
                             }
                         }
+                        catch (ExternalException exp)
+                        {
+                            // Another program holds the clipboard open; the next poll reads it
+                            // again.
+                            LogHelper.Info($"检测剪切板异常发生异常" + exp.Message + exp.StackTrace);
+                        }
                         catch (Exception exp)
                         {
                             LogHelper.Info($"检测剪切板异常发生异常" + exp.Message + exp.StackTrace);
@@ -868,7 +874,7 @@ namespace ValvaTo
         /// <summary>
         /// 版本升级
         /// </summary>
-        public void CheckUpdate()
+        public async void CheckUpdate()
         {
             try
             {
@@ -877,8 +883,8 @@ namespace ValvaTo
                 // while IsUpdateTip is 1. Any exception is swallowed.
                 if (setting.LastUpdateTime != System.DateTime.Today.ToString("yyyy-MM-dd") && setting.IsUpdateTip == 1)
                 {
-                    // .Result blocks the calling thread until the update check returns.
-                    UpdateEventHandle result = VersionUpdateService.Instance.CheckUpdate().Result;
+                    // Awaited, so the window stays responsive while the server answers.
+                    UpdateEventHandle result = await VersionUpdateService.Instance.CheckUpdate();
                     if (!result.isUpdate)
                         return;
 

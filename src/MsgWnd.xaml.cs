@@ -106,16 +106,23 @@ namespace ValvaTo
                                     Thread.Sleep(1000);
                                     Application.Current?.Dispatcher.Invoke(() =>
                                     {
+                                        // The batch is taken under the lock, since names still
+                                        // arrive on the socket thread.
+                                        string[] names;
+                                        lock (nameList)
+                                        {
+                                            names = nameList.ToArray();
+                                            nameList.Clear();
+                                        }
                                         if (MainViewModel.Instance.VisibilityWifiConnect)
                                         {
                                             LudpService.Instance.ActionC1000("3", !MainViewModel.Instance.VisibilityCosting ? "1" : "2");
-                                            MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem, nameList.ToArray());
+                                            MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem, names);
                                         }
                                         else
                                         {
-                                            MainViewModel.Instance.SetMouseRight(nameList.ToArray());
+                                            MainViewModel.Instance.SetMouseRight(names);
                                         }
-                                        nameList.Clear();
                                     });
                                 });
                             }

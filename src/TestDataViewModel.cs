@@ -40,7 +40,7 @@ namespace ValvaTo
             {
                 if (DeciveList.Count > 200)
                 {
-                    DeciveList.RemoveAt(199);
+                    DeciveList.RemoveAt(DeciveList.Count - 1);
                 }
                 DeciveList.Insert(0,DateTime.Now.ToString("HH:mm:ss:fff")+"--" + e);
             });
@@ -53,7 +53,7 @@ namespace ValvaTo
 
                 if (CmdList.Count > 200)
                 {
-                    CmdList.RemoveAt(199);
+                    CmdList.RemoveAt(CmdList.Count - 1);
                 }
                 if(sender == null)
                     CmdList.Insert(0, DateTime.Now.ToString("HH:mm:ss:fff") + "--"+e);

@@ -51,10 +51,8 @@ namespace ValvaTo.Controls
 
         private void Carousel_Unloaded(object sender, RoutedEventArgs e)
         {
+            // The timer is kept, so loading this control again starts it again.
             _time.Stop();
-            // The timer is dropped on unload, so loading this control again would throw in
-            // Carousel_Loaded.
-            _time = null;
         }
 
         private void Carousel_Loaded(object sender, RoutedEventArgs e)
@@ -71,8 +69,9 @@ namespace ValvaTo.Controls
                 return;
             }
 
-            // Wraps to the first banner after the last; the first tick shows index 1, not 0.
-            if (index == ItemsSource.Count() - 1)
+            // Wraps to the first banner after the last, or when a shorter list has replaced the
+            // banners; the first tick shows index 1, not 0.
+            if (index >= ItemsSource.Count() - 1)
             {
                 index = 0;
             }

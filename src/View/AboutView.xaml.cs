@@ -127,7 +127,7 @@ namespace ValvaTo.View
 
                 long fileSize = 0;
                 // fileSize is filled by reference; an empty or null list ends the drop without
-                // sending and without resetting the drag visuals.
+                // sending.
                 List<string>? list = FilePropertyHelper.GetFileList(files.ToList(), ref fileSize);
                 if (list == null || list.Count == 0)
                 {
@@ -136,18 +136,20 @@ namespace ValvaTo.View
 
                 // The original dropped paths are sent, not the list returned by GetFileList.
                 MainViewModel.Instance.SendFileCmd(MainViewModel.Instance.SelectItem, files);
-                // Puts back the idle look that borderDrop_DragOver swapped out; DragLeave does not
-                // fire after a drop, so it has to be done here.
+            }
+            catch (Exception exp)
+            {
+                LogHelper.Error("文件传输异常： " + exp.Message);
+            }
+            finally
+            {
+                // Puts back the idle look that borderDrop_DragOver swapped out, whatever the drop
+                // held; DragLeave does not fire after a drop, so it has to be done here.
                 butUpFile.IsHitTestVisible = true;
                 butUpFile.Content = "点击上传";
                 textUpFile.Visibility = Visibility.Visible;
                 borderDrop.Stroke = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#C3D0FF"));
                 imageUpload.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri("/ValvaTo;component/Resource/Images/buttonUpload.png", UriKind.RelativeOrAbsolute));
-
-            }
-            catch (Exception exp)
-            {
-                LogHelper.Error("文件传输异常： " + exp.Message);
             }
         }
 

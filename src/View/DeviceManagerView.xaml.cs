@@ -98,10 +98,12 @@ namespace ValvaTo.View
                                 adJumpUrl = item.jumpUrl;
                                 break;
                             }
-                            // Runs for each item whose time window does not contain now, before
-                            // any later item is tried.
-                            CloseADAction?.Invoke();
                         }
+                    }
+                    // Runs once when the adverts are there but none's time window contains now.
+                    if (adResult.Data.Count > 0 && string.IsNullOrEmpty(adFilePath))
+                    {
+                        CloseADAction?.Invoke();
                     }
                 }
                 else

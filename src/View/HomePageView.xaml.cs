@@ -31,10 +31,10 @@ namespace ValvaTo.View
 
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
+            // PreviewTextInput runs before the character is inserted, so a disallowed one is
+            // only kept out; what the user typed before stays.
             if (!IsTextAllowed(e.Text))
             {
-                tbCode.Text = tbCode.Text.Remove(tbCode.Text.Length - 1);
-                tbCode.CaretIndex = tbCode.Text.Length;
                 e.Handled = true;
             }
             else

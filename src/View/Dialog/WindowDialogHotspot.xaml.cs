@@ -33,9 +33,10 @@ namespace ValvaTo.View.Dialog
 
         private void WindowDialogHotspot_Loaded(object sender, RoutedEventArgs e)
         {
-            // Wi-Fi QR payload with fixed WPA2 security; an SSID or password containing ';', ':'
-            // or '\' is not escaped and will be misread by the scanner.
-            var content = $"WIFI:S:{_ssid};P:{_password};T:WPA2;";
+            // Wi-Fi QR payload with fixed WPA2 security; '\', ';', ',', ':' and '"' in the SSID
+            // or password are escaped with a backslash so the scanner reads them as they are.
+            string Escape(string text) => System.Text.RegularExpressions.Regex.Replace(text, @"[\\;,:""]", @"\$0");
+            var content = $"WIFI:S:{Escape(_ssid)};P:{Escape(_password)};T:WPA2;";
             var LogoPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "Resource\\Images\\icon_QR_88.png";
             // 312 by 312 matches the Image size in the XAML, so the code is not rescaled.
             var bitmap = QRCoderHelper.CreateQRCode(content, 312, 312, LogoPath);

@@ -410,6 +410,7 @@ namespace ValvaTo.ViewModel.Settings
         }
         private void LogoutCallback(int errorCode)
         {
+            AccountDto = null;
             HeadPortrait1Path = string.Empty;
             UserName = NOT_LOGIN;
             ShowMemeber = Visibility.Hidden;
