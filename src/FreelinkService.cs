@@ -122,7 +122,7 @@ namespace ValvaTo
             TaskCompletionSource<int> ts = new TaskCompletionSource<int>(TaskCreationOptions.RunContinuationsAsynchronously);
             Task.Run(() =>
             {
-                int result = Instance.SdkDestorySmlInterface();
+                int result = SdkDestorySmlInterface();
                 ts.TrySetResult(result);
             });
             return ts.Task;
@@ -290,8 +290,8 @@ namespace ValvaTo
 			// 重试次数
 			for (int i = 0; i < 10; i++)
 			{
-				// Up to 10 attempts 500 ms apart, about five seconds in all. Access that is not
-				// granted still returns true, since only exceptions trigger a retry.
+				// Up to 10 attempts 500 ms apart, about five seconds in all; only exceptions trigger a
+				// retry. Access or a radio state that is not granted returns false.
 				try
 				{
 					// 获取所有设备的无线电访问权限
@@ -310,13 +310,17 @@ namespace ValvaTo
 						{
 							// 把蓝牙的无线电设备对象设置为开启
 							var openAccess = await bluetoothRadio.SetStateAsync(RadioState.On);
+							if (openAccess != RadioAccessStatus.Allowed)
+							{
+								return false;
+							}
 						}
 
 						bluetoothRadio = null;
 					}
 
 					// 返回成功
-					return true;
+					return accessStatus == RadioAccessStatus.Allowed;
 				}
 				catch (Exception)
 				{
@@ -614,8 +618,9 @@ namespace ValvaTo
 			IntPtr ptr = Marshal.AllocHGlobal(bytes.Length);
 			Marshal.Copy(bytes, 0, ptr, bytes.Length);
 			
-			// The unmanaged buffer is not freed here, so ownership rests with the native call.
+			// The native call takes the data during the call; the buffer is freed after it.
 			int result = FreelinkPlus.SdkSendUserData(mSdkInstance, ptr, bytes.Length, socketId);
+			Marshal.FreeHGlobal(ptr);
 			return result;
 		}
 
@@ -643,6 +648,7 @@ namespace ValvaTo
 			Marshal.Copy(data, 0, ptr, length);
 
 			int result = FreelinkPlus.SdkSendTcpData(mSdkInstance, ptr, length, socketId);
+			Marshal.FreeHGlobal(ptr);
 			return result;
 		}
 

@@ -562,11 +562,11 @@ namespace ValvaTo.Model
                     {
                         //智投
                         var deviceCheckResult = await this.ConnectToTVByTransData(fileTransPort, fileTransControlPort, pcIPAddress, deviceId, cts);
-                        // A failed state check is not returned as a failure; the method still
-                        // reports success at the end.
-                        if (deviceCheckResult.Success)
+                        // A failed state check fails the connect, since the TV's ports are not
+                        // known without it.
+                        if (!deviceCheckResult.Success)
                         {
-                            return CastResult.BuildSuccess<bool>(true);
+                            return CastResult.BuildFailure<bool>(deviceCheckResult.Message, deviceCheckResult.Code);
                         }
                     }
                     else
@@ -777,6 +777,11 @@ namespace ValvaTo.Model
                     // The requested size comes from the capture info, while capture itself is
                     // started with a fixed 1920 by 1080.
                     var res = await m_CastService.StartCast(deviceId, this.deviceMac, infp.width, infp.height, 30, 40, castQuality.CaptureQuality, cancellationToken);
+                    // Capture starts only once the TV has taken the start.
+                    if (!res.Success)
+                    {
+                        return false;
+                    }
                     m_CastService.StartCaptureScreen(castQuality.CaptureQuality, 1920, 1080);
                     m_CastService.StartCaptureAudio();
                 }

@@ -281,7 +281,7 @@ namespace ValvaTo.Services
             // Both the installer and the rescan are packed into one cmd "/c" string, so cmd's exit
             // code, not a separate check per step, decides which debug message is written. Double
             // quotes are stripped from the path first so it cannot end the quoted argument early.
-            process.StartInfo.Arguments = "/c " + windowsPath + "\\System32\\InfDefaultInstall.exe \"" + safeDriverFile + "\"\n /c devcon rescan";
+            process.StartInfo.Arguments = "/c " + windowsPath + "\\System32\\InfDefaultInstall.exe \"" + safeDriverFile + "\" & devcon rescan";
             process.Start();
 
             // Standard output and error are redirected, so they are drained asynchronously before

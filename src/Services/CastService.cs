@@ -513,6 +513,11 @@ namespace ValvaTo.Services
                     this.haveCallStop = true;
                     tcpClient.Stop();
                 }
+                else
+                {
+                    // Already closed: no close event will come to end the wait.
+                    this.stopTcpClientCTS.TrySetResult(true);
+                }
 
                 bool result = await this.stopTcpClientCTS.Task.ConfigureAwait(false);
                 this.stopTcpClientCTS = null;
@@ -769,7 +774,7 @@ namespace ValvaTo.Services
 
                 this.startCastCTS = new TaskCompletionSource<StartCastResponse>(TaskCreationOptions.RunContinuationsAsynchronously);
 
-                if (cancellationToken != default(CancellationToken)) cancellationToken.Register(() => { });
+                if (cancellationToken != default(CancellationToken)) cancellationToken.Register(() => { this.startCastCTS?.TrySetCanceled(); });
 
                 StartCastRequest request = new StartCastRequest
                 {

@@ -80,7 +80,7 @@ public class GALRORALoginService : LoginServiceBase
                         qrCodeVerify?.Invoke(qrCodeResult.Data.state);
                         // TrySetResult only takes the first state; later states reach the UI
                         // through qrCodeVerify alone.
-                        loginCompleteCTS.TrySetResult(qrCodeResult.Data.state);
+                        loginComplete.TrySetResult(qrCodeResult.Data.state);
                     }
                     else if (qrCodeResult.Data.state == QRCodeVerifyState.LogingIn)
                     {
@@ -89,7 +89,7 @@ public class GALRORALoginService : LoginServiceBase
                     else if (qrCodeResult.Data.state == QRCodeVerifyState.LoginSuccess)
                     {
                         qrCodeVerify?.Invoke(qrCodeResult.Data.state);
-                        loginCompleteCTS.TrySetResult(qrCodeResult.Data.state);
+                        loginComplete.TrySetResult(qrCodeResult.Data.state);
 
                         // Copies the verify payload into an AccountDto by a JSON round trip, so
                         // only fields whose names match carry over.
@@ -104,12 +104,12 @@ public class GALRORALoginService : LoginServiceBase
                     else if (qrCodeResult.Data.state == QRCodeVerifyState.LoginFailure)
                     {
                         qrCodeVerify?.Invoke(qrCodeResult.Data.state);
-                        loginCompleteCTS.TrySetResult(qrCodeResult.Data.state);
+                        loginComplete.TrySetResult(qrCodeResult.Data.state);
                     }
                     else if (qrCodeResult.Data.state == QRCodeVerifyState.QRCodeExpired)
                     {
                         qrCodeVerify?.Invoke(qrCodeResult.Data.state);
-                        loginCompleteCTS.TrySetResult(qrCodeResult.Data.state);
+                        loginComplete.TrySetResult(qrCodeResult.Data.state);
                         break;
                     }
                 }
@@ -131,7 +131,7 @@ public class GALRORALoginService : LoginServiceBase
 
         // Returns once the first terminal or NotLogin state arrives, while polling may go on, or
         // once polling ends by cancellation or timeout.
-        await loginCompleteCTS.Task;
+        await loginComplete.Task;
         return null;
     }
 

@@ -73,7 +73,12 @@ namespace ValvaTo.Services
         {
             try
             {
-                NativeMethods.ShellExecute(IntPtr.Zero, "open", setupFilePath, args, "", ShowCommands.SW_SHOWNORMAL);
+                // 32 or less means the installer did not start, so the app stays open.
+                if ((long)NativeMethods.ShellExecute(IntPtr.Zero, "open", setupFilePath, args, "", ShowCommands.SW_SHOWNORMAL) <= 32)
+                {
+                    LogHelper.Info("打开升级文件失败:" + setupFilePath);
+                    return;
+                }
 
                 MainViewModel.Instance.SystemExit(() => {
                     System.Threading.Thread.Sleep(0);
@@ -108,7 +113,10 @@ namespace ValvaTo.Services
         public Task<(DownloadTaskState taskState, string msg)> DownloadToFile(string url, string fileName, IProgress<long> progress, CancellationToken ct)
         {
             var downloadFolder = ServiceSystem.AppFolder + @"\Installs";
-            var filename = Path.GetFileName(url);
+            // The file name of the URL's path without its query, or the caller's where the path
+            // ends in none.
+            var filename = Path.GetFileName(url.Split('?', '#')[0]);
+            if (string.IsNullOrEmpty(filename)) filename = fileName;
             return Task.Run(async () =>
             {
                 try

@@ -55,6 +55,10 @@ namespace ValvaTo.Tests
             Assert.True((await cast.PrepareCast(DevId, "MAC", "10.0.0.2", 8002, 8001, Soon())).Success);
 
             Assert.Equal(new[] { (16, 0), (17, 220), (17, 26), (17, 203) }, Enumerable.Range(0, 4).Select(i => tv.Next()).Select(f => ((int)f.type, (int)f.body["cmd"])));
+
+            tv.Reply = (t, b) => null;
+            var start = await cast.StartCast(DevId, "MAC", 1920, 1080, 30, 40, CaptureQuality.High, new CancellationTokenSource(TimeSpan.FromSeconds(1)).Token).WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(CastResultCode.Common_Cancel, start.Code);
         }
 
         [Fact]
@@ -116,6 +120,7 @@ namespace ValvaTo.Tests
             Assert.True(callbacks.TryTake(out int gone, TimeSpan.FromSeconds(5)));
             Assert.Equal(1, gone);
             await tv.Closed.Task.WaitAsync(TimeSpan.FromSeconds(5));
+            Assert.True(await cast.StopTcpClient().WaitAsync(TimeSpan.FromSeconds(5)));
         }
 
         [Fact]

@@ -111,6 +111,9 @@ namespace ValvaTo.Tests
             Assert.Equal(DownloadTaskState.Finished, state);
             Assert.Equal(installer, File.ReadAllBytes(path));
             Assert.Equal(installer.Length, steps.Last);
+
+            var (_, queried) = await VersionUpdateService.Instance.DownloadToFile(check.UpdateInfo.downloadUrl + "?channel=2", check.UpdateInfo.appName, new Steps(), CancellationToken.None);
+            Assert.EndsWith("ValvaToSetup.exe", queried);
         }
 
         [Fact]

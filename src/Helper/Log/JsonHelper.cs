@@ -173,7 +173,7 @@ namespace ValvaTo.Helper.Log
 			public override object ReadJson(JsonReader reader, Type objectType, object existingValue,
 				JsonSerializer serializer)
 			{
-				return serializer.Deserialize(reader);
+				return serializer.Deserialize(reader, objectType);
 			}
 
 			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)

@@ -164,7 +164,8 @@ namespace ValvaTo.Helper.Sockket
 				catch (SocketException ex)
 				{
 					// WSA 10054 is a connection reset and 10060 is a timeout. Both end the loop.
-					// Other socket errors are logged and the read is retried.
+					// Other socket errors are logged and end it too, since the connection is
+					// broken and a message read in part can't be resumed.
 					if (ex.ErrorCode == 10054 || ex.ErrorCode == 10060)//当前客户端强行断开连接则退出死循环
 					{
 						handler.Shutdown(SocketShutdown.Both);
@@ -177,12 +178,16 @@ namespace ValvaTo.Helper.Sockket
 					{
 						Trace.WriteLine("SocketServer MsgReceive error " + ex.ToString());
 						LogHelper.Error("SocketServer MsgReceive error " + ex.ToString());
+						handler.Close();
+
+						break;
 					}
 				}
 				catch (Exception ex)
 				{
 					Trace.WriteLine("SocketServer MsgReceive error " + ex.ToString());
 					LogHelper.Error("SocketServer MsgReceive error " + ex.ToString());
+					handler.Close();
 
 					break;
 				}

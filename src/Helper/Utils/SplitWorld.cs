@@ -20,13 +20,13 @@ namespace ValvaTo.Helper.Utils
 
 			int length = 0;
 			// ASCIIEncoding turns every non-ASCII character into '?' (63), so that byte is counted
-			// twice. For example, "a中" has length 3.
+			// twice unless the text holds a real '?' there. For example, "a中" has length 3.
 			System.Text.ASCIIEncoding Unicode = new System.Text.ASCIIEncoding();
 			byte[] bytes = Unicode.GetBytes(str);
 
 			for (int i = 0; i <= bytes.Length - 1; i++)
 			{
-				if (bytes[i] == 63)
+				if (bytes[i] == 63 && str[i] != '?')
 					length++;
 				length++;
 			}

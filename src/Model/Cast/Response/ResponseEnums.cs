@@ -2,8 +2,8 @@ namespace ValvaTo.Model.Cast.Response
 {
     public enum CheckBtPaireState
     {
-        NotPaired = 0,
-        IsPaired = 1,
+        IsPaired = 0,
+        NotPaired = 1,
     }
 
     /// <summary>
