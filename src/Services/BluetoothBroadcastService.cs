@@ -103,16 +103,18 @@ public class BluetoothBroadcastService
             // 生成 UUID
             Guid advertisementUUID = new Guid(broadcastHexString);
 
-            // Only the reference is dropped here. The previous provider is not stopped in this
-            // block, and its StatusChanged subscription stays attached.
+            // The previous provider stops advertising and loses its StatusChanged handler before
+            // its reference is dropped.
             if (serviceProvider != null)
             {
                 try
                 {
                     AppService.Instance.TraceWriteline($"蓝牙停止广播");
 
+                    serviceProvider.AdvertisementStatusChanged -= ServiceProvider_AdvertisementStatusChanged;
                     if (serviceProvider.AdvertisementStatus == GattServiceProviderAdvertisementStatus.Started)
                     {
+                        serviceProvider.StopAdvertising();
                     }
                 }
                 catch (Exception ex)
@@ -359,6 +361,7 @@ public class BluetoothBroadcastService
                     var dataSend = Marshal.AllocHGlobal(finalPack.Length);
                     Marshal.Copy(finalPack, 0, dataSend, finalPack.Length);
                     await this.SendBleCommonData(response.cmd, finalPack);
+                    Marshal.FreeHGlobal(dataSend);
                     System.Threading.Thread.Sleep(50);
                 }
                 else
@@ -378,6 +381,7 @@ public class BluetoothBroadcastService
                     var dataSend = Marshal.AllocHGlobal(finalPack.Length);
                     Marshal.Copy(finalPack, 0, dataSend, finalPack.Length);
                     await this.SendBleCommonData(response.cmd, finalPack);
+                    Marshal.FreeHGlobal(dataSend);
                     break;
                 }
             }
@@ -462,10 +466,11 @@ public class BluetoothBroadcastService
 
             // After 35 s the normal advertisement is restarted with the parameters saved by the
             // last BroadcastWithRetry. If the token is cancelled, the continuation still runs,
-            // because ContinueWith runs for canceled antecedents by default. The publisher created
-            // here is not stopped in this method.
+            // because ContinueWith runs for canceled antecedents by default. The beacon publisher
+            // created here is stopped first.
             await Task.Delay(35000,token).ContinueWith(t=> 
             {
+                publisher.Stop();
                 BroadcastWithRetry(_apStarted, _ip, _port, _mac, _sdkVersion, _peripheralRole, _mode,3);
             });
         }

@@ -11,7 +11,7 @@ namespace ValvaTo.Services
         private Action<string> bluetoothSocketMessageAction;
         private List<Guid> serviceUuidList;
         private Guid currentServiceId = Guid.Empty;
-        public BluetoothRfcommManage()
+        public BluetoothRfcommManage() : this(null)
         {
         }
 

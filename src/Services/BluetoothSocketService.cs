@@ -64,16 +64,19 @@ namespace ValvaTo.Services
             AppService.Instance.TraceWriteline("蓝牙开启，结果：" + isEnable);
             LogHelper.Info("蓝牙开启，结果：" + isEnable); 
 
-            rfcommProvider = await RfcommServiceProvider.CreateAsync(RfcommServiceId.FromUuid(serviceId));
-            // Create a listener for this service and start listening
-            socketListener = new StreamSocketListener();
-            socketListener.ConnectionReceived += SocketListener_ConnectionReceived;
-            socketListener.BindServiceNameAsync(rfcommProvider.ServiceId.AsString(), SocketProtectionLevel.BluetoothEncryptionAllowNullAuthentication);
-            AppService.Instance.TraceWriteline("serviceId = " + rfcommProvider.ServiceId.AsString());
-            LogHelper.Info("serviceId = " + rfcommProvider.ServiceId.AsString()); 
-
+            // With Bluetooth off the provider can't be made; that failure is logged below like a
+            // failed advertisement, so the other services still start.
             try
             {
+                rfcommProvider = await RfcommServiceProvider.CreateAsync(RfcommServiceId.FromUuid(serviceId));
+                // Create a listener for this service and start listening
+                socketListener = new StreamSocketListener();
+                socketListener.ConnectionReceived += SocketListener_ConnectionReceived;
+                // Bound before advertising starts, so a connection finds the listener.
+                await socketListener.BindServiceNameAsync(rfcommProvider.ServiceId.AsString(), SocketProtectionLevel.BluetoothEncryptionAllowNullAuthentication);
+                AppService.Instance.TraceWriteline("serviceId = " + rfcommProvider.ServiceId.AsString());
+                LogHelper.Info("serviceId = " + rfcommProvider.ServiceId.AsString()); 
+
                 rfcommProvider.StartAdvertising(socketListener, true);
                 AppService.Instance.TraceWriteline("蓝牙 socket 初始化成功");
                 LogHelper.Info("蓝牙 socket 初始化成功"); 

@@ -104,7 +104,7 @@ namespace ValvaTo.Services
 
             // The watcher being null is what marks the service as stopped, so this block runs only
             // once until StopWatcher clears it again. Because the method is async void, the caller
-            // cannot await it or catch the exception thrown below.
+            // cannot await it, so a publisher that does not start is logged, not thrown.
             if (_deviceWatcher == null)
             {
                 if (_publisher == null)
@@ -119,11 +119,12 @@ namespace ValvaTo.Services
                 LogHelper.Info($" _publisher 启动成功");
                 System.Diagnostics.Trace.WriteLine($" _publisher 启动成功");
 
-                // Start can return without the publisher reaching Started. Throwing here leaves
+                // Start can return without the publisher reaching Started. Returning here leaves
                 // the watcher null, so a later call will try again.
                 if (_publisher.Status != WiFiDirectAdvertisementPublisherStatus.Started)
                 {
-                    throw new Exception("Failed to start advertisement.");
+                    LogHelper.Info("Failed to start advertisement.");
+                    return;
                 }
 
                 // Removing the handler before adding it keeps repeated starts from attaching it
@@ -189,9 +190,9 @@ namespace ValvaTo.Services
                 publishStopCompleteCTS = null;
                 LogHelper.Info($"停止 Android Publisher End");
 
-                // DeviceWatcher.Stop is only valid on a running watcher. An already stopped
-                // watcher skips straight to being dropped, with its handlers left attached.
-                if (_deviceWatcher.Status != DeviceWatcherStatus.Stopped)
+                // DeviceWatcher.Stop is only valid on a running watcher. An already stopped or
+                // aborted watcher skips straight to being dropped, with its handlers left attached.
+                if (_deviceWatcher.Status == DeviceWatcherStatus.Started || _deviceWatcher.Status == DeviceWatcherStatus.EnumerationCompleted)
                 {
                     stopWatcherCompleteCTS = new TaskCompletionSource();
                     LogHelper.Info($"停止 Android DeviceWatcher Begin");
@@ -400,7 +401,7 @@ namespace ValvaTo.Services
         {
             // The SSID is read before the radios go off, because afterwards there is no connected
             // network to read it from.
-            string connectWifi = NativeWifi.EnumerateConnectedNetworkSsids().FirstOrDefault().ToString();
+            string connectWifi = NativeWifi.EnumerateConnectedNetworkSsids().FirstOrDefault()?.ToString();
 
             foreach (InterfaceInfo interfaceInformation in NativeWifi.EnumerateInterfaces())
             {
@@ -418,9 +419,10 @@ namespace ValvaTo.Services
                     NativeWifi.TurnOnInterfaceRadio(interfaceInformation.Id);
                     await Task.Delay(2000);
 
-                    // This polls until the saved SSID reappears. It returns after reconnecting the
-                    // first interface, so any further interfaces are not cycled.
-                    while (true)
+                    // This polls once a second, for at most 30 seconds, until the saved SSID
+                    // reappears. It returns after reconnecting the first interface, so any further
+                    // interfaces are not cycled.
+                    for (int tries = 0; tries < 30; tries++)
                     {
                         foreach (AvailableNetworkPack network in NativeWifi.EnumerateAvailableNetworks())
                         {
@@ -430,6 +432,7 @@ namespace ValvaTo.Services
                                 return;
                             }
                         }
+                        await Task.Delay(1000);
                     }
 
                 }

@@ -206,24 +206,24 @@ namespace ValvaTo.Services
                 LogHelper.Info("检查网络状态：有无线网卡");
                 WiFiStatus.WlanInterface = true;
             }
-            // Connection and radio state are matched in Chinese only, so on other languages these
-            // flags stay false.
-            if (wlanInfo.Contains("状态"))
-                if (wlanInfo.Contains("已连接"))
+            // Connection and radio state are matched in Chinese and English; on other languages
+            // these flags stay false.
+            if (wlanInfo.Contains("状态") || wlanInfo.Contains("State"))
+                if (wlanInfo.Contains("已连接") || wlanInfo.Contains(": connected"))
                 {
                     WiFiStatus.WlanState = true;
                     WiFiStatus.WlanRadio = true;
                 }
-                else if (wlanInfo.Contains("已断开连接"))
+                else if (wlanInfo.Contains("已断开连接") || wlanInfo.Contains(": disconnected"))
                 {
                     WiFiStatus.WlanState = false;
-                    if (wlanInfo.Contains("无线电状态"))
+                    if (wlanInfo.Contains("无线电状态") || wlanInfo.Contains("Radio status"))
                     {
-                        if (wlanInfo.Contains("软件 开"))
+                        if (wlanInfo.Contains("软件 开") || wlanInfo.Contains("Software On"))
                         {
                             WiFiStatus.WlanRadio = true;
                         }
-                        else if (wlanInfo.Contains("软件 关"))
+                        else if (wlanInfo.Contains("软件 关") || wlanInfo.Contains("Software Off"))
                         {
                             WiFiStatus.WlanRadio = false;
                         }
@@ -239,7 +239,7 @@ namespace ValvaTo.Services
         {
             try
             {
-                var pProcess = new Process
+                using var pProcess = new Process
                 {
                     StartInfo =
                     {

@@ -58,7 +58,7 @@ namespace ValvaTo.Services
             // 设置缓冲区大小 10 MB
             listener.Client.ReceiveBufferSize = 10 * 1024 * 1024; 
             listener.Client.SetSocketOption(
-                SocketOptionLevel.Socket,
+                SocketOptionLevel.IP,
                 SocketOptionName.IpTimeToLive,
                 true);
             // The receive loop runs outside any measuring window too. Packets that arrive between

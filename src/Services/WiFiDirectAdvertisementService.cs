@@ -203,6 +203,15 @@ public class WiFiDirectAdvertisementService
             mySSID = ssid;
             myPassword = password;
             Trace.WriteLine("开始 IOS 热点");
+            // A publisher from an earlier start is stopped and let go before it is replaced.
+            if (_publisher != null)
+            {
+                _publisher.StatusChanged -= _publisher_StatusChanged;
+                if (_publisher.Status == WiFiDirectAdvertisementPublisherStatus.Started)
+                {
+                    _publisher.Stop();
+                }
+            }
             _publisher = new WiFiDirectAdvertisementPublisher();
             _publisher.StatusChanged += _publisher_StatusChanged;
             _listener = new WiFiDirectConnectionListener();
@@ -218,7 +227,7 @@ public class WiFiDirectAdvertisementService
 
             _publisher.Start();
             // The status is read right after Start(). Returning false here does not stop the
-            // publisher or detach its handlers.
+            // publisher or detach its handlers; StopAdvertise or the next start does.
             if (_publisher.Status == WiFiDirectAdvertisementPublisherStatus.Started)
             {
                 LogHelper.Info($"通过享屏启动 p2p 网络成功，ssid:{ssid}");
@@ -343,7 +352,8 @@ public class WiFiDirectAdvertisementService
 
     /// <summary>
     /// Waits at most 10 seconds for tethering to stop. A timeout or error is logged and swallowed,
-    /// and the handlers are still detached afterwards, where StartAdvertiseHostspot attached them.
+    /// and the publisher is still stopped and the handlers detached afterwards, where
+    /// StartAdvertiseHostspot started and attached them.
     /// </summary>
     public async Task StopAdvertise()
     {
@@ -362,6 +372,10 @@ public class WiFiDirectAdvertisementService
         if (_publisher != null)
         {
             _publisher.StatusChanged -= _publisher_StatusChanged;
+            if (_publisher.Status == WiFiDirectAdvertisementPublisherStatus.Started)
+            {
+                _publisher.Stop();
+            }
         }
         if (_listener != null)
         {

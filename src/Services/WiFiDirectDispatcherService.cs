@@ -97,9 +97,10 @@ namespace ValvaTo.Services
 
             CurrentDeviceType = deviceType;
 
-            // The guard loop runs on a dedicated thread for the life of the process and never
-            // exits; it blocks on manualResetEventSlim, so StartPauseGuard(true) parks it and
-            // ReceiveBLEMAc or StartPauseGuard(false) wakes it.
+            // The guard loop runs on a dedicated background thread for the life of the process and
+            // never exits; it blocks on manualResetEventSlim, so StartPauseGuard(true) parks it and
+            // ReceiveBLEMAc or StartPauseGuard(false) wakes it. Being a background thread, it
+            // does not keep the process alive at exit.
             Thread thread = new Thread(new ThreadStart(async () =>
             {
                 while (true)
@@ -130,6 +131,7 @@ namespace ValvaTo.Services
                     Thread.Sleep(2000);
                 }
             }));
+            thread.IsBackground = true;
             thread.Start();
         }
 
@@ -478,12 +480,12 @@ namespace ValvaTo.Services
                     var connecTask = deviceWatcherService.ConnectToDevice(discoveredDevice, deviceToken);
                     var isRefuse = false; // 判断连接中取消是否为拒绝连接
                     // This registration is never disposed; when the PC side cancels during connect
-                    // it sets isRefuse, and the timeout path below uses that to return code 6
-                    // instead of 2.
+                    // it sets isRefuse and ends the connect wait, and the timeout path below uses
+                    // that to return code 6 instead of 2.
                     deviceToken.Register(() =>
                     {
                         isRefuse = true;
-                        deviceWatcherCompeleteCTS?.TrySetCanceled();
+                        deviceWatcherConnectDeviceCTS?.TrySetCanceled();
                     });
 
                     // The connect task and the timeout TCS race; whichever finishes first decides
@@ -800,7 +802,8 @@ namespace ValvaTo.Services
                     return BizResult.BuildSuccess(false, 3);
                 }
 
-                if (CurrentDeviceType == DeviceType.IOS)
+                // Apple devices, and None as in the guard loop, take the iOS checks.
+                if (CurrentDeviceType == DeviceType.None || CurrentDeviceType == DeviceType.IOS || CurrentDeviceType == DeviceType.iPad)
                 {
                     LogHelper.Info("iOS 模式下判断 wfd 状态");
                     var upResult = NetworkInterfaceService.HaveWiFiDirect();
