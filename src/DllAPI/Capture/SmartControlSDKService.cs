@@ -88,11 +88,13 @@ namespace ValvaTo.DllAPI.Capture
             {
                 return false;
             }
-            // The unmanaged copy is made because the native call takes a raw pointer.
+            // The unmanaged copy is made because the native call takes a raw pointer; it is freed
+            // once the call returns.
             IntPtr ptr = Marshal.AllocHGlobal(data.Length);
             Marshal.Copy(data, 0, ptr, data.Length);
             LogHelper.Info("Decoder");
             int result = SmartControlSDK.Decoder(ptr, data.Length);
+            Marshal.FreeHGlobal(ptr);
             LogHelper.Info("Decoder Result:" + result.ToString());
             return result == 0;
         }
@@ -229,6 +231,7 @@ namespace ValvaTo.DllAPI.Capture
             Marshal.Copy(data, 0, ptr, dataLength);
             // 解码
             int result = SmartControlAudioSDK.Decoder(ptr, dataLength);
+            Marshal.FreeHGlobal(ptr);
 
             return result == 0;
         }

@@ -58,6 +58,8 @@ public partial class CastDesktopView : Window, IRecipient<StopPCCastEvent>,
         timer = new System.Windows.Threading.DispatcherTimer();
         timer.Interval = TimeSpan.FromSeconds(10);
         timer.Tick += Timer_Tick;
+        // A closed window's countdown stops, so it no longer touches the window.
+        Closed += (s, e) => timer.Stop();
         isFirst = true;
     }
 
@@ -81,7 +83,7 @@ public partial class CastDesktopView : Window, IRecipient<StopPCCastEvent>,
         Top = Top;
         // Pins the tab to the right edge of the work area, with its button flush against that
         // edge. Top is left as it was.
-        Left = SystemParameters.WorkArea.Width - btnChange.Width;
+        Left = SystemParameters.WorkArea.Right - btnChange.Width;
         Topmost = true;
     }
 

@@ -1124,13 +1124,15 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
             windowRatio = width / (double)height;
             windowWidth = GetTrueHeight(windowHeight) + topLayoutPanel.Height + bottomChildTableLayoutPanel.Height;
             // If the vertical extent exceeds the work area, it is reduced to the work area minus
-            // 10 px and the bars, and the horizontal extent is recomputed from the ratio.
+            // 10 px, the horizontal extent is recomputed from the video part by the ratio, and
+            // the bars are counted in the vertical extent again.
             if (windowWidth > Screen.PrimaryScreen!.WorkingArea.Height)
             {
                 windowWidth = Screen.PrimaryScreen.WorkingArea.Height - HTLEFT;
                 windowWidth -= topLayoutPanel.Height;
                 windowWidth -= bottomChildTableLayoutPanel.Height;
                 windowHeight = Convert.ToInt32(windowWidth * windowRatio);
+                windowWidth += topLayoutPanel.Height + bottomChildTableLayoutPanel.Height;
             }
             return (windowHeight, windowWidth);
         }
@@ -1664,6 +1666,13 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     /// </summary>
     public void Receive(CmdEvent.Device_Init_Event message)
     {
+        // Delivered on a worker thread, the whole handler runs on the UI thread, since it sets the
+        // controls and the WPF lock window.
+        if (InvokeRequired)
+        {
+            Invoke(() => Receive(message));
+            return;
+        }
         // The window becomes visible in the taskbar and Alt+Tab once a device is initialised.
         WindowsAPIHelper.ShowInTaskBarAndAltTab(Handle);
         //根据投屏的窗口类型计算窗口需要存在的 width 和 Height
@@ -1916,6 +1925,9 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
                 if (windowDialogYesOrNoCost != null)
                 {
                     windowDialogYesOrNoCost.Close();
+                    // Forgotten as CastWindow_RequestClose does, so the next close click opens a
+                    // new dialog.
+                    windowDialogYesOrNoCost = null;
                 }
                 Left = 5000;
                 LogHelper.Info($"接收到退出投屏窗口的消息，设置窗口位置：{Left}");

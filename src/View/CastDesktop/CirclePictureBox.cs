@@ -30,7 +30,7 @@ namespace ValvaTo.View.CastDesktop
             get { return _circle; }
             set
             {
-                // Only true rebuilds the elliptical Region. False just records the flag.
+                // True rebuilds the elliptical Region; false takes it away, back to a rectangle.
                 if (value) //设置为椭圆形按钮
                 {
                     GraphicsPath gp = new GraphicsPath();
@@ -38,6 +38,10 @@ namespace ValvaTo.View.CastDesktop
                     this.Region = new Region(gp);
                     this.BorderStyle = BorderStyle.None;
                     this.Invalidate();
+                }
+                else
+                {
+                    this.Region = null;
                 }
                 _circle = value;
             }
@@ -52,7 +56,8 @@ namespace ValvaTo.View.CastDesktop
             set
             {
                 _circleSize = value;
-                Circle = true;
+                // The shape is rebuilt at the new size, as it was set.
+                Circle = _circle;
             }
         }
         protected override void OnPaint(PaintEventArgs pe)

@@ -140,6 +140,7 @@ namespace ValvaTo.View.CastDesktop
         }
         protected override void OnResize(EventArgs eventargs)
         {
+            base.OnResize(eventargs);
             // The whole panel is repainted so the shadow bitmap is rebuilt at the new size.
             this.Invalidate();
         }

@@ -21,12 +21,12 @@ namespace ValvaTo.View.CastDesktop
             if (shadowBmp == null || shadowBmp.Size != Size)
             {
                 shadowBmp?.Dispose();
-                shadowBmp = new Bitmap(e.ClipRectangle.Width, e.ClipRectangle.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
+                shadowBmp = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
             }
+            // The shadow follows the panel's edge, whatever part of it is being repainted.
             using (GraphicsPath path = new GraphicsPath())
             {
-                path.AddRectangle(new Rectangle(e.ClipRectangle.Left, e.ClipRectangle.Top,
-                                                e.ClipRectangle.Width, e.ClipRectangle.Height));//添加一个矩形区域
+                path.AddRectangle(new Rectangle(0, 0, Width, Height));//添加一个矩形区域
                 // With intensity 100 and width 60, baseStep is 100/60/30 ≈ 0.056. Alpha rises from
                 // 0 on the 60-pixel stroke to about 95 on the 1-pixel stroke, staying below 255.
                 DrawShadowSmooth(path, 100, 60, shadowBmp);//最后两个参数，一个是阴影的可见程度（类似透明度），一个是阴影的宽度

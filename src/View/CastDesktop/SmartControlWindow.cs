@@ -375,9 +375,8 @@ namespace ValvaTo.View.CastDesktop
         public void Receive(StartMirrorFromWindowPCEvent message)
         {
             this.Visible = true;
-            var width = (int)System.Windows.SystemParameters.WorkArea.Width;
-            // The work area width comes from WPF SystemParameters, while Left is in WinForms
-            // units.
+            // The work area in pixels, the units of Left and Width at any display scaling.
+            var width = Screen.PrimaryScreen.WorkingArea.Width;
             this.Left = (width - this.Width) / 2;
             SmartControlSDKService.Instance.StartDecoder();
            
