@@ -1705,32 +1705,14 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // The JSON size is used only when no video size event has arrived since the last
         // ResetVideoSize.
         DeviceCastMsgInfo screenInfo = JsonHelper.JsonDeserializeObject<DeviceCastMsgInfo>(message.jsonData)!;
-        if (InvokeRequired)
+        WindowState = FormWindowState.Normal;
+        if (currentVideoWidth != 0 && currentVideoHeight != 0)
         {
-            Invoke(() =>
-            {
-                WindowState = FormWindowState.Normal;
-                if (currentVideoWidth != 0 && currentVideoHeight != 0)
-                {
-                    SetWindow(currentVideoWidth, currentVideoHeight);
-                }
-                else
-                {
-                    SetWindow(screenInfo.width, screenInfo.height);
-                }
-            });
+            SetWindow(currentVideoWidth, currentVideoHeight);
         }
         else
         {
-            WindowState = FormWindowState.Normal;
-            if (currentVideoWidth != 0 && currentVideoHeight != 0)
-            {
-                SetWindow(currentVideoWidth, currentVideoHeight);
-            }
-            else
-            {
-                SetWindow(screenInfo.width, screenInfo.height);
-            }
+            SetWindow(screenInfo.width, screenInfo.height);
         }
 
         // This needs the lock window created in CastWindow_Load. It throws if initialisation
