@@ -204,14 +204,7 @@ public class WiFiDirectAdvertisementService
             myPassword = password;
             Trace.WriteLine("开始 IOS 热点");
             // A publisher from an earlier start is stopped and let go before it is replaced.
-            if (_publisher != null)
-            {
-                _publisher.StatusChanged -= _publisher_StatusChanged;
-                if (_publisher.Status == WiFiDirectAdvertisementPublisherStatus.Started)
-                {
-                    _publisher.Stop();
-                }
-            }
+            StopPublisher();
             _publisher = new WiFiDirectAdvertisementPublisher();
             _publisher.StatusChanged += _publisher_StatusChanged;
             _listener = new WiFiDirectConnectionListener();
@@ -369,6 +362,21 @@ public class WiFiDirectAdvertisementService
         }
         LogHelper.Info($"停止系统热点完成");
 
+        StopPublisher();
+        if (_listener != null)
+        {
+            _listener.ConnectionRequested -= _listener_ConnectionRequested;
+        }
+
+        _publisher = null;
+        _listener = null;
+    }
+
+    /// <summary>
+    /// A started publisher stops, and its StatusChanged handler is detached.
+    /// </summary>
+    private void StopPublisher()
+    {
         if (_publisher != null)
         {
             _publisher.StatusChanged -= _publisher_StatusChanged;
@@ -377,13 +385,6 @@ public class WiFiDirectAdvertisementService
                 _publisher.Stop();
             }
         }
-        if (_listener != null)
-        {
-            _listener.ConnectionRequested -= _listener_ConnectionRequested;
-        }
-
-        _publisher = null;
-        _listener = null;
     }
 
     private async Task StopWifiDirect()
