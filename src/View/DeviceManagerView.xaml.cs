@@ -55,10 +55,6 @@ namespace ValvaTo.View
                 {
                     LogHelper.Info($"显示广告");
                     string imageFolder = System.IO.Path.Combine(ServiceSystem.AppFolder, "ADImages");
-                    if (adResult.Data.Count == 0)
-                    {
-                        CloseADAction?.Invoke();
-                    }
                     foreach (var item in adResult.Data)
                     {
                         if (!DateTime.TryParse(item.startTime, out var beginTime))
@@ -100,8 +96,8 @@ namespace ValvaTo.View
                             }
                         }
                     }
-                    // Runs once when the adverts are there but none's time window contains now.
-                    if (adResult.Data.Count > 0 && string.IsNullOrEmpty(adFilePath))
+                    // Runs once when no advert's time window contains now, none at all included.
+                    if (string.IsNullOrEmpty(adFilePath))
                     {
                         CloseADAction?.Invoke();
                     }
