@@ -358,10 +358,7 @@ public class BluetoothBroadcastService
                     Array.Copy(packDataLengthByte, 0, finalPack, 3, 2);
                     Array.Copy(data, dataSendIndex, finalPack, 5, 15);
                     dataSendIndex += 15;
-                    var dataSend = Marshal.AllocHGlobal(finalPack.Length);
-                    Marshal.Copy(finalPack, 0, dataSend, finalPack.Length);
                     await this.SendBleCommonData(response.cmd, finalPack);
-                    Marshal.FreeHGlobal(dataSend);
                     System.Threading.Thread.Sleep(50);
                 }
                 else
@@ -378,10 +375,7 @@ public class BluetoothBroadcastService
                     Array.Copy(indexByte, 0, finalPack, 1, 2);
                     Array.Copy(packDataLengthByte, 0, finalPack, 3, 2);
                     Array.Copy(data, dataSendIndex, finalPack, 5, packetLength);
-                    var dataSend = Marshal.AllocHGlobal(finalPack.Length);
-                    Marshal.Copy(finalPack, 0, dataSend, finalPack.Length);
                     await this.SendBleCommonData(response.cmd, finalPack);
-                    Marshal.FreeHGlobal(dataSend);
                     break;
                 }
             }
