@@ -97,12 +97,6 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     public const int CS_DROPSHADOW = 0x20000;
     [DllImport("user32.dll", SetLastError = true)]
     private static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
-    [DllImport("User32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-    private static extern IntPtr GetDC(IntPtr hwnd);
-    [DllImport("User32.dll", ExactSpelling = true, CharSet = CharSet.Auto)]
-    private static extern int ReleaseDC(IntPtr hwnd, IntPtr dc);
-    [DllImport("gdi32.dll", ExactSpelling = true)]
-    static extern int GetDeviceCaps(IntPtr hdc, int nIndex);
     [DllImport("user32.dll")]
     public static extern IntPtr SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter,
         int x, int Y, int cx, int cy, int wFlags);
@@ -1085,17 +1079,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     /// <returns></returns>
     private (int, int) GetActualPyhical()
     {
-        //https://stackoverflow.com/questions/234231/converting-from-pixels-to-inches-in-c-sharp
-        //https://learn.microsoft.com/en-us/dotnet/framework/ui-automation/ui-automation-and-high-dpi-desktop-applications
-        //https://stackoverflow.com/questions/24308720/getting-the-screen-resolution-physical-monitor-size-and-apply-screen-scali
-        //https://learn.microsoft.com/en-us/dotnet/api/microsoft.win32.registry?view=net-7.0
-        var hdc = GetDC(IntPtr.Zero);
-        var PHYSICALWIDTH = 118;
-        var PHYSICALHEIGHT = 117;
-        var ActualPhysicalWidth = GetDeviceCaps(hdc, PHYSICALWIDTH);
-        var ActualPhysicalHeight = GetDeviceCaps(hdc, PHYSICALHEIGHT);
-        ReleaseDC(IntPtr.Zero, hdc);
-        return (ActualPhysicalWidth, ActualPhysicalHeight);
+        return WindowsAPIHelper.GetActualPyhical();
     }
 
     /// <summary>
