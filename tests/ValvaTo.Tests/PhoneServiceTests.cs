@@ -10,10 +10,13 @@ namespace ValvaTo.Tests
         [Fact]
         public async Task TheThroughputTestCountsWhatArrivesBetweenStartAndStop()
         {
+            // The receive loop logs through AppService before its first read; made here first, so
+            // a cold start can't hold the packet below until the window has begun.
+            _ = AppService.Instance;
             var monitor = new TrafficDataMonitorService();
             using var phone = new UdpClient();
             phone.Send(new byte[500], 500, new IPEndPoint(IPAddress.Loopback, monitor.Port));
-            await Task.Delay(300);
+            await Task.Delay(1000);
 
             monitor.StartMonitor(null);
             var idle = await monitor.StopMonitor();
@@ -24,7 +27,7 @@ namespace ValvaTo.Tests
             {
                 phone.Send(new byte[1000], 1000, new IPEndPoint(IPAddress.Loopback, monitor.Port));
             }
-            await Task.Delay(500);
+            await Task.Delay(1000);
             var result = await monitor.StopMonitor();
 
             Assert.Equal(10_000, result.TotalPacket);
