@@ -39,7 +39,7 @@ namespace ValvaTo
             MainViewModel.Instance.ShowSetPage(new EventArgsSetItem(1, new SettingsPage()));
         }
 
-        private void TextBlock_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+        private void TextBlockGov_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             // UseShellExecute defaults to false under .NET 6 and must be true for a URL to open in
             // its default handler. Handled stops the click from going further.
@@ -47,13 +47,13 @@ namespace ValvaTo
             e.Handled = true;
         }
 
-        private void TextBlock_PreviewMouseLeftButtonDown1(object sender, MouseButtonEventArgs e)
+        private void TextBlockEula_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             // Close only frees the Process handle; the launched explorer keeps running.
             System.Diagnostics.Process.Start("explorer.exe", AppService.EULAUrl).Close();
         }
 
-        private void TextBlock_PreviewMouseLeftButtonDown2(object sender, MouseButtonEventArgs e)
+        private void TextBlockPrivacy_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             System.Diagnostics.Process.Start("explorer.exe", AppService.PrivacyUrl).Close();
         }

@@ -34,10 +34,10 @@ namespace ValvaTo
             // The owner is set through the interop helper before InitializeComponent because the
             // owner is a native handle rather than a WPF Window. An owned window stays above its
             // owner and is minimised with it.
-            WindowInteropHelper intptr = new WindowInteropHelper(this);
-            intptr.Owner = parentHandle;
+            WindowInteropHelper interopHelper = new WindowInteropHelper(this);
+            interopHelper.Owner = parentHandle;
             InitializeComponent();
-            Loaded += IndicatorWnd_Loaded;
+            Loaded += CostLockWindow_Loaded;
             MainViewModel.Instance.EventSocketActiveError += Instance_EventSocketActiveError;
             MainViewModel.Instance.EventSocketActiveOk += Instance_EventSocketActiveOk;
             MainViewModel.Instance.EventCostExit += ReSet;
@@ -52,7 +52,7 @@ namespace ValvaTo
             ScreenStatus = ScreenStatus.Unlock;
             DataContext = MainViewModel.Instance;
             ShowInTaskbar = false;
-            base.Deactivated += Keys_Deactivated;
+            base.Deactivated += CostLockWindow_Deactivated;
         }
 
         public void ShowActivate()
@@ -63,7 +63,7 @@ namespace ValvaTo
             }));
         }
 
-        private void IndicatorWnd_Loaded(object sender, RoutedEventArgs e)
+        private void CostLockWindow_Loaded(object sender, RoutedEventArgs e)
         {
             // Messenger registration happens on Loaded, not in the constructor. Messages sent
             // before the window loads are therefore not received. WeakReferenceMessenger holds
@@ -75,7 +75,7 @@ namespace ValvaTo
             WindowsAPIHelper.HideInTaskBarAndAltTab(new WindowInteropHelper(this).Handle);
         }
 
-        private void Keys_Deactivated(object? sender, System.EventArgs e)
+        private void CostLockWindow_Deactivated(object? sender, System.EventArgs e)
         {
         }
 
@@ -102,7 +102,7 @@ namespace ValvaTo
             this.Height = newSize.Y;
         }
 
-        private void IndicatorWnd_Activated(object sender, System.EventArgs e)
+        private void CostLockWindow_Activated(object sender, System.EventArgs e)
         {
         }
         private void Instance_EventStartCostWorkingArea(object sender, bool e)
@@ -134,11 +134,11 @@ namespace ValvaTo
                 Instance_EventSocketActiveOk(null, 0);
             }
 
-            // 3 is compared against the raw stored state. A match replays the lock logic with
-            // state 6 once AirPlay frames arrive.
-            if (state == 3)
+            // A stored Home state replays the lock logic with EXIT_APP_PROCESS once AirPlay frames
+            // arrive.
+            if (state == (int)ScreenStatus.Home)
             {
-                Instance_EventScreenLock(null, 6);
+                Instance_EventScreenLock(null, (int)ScreenStatus.EXIT_APP_PROCESS);
             }
         }
 
@@ -268,9 +268,9 @@ namespace ValvaTo
             // Space is sent as a full keydown, char, keyup sequence to the mirrored device, which
             // is assumed to wake or dismiss its lock screen.
             var navKey = KeyInterop.VirtualKeyFromKey(Key.Space);
-            SendMessage(FreelinkService.hWnd, WM_KEYDOWN, (IntPtr)navKey, 0);
-            SendMessage(FreelinkService.hWnd, WM_CHAR, (IntPtr)(navKey), 0);
-            SendMessage(FreelinkService.hWnd, WM_KEYUP, (IntPtr)navKey, 0);
+            SendMessage(FreelinkService.hWnd, WM_KEYDOWN, navKey, 0);
+            SendMessage(FreelinkService.hWnd, WM_CHAR, navKey, 0);
+            SendMessage(FreelinkService.hWnd, WM_KEYUP, navKey, 0);
             if (MainViewModel.Instance.SelectItem.devicetype == DeviceType.IOS)
             {
             }
@@ -434,8 +434,7 @@ namespace ValvaTo
         public static int SendMessage(nint hWnd, int Msg, nint wParam, nint lParam)
         {
             FreelinkService.Instance.SdkSendUiMsg(hWnd, Msg, (Int32)wParam, (Int32)lParam);
-            int result = 1;
-            return result;
+            return 1;
         }
 
         /// <summary>

@@ -362,8 +362,8 @@ namespace ValvaTo
                 TaskModel.taskSumFileSize = taskSumFileSize;
                 TaskModel.IsVisible = true;
                 TaskModel.Progress = 0;
-                TransferFileInfo model1 = currentFileTransferRequestInfo.fileList.FirstOrDefault();
-                TaskModel.FirstFileName = model1.name + model1.extensionName;
+                TransferFileInfo firstFile = currentFileTransferRequestInfo.fileList.FirstOrDefault();
+                TaskModel.FirstFileName = firstFile.name + firstFile.extensionName;
                 Instance.ReviceTansferHandler(taskModel);
                 //自动接受默认
                 #endregion

@@ -123,7 +123,7 @@ namespace ValvaTo
                 else
                 {
                     this.Left = this.Owner.Left + 2;
-                    this.Top = this.Owner.Top + 38;
+                    this.Top = this.Owner.Top + MainViewModel.TITLE_HEIGHT;
                     this.Width = this.Owner.ActualWidth - 4;
                     this.Height = this.Width / phoneRatio;
                 }
@@ -139,8 +139,7 @@ namespace ValvaTo
             {
                 case WinMsg.WM_ACTIVATE:
                     int loWord = (int)wParam & 0xFFFF;
-                    WinMsg winMsg = WinMsg.WM_ACTIVATE;
-                    SetKeyboardToEnglish((WindowActive)loWord, winMsg.ToString());
+                    SetKeyboardToEnglish((WindowActive)loWord, WinMsg.WM_ACTIVATE.ToString());
                     break;
                 case WinMsg.WM_WINDOWPOSCHANGING:
                     if (MainViewModel.Instance.SelectItem != null && MainViewModel.Instance.SelectItem.devicetype == DeviceType.IOS)

@@ -37,7 +37,7 @@ namespace ValvaTo
         IRecipient<OpenSettingPageEvent>, IRecipient<OpenHelpCenterEvent>, IRecipient<CloseSubViewEventHandle>, IRecipient<MemberEventHandle>,
         IRecipient<Model.EventHandles.SmartControlEvent.StopSmartControlEvent>
     {
-        private OOBEUC oOBEUC = null;
+        private OOBEUC oobeUC = null;
 
         /// <summary>
         /// 启动/首次引导加载页面
@@ -642,8 +642,8 @@ namespace ValvaTo
         /// </summary>
         private void OOBEUC_EventPageExit(object sender, object e)
         {
-            oOBEUC.EventPageExit -= OOBEUC_EventPageExit;
-            gridRoot.Children.Remove(oOBEUC);
+            oobeUC.EventPageExit -= OOBEUC_EventPageExit;
+            gridRoot.Children.Remove(oobeUC);
             CheckUpdate();
         }
 
@@ -683,11 +683,11 @@ namespace ValvaTo
             {
                 this.Dispatcher.Invoke(() =>
                 {
-                    oOBEUC = new OOBEUC();
-                    oOBEUC.EventWindowMin += OOBEUC_EventWindowMin;
-                    oOBEUC.EventWindowClose += OOBEUC_EventWindowClose;
-                    oOBEUC.EventPageExit += OOBEUC_EventPageExit;
-                    gridRoot.Children.Add(oOBEUC);
+                    oobeUC = new OOBEUC();
+                    oobeUC.EventWindowMin += OOBEUC_EventWindowMin;
+                    oobeUC.EventWindowClose += OOBEUC_EventWindowClose;
+                    oobeUC.EventPageExit += OOBEUC_EventPageExit;
+                    gridRoot.Children.Add(oobeUC);
                     MainViewModel.Instance.VisibilitySPLASHAd = false;
                 });
             }

@@ -35,7 +35,7 @@ namespace ValvaTo
             MainViewModel.Instance.ShowSetPage(new EventArgsSetItem(1, new AboutPage()));
         }
 
-        private void TextBlock_PreviewMouseDown_1(object sender, MouseButtonEventArgs e)
+        private void TextBlockAbout_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             MainViewModel.Instance.ShowSetPage(new EventArgsSetItem(1, new AboutPage()));
         }

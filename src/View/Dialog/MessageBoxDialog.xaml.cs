@@ -9,8 +9,8 @@ namespace ValvaTo.View.Dialog
     public partial class MessageBoxDialog : WindowShade
     {
         /// <summary>
-        /// isFinish is three-state: true shows the first icon and a "完成" button, false shows the
-        /// second icon, and null shows neither icon.
+        /// isFinish is three-state: true shows the success icon and a "完成" button, false shows
+        /// the failure icon, and null shows neither icon.
         /// </summary>
         public MessageBoxDialog(string msg,bool isMemberDialog,bool? isFinish )
         {
@@ -18,8 +18,8 @@ namespace ValvaTo.View.Dialog
             IsFinish = isFinish;
             this.isMemberDialog = isMemberDialog;
             this.txtMsg.Text = msg;
-            this.imgIcon1.Visibility = isFinish == true ? Visibility.Visible : Visibility.Collapsed;
-            this.imgIcon2.Visibility = isFinish == false  ? Visibility.Visible : Visibility.Collapsed;
+            this.imgSuccess.Visibility = isFinish == true ? Visibility.Visible : Visibility.Collapsed;
+            this.imgFailure.Visibility = isFinish == false  ? Visibility.Visible : Visibility.Collapsed;
             this.btnMsg.Content = isFinish == true ? "完成" : "确定";
         }
 

@@ -51,27 +51,27 @@ namespace ValvaTo.View.Dialog
                     tipOne.Body = $"当前网络：\r\n请将电脑和对端设备连接至同一Wi-Fi网络";
                 }
             }
-            catch (Exception eee)
+            catch (Exception ex)
             {
-                LogHelper.Info("查找已连接网络:发生异常" + eee.Message + ";" + eee.StackTrace);
+                LogHelper.Info("查找已连接网络:发生异常" + ex.Message + ";" + ex.StackTrace);
                 tipOne.Body = $"当前网络：\r\n请将电脑和对端设备连接至同一Wi-Fi网络";
             }
 
             //移动热点：
-            string b = "";
+            string hotspotStatus = "";
             // iOS and iPad devices get two extra checks about the mobile hotspot, so the panel is
             // made taller to fit four lines.
             if (currentDeviceType == Enums.DeviceType.IOS || currentDeviceType == Enums.DeviceType.iPad)
             {
-                b = $"当前状态：启动失败\r\n1、请确认“移动热点”开关已打开\r\n2、请确认其他应用是否已占用网络通道\r\n3、请确认“设置-系统-投影到此电脑”已设置为关闭状态 \r\n4、请确认“移动热点” 分享网络选项为 “WLAN”";
+                hotspotStatus = $"当前状态：启动失败\r\n1、请确认“移动热点”开关已打开\r\n2、请确认其他应用是否已占用网络通道\r\n3、请确认“设置-系统-投影到此电脑”已设置为关闭状态 \r\n4、请确认“移动热点” 分享网络选项为 “WLAN”";
                 this.infoBorder.Height = 240;
             }
             else
             {
-                b = $"当前状态：启动失败\r\n1、请确认其他应用是否已占用网络通道\r\n2、请确认“设置-系统-投影到此电脑”已设置为关闭状态";
+                hotspotStatus = $"当前状态：启动失败\r\n1、请确认其他应用是否已占用网络通道\r\n2、请确认“设置-系统-投影到此电脑”已设置为关闭状态";
             }
 
-            tipTwo.Body = b;
+            tipTwo.Body = hotspotStatus;
 
 
         }

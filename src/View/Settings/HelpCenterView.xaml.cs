@@ -20,7 +20,7 @@ namespace ValvaTo.View.Settings
             InitializeComponent();
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void ButtonCopyEmail_Click(object sender, RoutedEventArgs e)
         {
             Clipboard.SetText("support@helpdesk.example");
             MainViewModel.Instance.SetTostMsg("已复制到粘贴板");
@@ -65,13 +65,13 @@ namespace ValvaTo.View.Settings
             }
         }
 
-        private void ButtonImage_Click(object sender, RoutedEventArgs e)
+        private void ButtonHelp_Click(object sender, RoutedEventArgs e)
         {
             LudpService.Instance.ActionS1006();
             Process.Start(new ProcessStartInfo { FileName = "https://help.example/helpcenter.html", UseShellExecute = true });
         }
 
-        private void ButtonImage_Click_1(object sender, RoutedEventArgs e)
+        private void ButtonFeedback_Click(object sender, RoutedEventArgs e)
         {
             OnOpenAdvice(null);
         }
@@ -90,7 +90,7 @@ namespace ValvaTo.View.Settings
             Process.Start(new ProcessStartInfo { FileName = "https://help.example/feedback.html?" + queryString, UseShellExecute = true });
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void ButtonBack_Click(object sender, RoutedEventArgs e)
         {
             WeakReferenceMessenger.Default.Send(new OpenSettingPageEvent());
         }

@@ -519,18 +519,15 @@ namespace ValvaTo.ViewModel.Settings
                 case UpdateCheckState.None:
                     // No update, network error and service error each show the server message in a
                     // dialog. Any other state is treated as an available update.
-                    MessageBoxDialog dialog1 = new MessageBoxDialog(updateResult.Msg, false, true);
-                    dialog1.ShowDialog();
+                    new MessageBoxDialog(updateResult.Msg, false, true).ShowDialog();
                     break;
                 // 2.网络错误
                 case UpdateCheckState.NetworkError:
-                    MessageBoxDialog dialog2 = new MessageBoxDialog(updateResult.Msg, false, false);
-                    dialog2.ShowDialog();
+                    new MessageBoxDialog(updateResult.Msg, false, false).ShowDialog();
                     break;
                 // 3.服务端返回数据错误
                 case UpdateCheckState.ServiceError:
-                    MessageBoxDialog dialog3 = new MessageBoxDialog(updateResult.Msg, false, false);
-                    dialog3.ShowDialog();
+                    new MessageBoxDialog(updateResult.Msg, false, false).ShowDialog();
                     break;
                 default:
                     //需要更新
