@@ -158,10 +158,10 @@ namespace ValvaTo
         /// Marshal.AllocHGlobal or a pinned array, and it must stay valid for the whole call.
         /// </summary>
         [DllImport("XTunnelSMLink.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true, CharSet = CharSet.Unicode)]
-        public static extern int SdkSendUserData(IntPtr intPtr, IntPtr data, int length, int socketId);
+        public static extern int SdkSendUserData(IntPtr instance, IntPtr data, int length, int socketId);
 
         [DllImport("XTunnelSMLink.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true, CharSet = CharSet.Unicode)]
-        public static extern int SdkSendTcpData(IntPtr intPtr, IntPtr data, int length, int socketId);
+        public static extern int SdkSendTcpData(IntPtr instance, IntPtr data, int length, int socketId);
 
         [DllImport("XTunnelSMLink.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern int SdkSendRFCommData(IntPtr instance, string ipJson);

@@ -130,19 +130,20 @@ namespace ValvaTo
 
         /// <summary>
         /// Start and stop are sent only when the state actually changes, so repeated calls with the
-        /// same value do nothing. The logged num is always 0, because it is logged before the call.
+        /// same value do nothing. The logged result is always 0, because it is logged before the
+        /// call.
         /// </summary>
         public void IntWatcher(bool isWatcher)
         {
-            int num = 0;
+            int result = 0;
             if (isWatcher)
             {
                 if (!IsWatcher)
                 {
-                    LogHelper.Info("SdkStartWatcher---" + num);
-					AppService.Instance.TraceWriteline("SdkStartWatcher---" + num);
-					System.Console.WriteLine("SdkStartWatcher---" + num);
-					num = FreelinkPlus.SdkStartWatcher(mSdkInstance);
+                    LogHelper.Info("SdkStartWatcher---" + result);
+					AppService.Instance.TraceWriteline("SdkStartWatcher---" + result);
+					System.Console.WriteLine("SdkStartWatcher---" + result);
+					result = FreelinkPlus.SdkStartWatcher(mSdkInstance);
                     IsWatcher = true;
                 }
             }
@@ -150,10 +151,10 @@ namespace ValvaTo
             {
                 if (IsWatcher)
                 {
-                    LogHelper.Info("SdkStopWatcher---" + num);
-					AppService.Instance.TraceWriteline("SdkStopWatcher---" + num);
-					System.Console.WriteLine("SdkStopWatcher---" + num);
-					num = FreelinkPlus.SdkStopWatcher(mSdkInstance);
+                    LogHelper.Info("SdkStopWatcher---" + result);
+					AppService.Instance.TraceWriteline("SdkStopWatcher---" + result);
+					System.Console.WriteLine("SdkStopWatcher---" + result);
+					result = FreelinkPlus.SdkStopWatcher(mSdkInstance);
                     IsWatcher = false;
                 }
             }
@@ -233,8 +234,7 @@ namespace ValvaTo
 			AppService.Instance.TraceWriteline($"send--to---SDK---------StartMirror()---{deviceData}");
 			System.Console.WriteLine($"send--to---SDK---------StartMirror()---{deviceData}");
 			LogHelper.Info($"send--to---SDK---------StartMirror()---{deviceData}");
-			int result = FreelinkPlus.StartMirror(mSdkInstance, deviceData);
-			return result;
+			return FreelinkPlus.StartMirror(mSdkInstance, deviceData);
 		}
 
 		public int DisconnetMirror(string deviceData, int socketId)
@@ -242,8 +242,7 @@ namespace ValvaTo
 			AppService.Instance.TraceWriteline($"send--to---SDK---------DisconnetMirror(){deviceData}");
 			System.Console.WriteLine($"send--to---SDK---------DisconnetMirror(){deviceData}");
 			LogHelper.Info($"send--to---SDK---------DisconnetMirror(){deviceData}");
-			int result = FreelinkPlus.DisconnetMirror(mSdkInstance, deviceData, socketId);
-			return result;
+			return FreelinkPlus.DisconnetMirror(mSdkInstance, deviceData, socketId);
         }
 
         public int StartPairDevice(string deviceData) {
@@ -445,7 +444,6 @@ namespace ValvaTo
 				// Marshal.Copy writes past the allocation.
 				IntPtr ptrMacBytes = Marshal.AllocHGlobal(6);
 				Marshal.Copy(localMacBytes, 0, ptrMacBytes, localMacBytes.Length);
-				IntPtr ptr = ptrMacBytes;
 				
 				AppService.Instance.TraceWriteline($"开始调用启动广播 APStart:{apStarted},Mode:{mode}");
 				AppService.Instance.TraceWriteline($"开始调用启动广播 APStart:{apStarted},Mode:{mode}");
@@ -455,7 +453,7 @@ namespace ValvaTo
 				FreelinkPlus.SdkStartBroadcast(mSdkInstance, bitValue, ip, ptrMacBytes, callbackBleCmd, callbackBleData);
 				// The buffer is freed right after the native call returns, so the library must not
 				// keep the pointer beyond that call.
-				Marshal.FreeHGlobal(ptr);
+				Marshal.FreeHGlobal(ptrMacBytes);
 				AppService.Instance.TraceWriteline($"调用启动广播完成 APStart:{apStarted},Mode:{mode}");
 				LogHelper.Info($"调用启动广播完成 APStart:{apStarted},Mode:{mode}");
 				startBroadcastCS?.TrySetResult();
@@ -601,8 +599,7 @@ namespace ValvaTo
 			AppService.Instance.TraceWriteline($"send--to---SDK---------SdkGetDriverState({type})");
 			System.Console.WriteLine($"send--to---SDK---------SdkGetDriverState({type})");
 			LogHelper.Info($"send--to---SDK---------SdkGetDriverState({type})");
-			int result = FreelinkPlus.SdkGetDriverState(mSdkInstance, type);
-			return result;
+			return FreelinkPlus.SdkGetDriverState(mSdkInstance, type);
 		}
 
 		public int SdkSendUserData<T>(T response, int socketId)
@@ -624,12 +621,12 @@ namespace ValvaTo
 			return result;
 		}
 
-		private void callbackFunRecvUserDataHandler(IntPtr intPtr, int len, int socketId)
+		private void callbackFunRecvUserDataHandler(IntPtr data, int len, int socketId)
 		{
 			// The native buffer is copied into a managed array before the event is raised, so
 			// handlers never hold the native pointer. A zero length yields an empty array.
 			byte[] result = new byte[len];
-			Marshal.Copy(intPtr, result, 0, result.Length);
+			Marshal.Copy(data, result, 0, result.Length);
 
 			EventRecvUserData?.Invoke(this, new ReceiveUserDateEventArgs()
 			{
@@ -653,10 +650,10 @@ namespace ValvaTo
 		}
 
 
-		private void callbackRecvBluetoothData(IntPtr intPtr, int len)
+		private void callbackRecvBluetoothData(IntPtr data, int len)
 		{
 			byte[] result = new byte[len];
-			Marshal.Copy(intPtr, result, 0, result.Length);
+			Marshal.Copy(data, result, 0, result.Length);
 			EventBluetoothData?.Invoke(this, result);
 		}
 

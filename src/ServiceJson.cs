@@ -35,8 +35,8 @@ namespace ValvaTo
                 {
                     // A new install starts with IsSet 0, so OOBEIsExists reports false until
                     // SetOOBE runs.
-                    string OOBEJson = JsonConvert.SerializeObject(new OOBEModel { IsSet = 0 });
-                    File.WriteAllText(jsonPathOOBE, OOBEJson);
+                    string oobeJson = JsonConvert.SerializeObject(new OOBEModel { IsSet = 0 });
+                    File.WriteAllText(jsonPathOOBE, oobeJson);
                 }
               
             }
@@ -77,8 +77,7 @@ namespace ValvaTo
                 if (!File.Exists(jsonPathDevice)) { return null; }
                 string objInfo = File.ReadAllText(jsonPathDevice);
                 if (string.IsNullOrEmpty(objInfo)) { return null; }
-                CmdRDeviceInfo deviceInfo = JsonConvert.DeserializeObject<CmdRDeviceInfo>(objInfo);
-                return deviceInfo;
+                return JsonConvert.DeserializeObject<CmdRDeviceInfo>(objInfo);
             }
             catch (Exception ex)
             {
@@ -116,9 +115,9 @@ namespace ValvaTo
             {
                 try
                 {
-                    string oOBEJson = File.ReadAllText(jsonPathOOBE);
-                    OOBEModel oOBEModel = JsonConvert.DeserializeObject<OOBEModel>(oOBEJson);
-                    return oOBEModel.IsSet == 1;
+                    string oobeJson = File.ReadAllText(jsonPathOOBE);
+                    OOBEModel oobeModel = JsonConvert.DeserializeObject<OOBEModel>(oobeJson);
+                    return oobeModel.IsSet == 1;
                 }
                 catch (Exception)
                 {
@@ -152,10 +151,10 @@ namespace ValvaTo
 
             try
             {
-                string OOBEJson = JsonConvert.SerializeObject(new OOBEModel { IsSet = 1 });
+                string oobeJson = JsonConvert.SerializeObject(new OOBEModel { IsSet = 1 });
                 // Overwrites the whole file, and a failed write is only logged, so setup will run
                 // again on the next launch.
-                File.WriteAllText(jsonPathOOBE, OOBEJson);
+                File.WriteAllText(jsonPathOOBE, oobeJson);
             }
             catch (Exception ex)
             {

@@ -55,8 +55,7 @@ namespace ValvaTo
                 var api = GetHttpClient<IAccountApi>(apiUrl, 10);
                 string resultStr = await api.LoingByQRCode(JsonHelper.ToJson(GetDefaultSendDto(loginRequestDto)));
                 LogHelper.Info("闪联用户登录响应：" + resultStr);
-                var bizResult = ConverTarget<LoginResDto>(resultStr);
-                return bizResult;
+                return ConverTarget<LoginResDto>(resultStr);
             }
             catch(Exception exp)
             {
@@ -79,9 +78,7 @@ namespace ValvaTo
             AppService.Instance.TraceWriteline("闪联用户登录时，查询二维码登录状态响应：" + json);
             LogHelper.Info("闪联用户登录时，查询二维码登录状态响应：" + json);
 
-            var result = ConverTarget<QRCodeVerifyResDto>(json);
-
-            return result;
+            return ConverTarget<QRCodeVerifyResDto>(json);
         }
 
         public async Task<AccountDto> Register(AccountDto registerDto)
@@ -127,9 +124,7 @@ namespace ValvaTo
 
             LogHelper.Info("查询会员资料返回结果：" + json);
 
-            WebApiBizResult<AccountDto> result = ConverTarget<AccountDto>(json);
-
-            return result;
+            return ConverTarget<AccountDto>(json);
         }
 
         public async Task<AccountDto> UpdataMemberInfo(AccountDto accountDto)
@@ -165,9 +160,7 @@ namespace ValvaTo
             var api = RestService.For<IAccountApi>(apiUrl, refitSettings);
 
             string result = await api.MemberProducts(JsonHelper.ToJson(GetDefaultSendDto(info, info.userId)));
-            WebApiBizResult<List<MemberProduct>> list = ConverTarget<List<MemberProduct>>(result);
-
-            return list;
+            return ConverTarget<List<MemberProduct>>(result);
         }
 
         public async Task<string> Logout(AccountDto info)
@@ -229,8 +222,7 @@ namespace ValvaTo
                 };
                 string result = await api.GetAdList(JsonHelper.ToJson(GetDefaultSendDto(requestDto)));
                 System.Diagnostics.Trace.WriteLine(result);
-                var bizResult = ConverTarget<List<ADResponseDto>>(result);
-                return bizResult;
+                return ConverTarget<List<ADResponseDto>>(result);
             }
             catch (Exception exp)
             {
@@ -255,8 +247,7 @@ namespace ValvaTo
             string result = await api.CreateOrder(JsonHelper.ToJson(GetDefaultSendDto(orderInfo, orderInfo.userId)));
 
             //在这里做响应结果的解析
-            WebApiBizResult<OrderDto> bizResult = ConverTarget<OrderDto>(result);
-            return bizResult;
+            return ConverTarget<OrderDto>(result);
         }
 
         public async Task<OrderDto> QueryOrderDetail(OrderDto orderInfo)
@@ -313,9 +304,7 @@ namespace ValvaTo
             string json = await api.GetPaymentResult(JsonHelper.ToJson(GetDefaultSendDto(orderInfo, orderInfo.userId)));
             AppService.Instance.TraceWriteline("获取订单支付结果：" + json);
 
-            var result = ConverTarget<OrderPaymentResult>(json);
-
-            return result;
+            return ConverTarget<OrderPaymentResult>(json);
         }
 
         public async Task<OrderDto> OrderCancel(OrderDto orderInfo)
@@ -448,8 +437,7 @@ namespace ValvaTo
 
             if (apiResultDto.code != 200 || string.IsNullOrEmpty(strResult)) return default;
 
-            var result = JsonHelper.FromJson<T>(strResult);
-            return result;
+            return JsonHelper.FromJson<T>(strResult);
         }
 
         /// <summary>

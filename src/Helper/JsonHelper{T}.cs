@@ -38,8 +38,7 @@ namespace ValvaTo.Helper
                         NullValueHandling = NullValueHandling.Ignore,
                         Converters = new JsonConverter[] { new MemoryStreamJsonConverter() }
                     };
-                    T obj = JsonConvert.DeserializeObject<T>(content, config);
-                    return obj;
+                    return JsonConvert.DeserializeObject<T>(content, config);
                 }
             }
             catch

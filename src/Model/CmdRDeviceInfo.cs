@@ -4,6 +4,7 @@ using ValvaTo.Enums;
 using ValvaTo.Helper;
 using ValvaTo.Helper.Utils;
 using ValvaTo.Model.Capture;
+using ValvaTo.Model.Cast;
 using ValvaTo.Model.Cast.Request;
 using ValvaTo.Model.Cast.Request.CastControl;
 using ValvaTo.Model.Cast.Response;
@@ -508,8 +509,7 @@ namespace ValvaTo.Model
             this.TcpConnectErrorCallBack = tcpErrorCB;
             if (this.ConnectByCastService())
             {
-                var result = await this.ConnectToTV(deviceId, cancellationToken);
-                return result;
+                return await this.ConnectToTV(deviceId, cancellationToken);
             }
             return CastResult.BuildFailure<bool>("");
         }
@@ -724,7 +724,7 @@ namespace ValvaTo.Model
                     var controlPayload = JsonHelper.JsonDeserializeObject<BusinessModel<CastStatusControlPayload>>(trans);
                     // Answers the device's request to enable control by granting it with the same
                     // task id.
-                    if (controlPayload.payload.parameterType == "oecast_request_enable_control")
+                    if (controlPayload.payload.parameterType == CastStatusControlType.OEcast_request_enable_control)
                     {
                         var controlResp = TransDataService.MakeSmartAllowControlResult(controlPayload.taskId);
                         m_CastService.SendTransdataRequest(controlResp);
@@ -773,10 +773,10 @@ namespace ValvaTo.Model
                 }
                 else
                 {
-                    var infp = CaptureScreenSDKService.Instance.GetCaptureInfo(castQuality.CaptureQuality);
+                    var captureInfo = CaptureScreenSDKService.Instance.GetCaptureInfo(castQuality.CaptureQuality);
                     // The requested size comes from the capture info, while capture itself is
                     // started with a fixed 1920 by 1080.
-                    var res = await m_CastService.StartCast(deviceId, this.deviceMac, infp.width, infp.height, 30, 40, castQuality.CaptureQuality, cancellationToken);
+                    var res = await m_CastService.StartCast(deviceId, this.deviceMac, captureInfo.width, captureInfo.height, 30, 40, castQuality.CaptureQuality, cancellationToken);
                     // Capture starts only once the TV has taken the start.
                     if (!res.Success)
                     {
@@ -972,11 +972,11 @@ namespace ValvaTo.Model
         {
             // Only these two description prefixes set a type, compared case-insensitively; any
             // other description leaves devicetype unchanged.
-            if (desc.ToUpper().StartsWith("A6CCEA"))
+            if (desc.ToUpper().StartsWith(UPnPDeviceType.Andorid_TV))
             {
                 this.devicetype = DeviceType.TV;
             }
-            else if (desc.ToUpper().StartsWith("A6CCE6"))
+            else if (desc.ToUpper().StartsWith(UPnPDeviceType.Windows_PC))
             {
                 this.devicetype = DeviceType.WindowsPC;
             }

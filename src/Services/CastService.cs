@@ -308,8 +308,8 @@ namespace ValvaTo.Services
                          {
                              Trace.WriteLine("断线重连成功后，开始发送设备注册消息");
                              cts = AppService.Instance.CreateCancellationTokenSource(5000);
-                             var deviceRegisterResult1 = await DeviceRegister(this._devId, this._devName, 1, this._version, cts.Token);
-                             if (deviceRegisterResult1.Success)
+                             var deviceRegisterResult = await DeviceRegister(this._devId, this._devName, 1, this._version, cts.Token);
+                             if (deviceRegisterResult.Success)
                              {
                                  Trace.WriteLine("设备注册成功，重连成功");
                                  this.TcpConnectSuccessAction?.Invoke();
@@ -348,21 +348,21 @@ namespace ValvaTo.Services
 
                 switch (cmd)
                 {
-                    case 0:
+                    case CMD.HEARTBEAT:
                         break;
-                    case 16:
+                    case CMD.SYS:
                         this.GetResponseData(data);
                         break;
-                    case 17:
+                    case CMD.BUSINESS:
                         this.GetResponseData(data);
                         break;
-                    case 18:
+                    case CMD.TRANSFER:
                         this.GetTransferData(data);
                         break;
-                    case 51:
+                    case CMD.MEDIA:
                         this.DecoderVideo(data);
                         break;
-                    case 68:
+                    case CMD.TOUCH:
                         Task.Run(() =>
                         {
                             TouchDataCallback?.Invoke(data);
@@ -385,7 +385,7 @@ namespace ValvaTo.Services
             if ((DateTime.Now - this.receiveHeartBeatDateTime).TotalSeconds > 1)
             {
                 AppService.Instance.TraceWriteline($"心跳间隔大于1s,发送心跳包,Index:{this.hbCount}");
-                var packet = this.MakeRequestPacket(this.hbCount.ToString(), 0);
+                var packet = this.MakeRequestPacket(this.hbCount.ToString(), CMD.HEARTBEAT);
 
                 tcpClient.Send(packet, packet.Length);
                 this.receiveHeartBeatDateTime = DateTime.Now;
@@ -402,7 +402,7 @@ namespace ValvaTo.Services
             byte[] emptyPacket = new byte[data.Length - 8];
             Array.Copy(data, 8, emptyPacket, 0, emptyPacket.Length);
 
-            SmartControlSDKService.Instance.Decoder(emptyPacket, (int)emptyPacket.Length);
+            SmartControlSDKService.Instance.Decoder(emptyPacket, emptyPacket.Length);
         }
 
         private HandleResult TcpClient_OnConnect(IClient sender)
@@ -468,9 +468,7 @@ namespace ValvaTo.Services
                 var taskResult = await Task.WhenAny(this.receiveHearbeatCTS.Task, this.connectionCTS.Task, Task.Delay(2000));
                 if (taskResult == this.receiveHearbeatCTS.Task)
                 {
-                    var bizResult = CastResult.BuildSuccess(true, CastResultCode.Common_Success);
-
-                    return bizResult;
+                    return CastResult.BuildSuccess(true, CastResultCode.Common_Success);
                 }
                 else if (taskResult == this.connectionCTS.Task)
                 {
@@ -562,7 +560,7 @@ namespace ValvaTo.Services
                     state = 1
                 };
 
-                byte[] packet = this.MakeRequestPacket(request, 16);
+                byte[] packet = this.MakeRequestPacket(request, CMD.SYS);
 
                 if (tcpClient.IsConnected)
                     tcpClient.Send(packet, packet.Length);
@@ -684,7 +682,7 @@ namespace ValvaTo.Services
                     ip = ipaddress
                 };
 
-                byte[] packet = this.MakeRequestPacket(request, 17);
+                byte[] packet = this.MakeRequestPacket(request, CMD.BUSINESS);
 
                 if (tcpClient.IsConnected)
                 {
@@ -738,7 +736,7 @@ namespace ValvaTo.Services
                     state = 0
                 };
 
-                byte[] packet = this.MakeRequestPacket(request, 17);
+                byte[] packet = this.MakeRequestPacket(request, CMD.BUSINESS);
 
                 if (tcpClient.IsConnected)
                 {
@@ -796,7 +794,7 @@ namespace ValvaTo.Services
                     distanceX = 0
                 };
                 
-                byte[] packet = this.MakeRequestPacket(request, 17);
+                byte[] packet = this.MakeRequestPacket(request, CMD.BUSINESS);
 
                 if (tcpClient.IsConnected)
                 {
@@ -915,7 +913,7 @@ namespace ValvaTo.Services
                 };
 
                 this.haveCallStop = true;
-                byte[] packet = this.MakeRequestPacket(request, 17);
+                byte[] packet = this.MakeRequestPacket(request, CMD.BUSINESS);
 
                 if (tcpClient.IsConnected)
                 {
@@ -946,7 +944,7 @@ namespace ValvaTo.Services
             try
             {
 
-                var packet = this.MakeRequestPacket(disconncetRequest, 18);
+                var packet = this.MakeRequestPacket(disconncetRequest, CMD.TRANSFER);
 
                 if (tcpClient.IsConnected)
                 {
@@ -975,8 +973,7 @@ namespace ValvaTo.Services
             //这个地方要用utf-8编码，特别是video的名称
             var requestJsonBytes = Encoding.UTF8.GetBytes(requestJson);
 
-            var rslt = MakeRequestPacket(requestJsonBytes, cmdType);
-            return rslt;
+            return MakeRequestPacket(requestJsonBytes, cmdType);
         }
         /// <summary>
         /// 创建要发送的请求包
@@ -1091,7 +1088,7 @@ namespace ValvaTo.Services
         /// </summary>
         public void SendAudioData(byte[] data)
         {
-            var packet = MakeRequestPacket(data, 34);
+            var packet = MakeRequestPacket(data, CMD.AUDIO);
             if (this.tcpClient.IsConnected)
             {
                 this.tcpClient.Send(packet, packet.Length);
@@ -1124,9 +1121,7 @@ namespace ValvaTo.Services
             };
 
 
-            var res = await WebApiHelper.Instance.GetProjectionInfo(new CodeData() { projectionCode = code });
-
-            return res;
+            return await WebApiHelper.Instance.GetProjectionInfo(new CodeData() { projectionCode = code });
         }
 
 

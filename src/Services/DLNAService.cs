@@ -106,8 +106,7 @@ namespace ValvaTo.Services
             var nIP1 = ushort.Parse(ipString1, System.Globalization.NumberStyles.HexNumber);
             var nIP2 = ushort.Parse(ipString2, System.Globalization.NumberStyles.HexNumber);
             var nIP3 = ushort.Parse(ipString3, System.Globalization.NumberStyles.HexNumber);
-            var resultString = $"{nIP0}.{nIP1}.{nIP2}.{nIP3}";
-            return resultString;
+            return $"{nIP0}.{nIP1}.{nIP2}.{nIP3}";
         }
 
 
@@ -131,8 +130,7 @@ namespace ValvaTo.Services
             var hex = ushort.Parse(infos[3], System.Globalization.NumberStyles.HexNumber);
             var target = BitConverter.GetBytes(hex);
             Array.Reverse(target);
-            var port = BitConverter.ToUInt16(target);
-            return port;
+            return BitConverter.ToUInt16(target);
         }
 
         /// <summary>

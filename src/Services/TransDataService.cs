@@ -1,6 +1,7 @@
 using ValvaTo.Helper;
 using ValvaTo.Helper.Utils;
 using ValvaTo.Model;
+using ValvaTo.Model.Cast;
 using ValvaTo.Model.Cast.Request;
 using ValvaTo.Model.Cast.Request.CastControl;
 using ValvaTo.Model.Cast.Response;
@@ -235,7 +236,7 @@ namespace ValvaTo.Services
                 // allows system-mode control.
                 var model = CreateBusinessResponse<AllowControlResultPlayload>(BizType.CastStatusControl, taskId);
                 model.payload = new AllowControlResultPlayload();
-                model.payload.parameterType = "oecast_allow_control_result";
+                model.payload.parameterType = CastStatusControlType.OEcast_allow_control_result;
                 model.payload.controlMode = OECastControlMode.System;
                 model.payload.controlResult = ControlResult.Allow;
 
@@ -264,7 +265,7 @@ namespace ValvaTo.Services
                 model.payload.controlMode = OECastControlMode.System;
                 // The parameterType string tells the receiver which control action is meant, so it
                 // has to keep this exact value.
-                model.payload.parameterType = "oecast_enable_control";
+                model.payload.parameterType = CastStatusControlType.OECast_enable_control;
                 return model;
             }
             catch (Exception exp)

@@ -60,8 +60,7 @@ namespace ValvaTo.Helper.Log
 			var timeConverter = new IsoDateTimeConverter
 				{DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss.fff'Z'"};
 			settings.Converters.Add(timeConverter);
-			var data = JsonConvert.DeserializeObject<Dictionary<string, string>>(json, settings);
-			return data;
+			return JsonConvert.DeserializeObject<Dictionary<string, string>>(json, settings);
 		}
 		
 		public static Dictionary<string, object> Json2ObjectDictionary(string json)
@@ -71,8 +70,7 @@ namespace ValvaTo.Helper.Log
 			var timeConverter = new IsoDateTimeConverter
 				{DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss.fff'Z'"};
 			settings.Converters.Add(timeConverter);
-			var data = JsonConvert.DeserializeObject<Dictionary<string, object>>(json, settings);
-			return data;
+			return JsonConvert.DeserializeObject<Dictionary<string, object>>(json, settings);
 		}
 
 		
@@ -87,8 +85,7 @@ namespace ValvaTo.Helper.Log
 			var timeConverter = new IsoDateTimeConverter
 				{DateTimeFormat = "yyyy'-'MM'-'dd'T'HH':'mm':'ss.fff'Z'"};
 			settings.Converters.Add(timeConverter);
-			var data = JsonConvert.DeserializeObject<List<string>>(json, settings);
-			return data;
+			return JsonConvert.DeserializeObject<List<string>>(json, settings);
 		}
 
 		/// <summary>

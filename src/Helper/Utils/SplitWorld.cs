@@ -233,8 +233,7 @@ namespace ValvaTo.Helper.Utils
 					using (System.IO.Stream stream = HttpWebResponse.GetResponseStream())
 					{
 						System.IO.StreamReader sr = new System.IO.StreamReader(stream, System.Text.Encoding.GetEncoding("utf-8"));
-						var result = sr.ReadToEnd();
-						return result;
+						return sr.ReadToEnd();
 					}
 				}
 			}
