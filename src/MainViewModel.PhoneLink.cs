@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using ValvaTo.Enums;
 using ValvaTo.Helper;
 using ValvaTo.Model;
+using ValvaTo.Model.Cast;
 using ValvaTo.Model.Cast.Request;
 using ValvaTo.Model.Cast.Response;
 using ValvaTo.Model.EventHandles;
@@ -500,7 +501,7 @@ namespace ValvaTo
                     break;
                 case BizType.CastStatusControl:
                     var status = JsonConvert.DeserializeObject<BusinessModel<CastStatusControlPayload>>(json);
-                    if (status.payload?.parameterType == "oecast_request_enable_control")
+                    if (status.payload?.parameterType == CastStatusControlType.OEcast_request_enable_control)
                     {
                         SendUserData(TransDataService.MakeSmartAllowControlResult(message.taskId), socketId);
                     }
