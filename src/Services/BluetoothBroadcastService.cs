@@ -143,14 +143,14 @@ public class BluetoothBroadcastService
             }
 
 
-            GattPresentationFormat presentFormat = GattPresentationFormat.FromParts(
+            GattPresentationFormat operatorFormat = GattPresentationFormat.FromParts(
                    GattPresentationFormatTypes.UInt32,
                    0,
                    0x2700,
                    System.Convert.ToByte(NamespaceId.BluetoothSigAssignedNumber),
                    0xDDE0);
 
-            GattPresentationFormat presentFormat1 = GattPresentationFormat.FromParts(
+            GattPresentationFormat commFormat = GattPresentationFormat.FromParts(
         GattPresentationFormatTypes.UInt32,
         0,
         0x2700,
@@ -159,7 +159,7 @@ public class BluetoothBroadcastService
 
             // The operator characteristic requires an authenticated link before a read; writes are
             // accepted but ignored.
-            GattLocalCharacteristicParameters parameters = new GattLocalCharacteristicParameters
+            GattLocalCharacteristicParameters operatorParameters = new GattLocalCharacteristicParameters
             {
                 CharacteristicProperties =
                                            GattCharacteristicProperties.Read | GattCharacteristicProperties.Write,
@@ -170,7 +170,7 @@ public class BluetoothBroadcastService
 
             // The comm characteristic takes plain writes from the phone and sends replies to it
             // through Notify.
-            GattLocalCharacteristicParameters parameters2 = new GattLocalCharacteristicParameters
+            GattLocalCharacteristicParameters commParameters = new GattLocalCharacteristicParameters
             {
                 CharacteristicProperties =
                                            GattCharacteristicProperties.Write | GattCharacteristicProperties.Notify,
@@ -179,10 +179,10 @@ public class BluetoothBroadcastService
                 UserDescription = "SML CommCharacteristic"
             };
 
-            parameters.PresentationFormats.Add(presentFormat);
-            parameters2.PresentationFormats.Add(presentFormat1);
+            operatorParameters.PresentationFormats.Add(operatorFormat);
+            commParameters.PresentationFormats.Add(commFormat);
 
-            var createOperGattResult = await serviceProvider.Service.CreateCharacteristicAsync(Guid.Parse("C0F9ED4E-B55C-42F2-BC68-CD0053B1B807"), parameters);
+            var createOperGattResult = await serviceProvider.Service.CreateCharacteristicAsync(Guid.Parse("C0F9ED4E-B55C-42F2-BC68-CD0053B1B807"), operatorParameters);
 
             if (createOperGattResult.Error == BluetoothError.Success)
             {
@@ -192,7 +192,7 @@ public class BluetoothBroadcastService
             operatorCharacteristic.ReadRequested += OperatorCharacteristic_ReadRequested; ;
             operatorCharacteristic.WriteRequested += OperatorCharacteristic_WriteRequested;
 
-            var createCommGattResult = await serviceProvider.Service.CreateCharacteristicAsync(Guid.Parse("BEDA5D14-6723-48C0-AE4A-AE3CAC92712A"), parameters2);
+            var createCommGattResult = await serviceProvider.Service.CreateCharacteristicAsync(Guid.Parse("BEDA5D14-6723-48C0-AE4A-AE3CAC92712A"), commParameters);
 
             if (createCommGattResult.Error == BluetoothError.Success)
             {
@@ -327,11 +327,11 @@ public class BluetoothBroadcastService
             {
                 // BitConverter follows machine byte order, which is little-endian on Windows
                 // x86/x64 and matches the header layout described above.
-                byte[] trueDataLength = GetIntByteArray((int)data.Length);
+                byte[] trueDataLength = GetIntByteArray(data.Length);
                 byte[] finalPack = new byte[20];
                 byte[] indexByte = GetUShortBytesArrar(packIndex);
                 byte[] packDataLengthByte = GetUShortBytesArrar(11);
-                finalPack[0] = 0x66;
+                finalPack[0] = CMD.BLE;
                 Array.Copy(indexByte, 0, finalPack, 1, 2);
                 Array.Copy(trueDataLength, 0, finalPack, 3, trueDataLength.Length);
                 Array.Copy(packDataLengthByte, 0, finalPack, 7, 2);
@@ -353,7 +353,7 @@ public class BluetoothBroadcastService
                     byte[] indexByte = GetUShortBytesArrar(packIndex);
                     byte[] packDataLengthByte = GetUShortBytesArrar(15);
                     byte[] finalPack = new byte[20];
-                    finalPack[0] = 0x66;
+                    finalPack[0] = CMD.BLE;
                     Array.Copy(indexByte, 0, finalPack, 1, 2);
                     Array.Copy(packDataLengthByte, 0, finalPack, 3, 2);
                     Array.Copy(data, dataSendIndex, finalPack, 5, 15);
@@ -371,7 +371,7 @@ public class BluetoothBroadcastService
                     // The final packet is shortened to 5 header bytes plus the remaining payload
                     // instead of being padded to 20.
                     byte[] finalPack = new byte[5 + data.Length - dataSendIndex];
-                    finalPack[0] = 0x66;
+                    finalPack[0] = CMD.BLE;
                     Array.Copy(indexByte, 0, finalPack, 1, 2);
                     Array.Copy(packDataLengthByte, 0, finalPack, 3, 2);
                     Array.Copy(data, dataSendIndex, finalPack, 5, packetLength);
@@ -387,14 +387,12 @@ public class BluetoothBroadcastService
 
     private byte[] GetIntByteArray(int num)
     {
-        byte[] intBuf = BitConverter.GetBytes(num);
-        return intBuf;
+        return BitConverter.GetBytes(num);
     }
 
     private byte[] GetUShortBytesArrar(ushort num)
     {
-        byte[] intBuf = BitConverter.GetBytes(num);
-        return intBuf;
+        return BitConverter.GetBytes(num);
     }
 
 

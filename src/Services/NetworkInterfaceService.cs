@@ -47,26 +47,24 @@ namespace ValvaTo.Services
                 CheckWiFiInterface();
                 if (WiFiStatus.WlanInterface == false)
                 {
-                    NetworkInterface[] fNetworkInterfaces1 = NetworkInterface.GetAllNetworkInterfaces();
+                    NetworkInterface[] networkInterfaces = NetworkInterface.GetAllNetworkInterfaces();
                     bool haveLanCard = false;
                     // Only adapters whose registry PnpInstanceID starts with PCI count as a wired
                     // card here.
-                    var temp = fNetworkInterfaces1.Where(p => GetCardType(p.Id) == CardType.Physical).FirstOrDefault();
-                    if (temp == null)
+                    var wiredCard = networkInterfaces.Where(p => GetCardType(p.Id) == CardType.Physical).FirstOrDefault();
+                    if (wiredCard == null)
                     {
                         return BizResult.BuildSuccess(NetworkCheckStatus.NetworkError);
                     }
                     WiFiStatus.NetworkInterface = true;
-                    // Repeats the same query as above, so it picks the same adapter.
-                    var temp2 = fNetworkInterfaces1.Where(p => GetCardType(p.Id) == CardType.Physical).FirstOrDefault();
                     // A down wired adapter is reported with the same status as a Wi-Fi radio that
                     // is off.
-                    if (temp2.OperationalStatus != OperationalStatus.Up)
+                    if (wiredCard.OperationalStatus != OperationalStatus.Up)
                     {
                         return BizResult.BuildSuccess(NetworkCheckStatus.WiFiNetworkRadio);
                     }
                     //检查是否ip异常
-                    if (string.IsNullOrWhiteSpace(GetIPAddress(temp2)))
+                    if (string.IsNullOrWhiteSpace(GetIPAddress(wiredCard)))
                     {
                         return BizResult.BuildSuccess(NetworkCheckStatus.IPAddressError);
                     }
@@ -365,8 +363,7 @@ namespace ValvaTo.Services
             ).FirstOrDefault();
             if (wirelessAdapter != null)
             {
-                string ip = GetIPAddress(wirelessAdapter);
-                return ip;
+                return GetIPAddress(wirelessAdapter);
             }
             // Used when no adapter qualifies; an adapter with no IPv4 address gives an empty
             // string instead.
@@ -380,12 +377,11 @@ namespace ValvaTo.Services
                 return 0;
             }
             byte[] bytes = new byte[4];
-            bytes[3] = (byte)(Convert.ToByte(addre.Split('.')[0]));
-            bytes[2] = (byte)(Convert.ToByte(addre.Split('.')[1]));
-            bytes[1] = (byte)(Convert.ToByte(addre.Split('.')[2]));
-            bytes[0] = (byte)(Convert.ToByte(addre.Split('.')[3]));
-            int len = BitConverter.ToInt32(bytes);
-            return len;
+            bytes[3] = Convert.ToByte(addre.Split('.')[0]);
+            bytes[2] = Convert.ToByte(addre.Split('.')[1]);
+            bytes[1] = Convert.ToByte(addre.Split('.')[2]);
+            bytes[0] = Convert.ToByte(addre.Split('.')[3]);
+            return BitConverter.ToInt32(bytes);
         }
         /// <summary>
         /// Expects six colon-separated hex pairs, as in "0A:1B:2C:3D:4E:5F"; fewer parts throw
@@ -404,7 +400,7 @@ namespace ValvaTo.Services
         }
         public static int GetHexVal(char hex)
         {
-            int val = (int)hex;
+            int val = hex;
             // Maps '0'-'9' to 0-9, 'A'-'F' to 10-15 and 'a'-'f' to 10-15; other characters give
             // meaningless values.
             return val - (val < 58 ? 48 : (val < 97 ? 55 : 87));

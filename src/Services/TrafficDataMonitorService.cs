@@ -80,19 +80,19 @@ namespace ValvaTo.Services
             {
                 while (true)
                 {
-                    // Sampling every second means each value of bc is bytes per second. For
+                    // Sampling every second makes each bytesPerSecond a rate. For
                     // example, 3,145,728 bytes gives 3.00 MBps (24.00 Mbps).
                     await Task.Delay(System.TimeSpan.FromSeconds(1));
                      // myCounter is reset even outside a window, so the first sample inside a
                      // window holds only about one second of data.
-                     var bc = myCounter.SampleAndReset();
-                    var ac =  bc / 1024d / 1024d;
+                     var bytesPerSecond = myCounter.SampleAndReset();
+                    var mbps =  bytesPerSecond / 1024d / 1024d;
                     // Samples are kept only while the stopwatch runs, so traffice holds exactly
                     // one window's per-second rates.
                     if (stopwatch != null && stopwatch.IsRunning)
                     {
-                        traffice.Add(ac);
-                        AppService.Instance.TraceWriteline($"{ac:0.00}MBps ({ac * 8:0.00}Mbps)");
+                        traffice.Add(mbps);
+                        AppService.Instance.TraceWriteline($"{mbps:0.00}MBps ({mbps * 8:0.00}Mbps)");
                     }
                 }
             });

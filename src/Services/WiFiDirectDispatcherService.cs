@@ -1109,8 +1109,7 @@ namespace ValvaTo.Services
         {
             // Only the success flag of InternetGetConnectedState is used; the connection
             // description flags are discarded.
-            var result = InternetGetConnectedState(out int description, 0);
-            return result;
+            return InternetGetConnectedState(out int description, 0);
         }
 
         public async Task<SystemWiFiInfo> GetSystemWiFiInfo(string ssid, string pwd)
