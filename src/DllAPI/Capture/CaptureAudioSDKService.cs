@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Runtime.InteropServices;
 using System.Text;
+using ValvaTo.Enums;
 using ValvaTo.Helper;
 using ValvaTo.Models;
 
@@ -52,7 +53,7 @@ namespace ValvaTo.DllAPI.Capture
 		/// </summary>
 		private ResponseAudio audioCB { get; set; }
 
-		public nint intPtr;
+		public nint captureInstance;
 
 		public static CaptureAudioSDKService Instance
 		{
@@ -71,12 +72,13 @@ namespace ValvaTo.DllAPI.Capture
 		}
 	
 		/// <summary>
-		/// Must run before StartCaptureudio, which passes audioCB and intPtr to native code.
+		/// Must run before StartCaptureudio, which passes audioCB and captureInstance to native
+		/// code.
 		/// </summary>
 		public void InitCapturAudio()
 		{
 			audioCB = OnCaptureAudioCallback;
-			intPtr = SdkCreateAudioCaptrue();
+			captureInstance = SdkCreateAudioCaptrue();
 		}
 
 		/// <summary>
@@ -87,25 +89,23 @@ namespace ValvaTo.DllAPI.Capture
 			audioDataCallbackAction = audioDataCallback;
 
 
-			AudioCaptureInfo ai = new AudioCaptureInfo();
-			ai.captype = 1;
-			string jsonCaptureParam = JsonHelper.JsonSerializerObject(ai);
+			AudioCaptureInfo captureInfo = new AudioCaptureInfo();
+			captureInfo.captype = 1;
+			string jsonCaptureParam = JsonHelper.JsonSerializerObject(captureInfo);
 
 
 			// The init result is only logged and the start result is not checked, so capture
 			// failures do not surface to the caller.
-			int initRet = SdkInit(intPtr, jsonCaptureParam, audioCB);
+			int initRet = SdkInit(captureInstance, jsonCaptureParam, audioCB);
 			LogHelper.Info($"CaptureAudioSDKService.SdkInit,return:{initRet}");
 
-			int startRet = Start(intPtr);
+			int startRet = Start(captureInstance);
 
 		}
 
 		public int StopCaptureAudio()
 		{
-			int ret = Stop(intPtr);
-
-			return ret;
+			return Stop(captureInstance);
 		}
 
 		/// <summary>
@@ -132,7 +132,7 @@ namespace ValvaTo.DllAPI.Capture
 		public byte[] MakeRequestPacket(byte[] requestBytes)
 		{
 			// 消息类型
-			byte msgType = 0x22;
+			byte msgType = CMD.AUDIO;
 
 			// 将请求数据包的长度转换为网络字节顺序
 			int requestLength = IPAddress.HostToNetworkOrder(requestBytes.Length);

@@ -10,8 +10,8 @@ using System.Runtime.InteropServices;
 namespace ValvaTo.DllAPI.Capture
 {
     /// <summary>
-    /// Process-wide singleton that holds one native capture encoder at a time in intPtr and
-    /// forwards each encoded frame to the callback given at start.
+    /// Process-wide singleton that holds one native capture encoder at a time in
+    /// encoderInstance and forwards each encoded frame to the callback given at start.
     /// </summary>
     public class CaptureScreenSDKService
     {
@@ -43,7 +43,7 @@ namespace ValvaTo.DllAPI.Capture
             }
         }
 
-        public IntPtr intPtr;
+        public IntPtr encoderInstance;
 
         public CaptureScreenSDKService()
         {
@@ -65,26 +65,26 @@ namespace ValvaTo.DllAPI.Capture
         /// </summary>
         public void InitCapturScreen()
         {
-            CaptureInfo captureInfo1 = new CaptureInfo();
-            captureInfo1.width = 1920;
-            captureInfo1.height = 1080;
-            captureInfo1.framerate = 50;
-            captureInfo1.quality = 40;
-            capturInfos.Add(CaptureQuality.High, captureInfo1);
+            CaptureInfo captureInfo = new CaptureInfo();
+            captureInfo.width = 1920;
+            captureInfo.height = 1080;
+            captureInfo.framerate = 50;
+            captureInfo.quality = 40;
+            capturInfos.Add(CaptureQuality.High, captureInfo);
 
-            captureInfo1 = new CaptureInfo();
-            captureInfo1.width = 1280;
-            captureInfo1.height = 720;
-            captureInfo1.framerate = 25;
-            captureInfo1.quality = 20;
-            capturInfos.Add(CaptureQuality.Medium, captureInfo1);
+            captureInfo = new CaptureInfo();
+            captureInfo.width = 1280;
+            captureInfo.height = 720;
+            captureInfo.framerate = 25;
+            captureInfo.quality = 20;
+            capturInfos.Add(CaptureQuality.Medium, captureInfo);
 
-            captureInfo1 = new CaptureInfo();
-            captureInfo1.width = 1080;
-            captureInfo1.height = 600;
-            captureInfo1.framerate = 20;
-            captureInfo1.quality = 10;
-            capturInfos.Add(CaptureQuality.Low, captureInfo1);
+            captureInfo = new CaptureInfo();
+            captureInfo.width = 1080;
+            captureInfo.height = 600;
+            captureInfo.framerate = 20;
+            captureInfo.quality = 10;
+            capturInfos.Add(CaptureQuality.Low, captureInfo);
         }
 
         /// <summary>
@@ -117,10 +117,8 @@ namespace ValvaTo.DllAPI.Capture
         {
             VideoDataCallback = videoDataCallback;
             //图像帧
-            CaptureInfo captureInfo = new CaptureInfo();
-            // The indexer throws KeyNotFoundException if InitCapturScreen has not run, and the
-            // object created just above is discarded.
-            captureInfo = capturInfos[captureQuality];
+            // The indexer throws KeyNotFoundException if InitCapturScreen has not run.
+            CaptureInfo captureInfo = capturInfos[captureQuality];
             StartCaptureScreen(captureInfo);
         }
 
@@ -138,10 +136,10 @@ namespace ValvaTo.DllAPI.Capture
                 var rest = WindowsAPIHelper.GetActualPyhical();
                 int phyWidth = rest.Item1;
                 int phyHeight = rest.Item2;
-                double zhi = (double)phyWidth / (double)phyHeight;
+                double aspectRatio = (double)phyWidth / phyHeight;
 
-                // Example: width 1925 gives small 5 and width 1920; on a 2560x1440 screen zhi is
-                // about 1.778 and height becomes 1080.
+                // Example: width 1925 gives small 5 and width 1920; on a 2560x1440 screen
+                // aspectRatio is about 1.778 and height becomes 1080.
                 int small = width % 16;
                 width = width - small;
                 // A request at or above the physical width falls back to the full physical
@@ -153,7 +151,7 @@ namespace ValvaTo.DllAPI.Capture
                 }
                 else
                 {
-                    height = Convert.ToInt32(width / zhi);
+                    height = Convert.ToInt32(width / aspectRatio);
                 }
 
                 ValvaTo.Services.AppService.Instance.TraceWriteline($"Finall:捕捉屏幕分辨率：Width:{width},Height:{height}");
@@ -175,30 +173,29 @@ namespace ValvaTo.DllAPI.Capture
         }
 
         /// <summary>
-        /// Each call creates a new native encoder and overwrites intPtr, so StopCaptureScrren only
-        /// reaches the most recent one.
+        /// Each call creates a new native encoder and overwrites encoderInstance, so
+        /// StopCaptureScrren only reaches the most recent one.
         /// </summary>
         private void StartCaptureScreen(CaptureInfo info)
         {
             string paramJson = JsonHelper.JsonSerializerObject(info);
             //1.创建编码器(DLL 接口)
 
-            intPtr = CaptureScreenSDK.SdkCreateDeskCapEncoder();
-            int result = CaptureScreenSDK.SdkInit(intPtr, paramJson, IntPtr.Zero);
+            encoderInstance = CaptureScreenSDK.SdkCreateDeskCapEncoder();
+            int result = CaptureScreenSDK.SdkInit(encoderInstance, paramJson, IntPtr.Zero);
 
             //委托的定义
             videoCB = new ResponseDeskVideo(this.VideoCallback);
-            var setResut = CaptureScreenSDK.SetCoderDataCallback(intPtr, videoCB);
+            var setResut = CaptureScreenSDK.SetCoderDataCallback(encoderInstance, videoCB);
             LogHelper.Info("StartCaptureScreen 捕捉屏幕画面，参数：" + paramJson);
-            var startResutn = CaptureScreenSDK.Start(intPtr);
+            var startResutn = CaptureScreenSDK.Start(encoderInstance);
         }
 
         public int StopCaptureScrren()
         {
             LogHelper.Info("停止捕捉屏幕画面");
             ValvaTo.Services.AppService.Instance.TraceWriteline("停止捕捉屏幕");
-            int result = CaptureScreenSDK.Close(intPtr);
-            return result;
+            return CaptureScreenSDK.Close(encoderInstance);
         }
 
         /// <summary>
@@ -239,7 +236,7 @@ namespace ValvaTo.DllAPI.Capture
 
             byte[] headPacket = new byte[allCount];
 
-            headPacket[0] = 0x33;
+            headPacket[0] = CMD.MEDIA;
 
             Array.Copy(netLentyBts, 0, headPacket, 1, netLentyBts.Length);
 
@@ -256,7 +253,7 @@ namespace ValvaTo.DllAPI.Capture
 
             ValvaTo.Services.AppService.Instance.TraceWriteline($"Begin SetForceKeyFrame");
             LogHelper.Info($"Begin SetForceKeyFrame ");
-            var result = CaptureScreenSDK.RequestIKeyFrame(intPtr);
+            var result = CaptureScreenSDK.RequestIKeyFrame(encoderInstance);
             LogHelper.Info("SetForceKeyFrame  Result:" + result.ToString());
             ValvaTo.Services.AppService.Instance.TraceWriteline($"End SetForceKeyFrame");
             // The native call reports success as 0.
