@@ -67,7 +67,7 @@ namespace ValvaTo.View.CastDesktop
                 // WM_NCPAINT. On each non-client paint the code enables DWM non-client rendering
                 // (attribute 2, value 2, 4 bytes for an int). It then extends the frame one pixel
                 // on each side so DWM draws its shadow around the borderless window.
-                case 0x00000085:
+                case (int)WinMsg.WM_NCPAINT:
                     {
                         if (m_aeroEnabled)
                         {
@@ -84,10 +84,10 @@ namespace ValvaTo.View.CastDesktop
                         }
                     }
                     break;
-                case 0x0201://鼠标左键按下的消息  
+                case (int)WinMsg.WM_LBUTTONDOWN://鼠标左键按下的消息
                     Trace.WriteLine("LButtonDOWN``````````````````````````````");
                     break;
-                case 0x0202://鼠标左键抬起的消息    
+                case (int)WinMsg.WM_LBUTTONUP://鼠标左键抬起的消息
                     Trace.WriteLine("WM_LBUTTONUP");
                     break;
             }
@@ -97,10 +97,10 @@ namespace ValvaTo.View.CastDesktop
             // For WM_NCHITTEST, a result of HTCLIENT is turned into HTCAPTION so the bare client
             // area drags the window. For that area the form then receives WM_NCLBUTTONDOWN instead
             // of WM_LBUTTONDOWN.
-            if (m.Msg == 0x0084)
+            if (m.Msg == (int)WinMsg.WM_NCHITTEST)
             {
                 if ((int)m.Result == 0x1)
-                    m.Result = (IntPtr)WindowsAPIHelper.HTCAPTION;
+                    m.Result = WindowsAPIHelper.HTCAPTION;
             }
         }
 

@@ -170,7 +170,7 @@ public partial class CastDesktopView : Window, IRecipient<StopPCCastEvent>,
         System.Windows.Interop.WindowInteropHelper wndHelper = new System.Windows.Interop.WindowInteropHelper(this);
         int exStyle = (int)WindowsAPIHelper.GetWindowLong(wndHelper.Handle, (int)WindowsAPIHelper.GWL.ExStyle);
         exStyle |= (int)WindowsAPIHelper.ExtendedWindowStyles.WS_EX_TOOLWINDOW;
-        WindowsAPIHelper.SetWindowLong(wndHelper.Handle, (int)WindowsAPIHelper.GWL.ExStyle, (IntPtr)exStyle);
+        WindowsAPIHelper.SetWindowLong(wndHelper.Handle, (int)WindowsAPIHelper.GWL.ExStyle, exStyle);
     }
 
     private void CastDesktopView_LocationChanged(object sender, EventArgs e)

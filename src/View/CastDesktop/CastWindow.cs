@@ -114,7 +114,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     }
 
     private System.ComponentModel.IContainer components = null;
-    private ToolTip toolTip1;
+    private ToolTip toolTip;
     private TableLayoutPanel topLayoutPanel;
     private TableLayoutPanel rootTablePanel;
     private TableLayoutPanel videoTableLayout;
@@ -128,7 +128,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     private Button btnTopmost;
     private TableLayoutPanel bottomLayoutPanel;
     private TableLayoutPanel bottomChildTableLayoutPanel;
-    private Panel panel1;
+    private Panel homePanel;
     private Button btnBle;
     private Button btnBack;
     private Button btnHome;
@@ -323,7 +323,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         {
             switch (m.Msg)
             {
-                case 0x0005: //WM_SIZE
+                case (int)WinMsg.WM_SIZE:
                     break;
                 case WM_NCPAINT:
                     {
@@ -345,7 +345,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
                         }
                         break;
                     }
-                case 0x0046: //WM_WINDOWPOSCHANGING
+                case (int)WinMsg.WM_WINDOWPOSCHANGING:
                     {
                         // WINDOWPOS is read from LParam before the base handler runs, so the
                         // position sent below is the one the window is about to take, not the
@@ -370,17 +370,17 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
                         });
                         break;
                     }
-                case 0x0112: //WM_SYSCOMMAND
+                case (int)WinMsg.WM_SYSCOMMAND:
                     {
                         break;
                     }
-                case 0x0201: //WM_LBUTTONDOWN
+                case (int)WinMsg.WM_LBUTTONDOWN:
                     {
                         System.Diagnostics.Trace.WriteLine("LButtonDOWN``````````````````````````````");
 
                         break;
                     }
-                case 0x0202: //WM_LBUTTONUP
+                case (int)WinMsg.WM_LBUTTONUP:
                     {
                         System.Diagnostics.Trace.WriteLine("WM_LBUTTONUP");
                         break;
@@ -403,7 +403,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
             // Only HTCLIENT is rewritten. Edge codes such as HTLEFT or HTBOTTOMRIGHT pass through
             // unchanged.
             if (m.Msg == WM_NCHITTEST && (int)m.Result == HTCLIENT)
-                m.Result = (IntPtr)HTCAPTION;
+                m.Result = HTCAPTION;
         }
     }
 
@@ -435,7 +435,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         //注册鼠标抬起事件
         bottomLayoutPanel.MouseUp += Main_MouseUp;
 
-        bottomLayoutPanel.MouseLeave += TableLayoutPanel2_MouseLeave;
+        bottomLayoutPanel.MouseLeave += BottomLayoutPanel_MouseLeave;
         //注册鼠标按下事件
         topLayoutPanel.MouseDown += TopTableLayoutPanel_MouseDown;
         //注册鼠标移动事件
@@ -444,9 +444,9 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         topLayoutPanel.MouseUp += TopTableLayoutPanel_MouseUp;
 
         videoHandle.AllowDrop = true;
-        videoHandle.DragEnter += Form1_DragEnter;
-        videoHandle.DragOver += Form1_DragOver;
-        videoHandle.DragLeave += Form1_DragLeave;
+        videoHandle.DragEnter += CastWindow_DragEnter;
+        videoHandle.DragOver += CastWindow_DragOver;
+        videoHandle.DragLeave += CastWindow_DragLeave;
         videoHandle.DragDrop += VideoHandle_DragDrop;
         
         //进入区域事件
@@ -683,7 +683,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         }
     }
 
-    private void TableLayoutPanel2_MouseLeave(object sender, EventArgs e)
+    private void BottomLayoutPanel_MouseLeave(object sender, EventArgs e)
     {
     }
 
@@ -712,16 +712,16 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     {
     }
 
-    private void Form1_Move(object? sender, EventArgs e)
+    private void CastWindow_Move(object? sender, EventArgs e)
     {
     }
 
-    private void Form1_DragLeave(object? sender, EventArgs e)
+    private void CastWindow_DragLeave(object? sender, EventArgs e)
     {
-        System.Diagnostics.Trace.WriteLine("Form1_DragLeave" + DateTime.Now.ToString("HH:mm:ss ffff"));
+        System.Diagnostics.Trace.WriteLine("CastWindow_DragLeave" + DateTime.Now.ToString("HH:mm:ss ffff"));
     }
 
-    private void Form1_DragEnter(object? sender, DragEventArgs e)
+    private void CastWindow_DragEnter(object? sender, DragEventArgs e)
     {
         if (e.Data!.GetDataPresent(DataFormats.FileDrop))
         {
@@ -731,10 +731,10 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         {
             e.Effect = DragDropEffects.None;
         }
-        System.Diagnostics.Trace.WriteLine("Form1_DragEnter" + DateTime.Now.ToString("HH:mm:ss ffff"));
+        System.Diagnostics.Trace.WriteLine("CastWindow_DragEnter" + DateTime.Now.ToString("HH:mm:ss ffff"));
     }
 
-    private void Form1_DragOver(object? sender, DragEventArgs e)
+    private void CastWindow_DragOver(object? sender, DragEventArgs e)
     {
         System.Diagnostics.Trace.WriteLine("DragOver" + DateTime.Now.ToString("HH:mm:ss ffff"));
     }
@@ -1178,7 +1178,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
                 // Landscape uses the real Maximized state and then letterboxes the video to keep
                 // the ratio.
                 WindowState = FormWindowState.Maximized;
-                toolTip1.SetToolTip(btnNormalMax, "还原");
+                toolTip.SetToolTip(btnNormalMax, "还原");
                 SetFullScreenVideoSize();
             }
             else if (CastWindowState.CurrentWindowState == FormWindowState.Maximized)
@@ -1189,7 +1189,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
                 CastWindowState.CurrentWindowState = FormWindowState.Normal;
                 WindowState = FormWindowState.Normal;
                 DesktopBounds = new Rectangle(CastWindowState.HorizontalWindowSize!.Left, CastWindowState.HorizontalWindowSize!.Top, CastWindowState.HorizontalWindowSize!.Width, CastWindowState.HorizontalWindowSize!.Height);
-                toolTip1.SetToolTip(btnNormalMax, "最大化");
+                toolTip.SetToolTip(btnNormalMax, "最大化");
             }
         }
         else if (CastWindowState.WindowStyle == WindowStyle.Vertical)
@@ -1206,7 +1206,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
                 int topDistance = 5;
                 int left = (physicalWidth - width) - topDistance;
                 DesktopBounds = new Rectangle(left, 0, width, workSpaceHeitht);
-                toolTip1.SetToolTip(btnNormalMax, "还原");
+                toolTip.SetToolTip(btnNormalMax, "还原");
 
                 // The top sent here is only the bar height because the window sits at Y 0.
                 WeakReferenceMessenger.Default.Send(new CastWindowEvent.CastWindowPositionChangedEvent()
@@ -1224,7 +1224,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
                 CastWindowState.CurrentWindowState = FormWindowState.Normal;
 
                 DesktopBounds = new Rectangle(CastWindowState.VerticalWindowSize!.Left, CastWindowState.VerticalWindowSize!.Top, CastWindowState.VerticalWindowSize!.Width, CastWindowState.VerticalWindowSize.Height);
-                toolTip1.SetToolTip(btnNormalMax, "最大化");
+                toolTip.SetToolTip(btnNormalMax, "最大化");
                 // Portrait restore returns to the saved portrait bounds and announces the video
                 // rectangle there.
                 WeakReferenceMessenger.Default.Send(new CastWindowEvent.CastWindowPositionChangedEvent()
@@ -1445,7 +1445,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
 
     private void ShowTooltip(Control control, string text)
     {
-        toolTip1.SetToolTip(control, text);
+        toolTip.SetToolTip(control, text);
     }
 
     private void HideTooltip()
@@ -1459,7 +1459,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     private void btnMinize_MouseHover(object? sender, EventArgs e)
     {
         btnMinize.BackgroundImage = ValvaTo.Properties.Resources.windowMinH;
-        toolTip1.SetToolTip(btnMinize, "最小化");
+        toolTip.SetToolTip(btnMinize, "最小化");
     }
 
     private void btnMinize_MouseLeave(object? sender, EventArgs e)
@@ -2015,7 +2015,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
     private void InitializeComponent()
     {
         components = new System.ComponentModel.Container();
-        toolTip1 = new ToolTip(components);
+        toolTip = new ToolTip(components);
         topLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
         btnAudioWarn = new System.Windows.Forms.Button();
         buttonTransfile = new System.Windows.Forms.Button();
@@ -2030,7 +2030,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         bottomLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
         btnResize = new Button();
         bottomChildTableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
-        panel1 = new System.Windows.Forms.Panel();
+        homePanel = new System.Windows.Forms.Panel();
         btnHome = new System.Windows.Forms.Button();
         btnBle = new System.Windows.Forms.Button();
         btnBack = new System.Windows.Forms.Button();
@@ -2040,12 +2040,12 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         rootTablePanel.SuspendLayout();
         bottomLayoutPanel.SuspendLayout();
         bottomChildTableLayoutPanel.SuspendLayout();
-        panel1.SuspendLayout();
+        homePanel.SuspendLayout();
         SuspendLayout();
         // 
-        // toolTip1
+        // toolTip
         // 
-        toolTip1.BackColor = Color.White;
+        toolTip.BackColor = Color.White;
         // 
         // topLayoutPanel
         // 
@@ -2086,7 +2086,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // 
         // btnAudioWarn
         // 
-        btnAudioWarn.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.costA2pdWarn;
+        btnAudioWarn.BackgroundImage = ValvaTo.Properties.Resources.costA2pdWarn;
         btnAudioWarn.BackgroundImageLayout = ImageLayout.Zoom;
         btnAudioWarn.Dock = DockStyle.Fill;
         btnAudioWarn.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
@@ -2105,7 +2105,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // buttonTransfile
         // 
         buttonTransfile.AutoSize = true;
-        buttonTransfile.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.buttonFilePath;
+        buttonTransfile.BackgroundImage = ValvaTo.Properties.Resources.buttonFilePath;
         buttonTransfile.BackgroundImageLayout = ImageLayout.Zoom;
         buttonTransfile.Dock = DockStyle.Fill;
         buttonTransfile.FlatAppearance.BorderColor = Color.White;
@@ -2126,7 +2126,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // btnAudio
         // 
         btnAudio.AutoSize = true;
-        btnAudio.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.windowCostAudio;
+        btnAudio.BackgroundImage = ValvaTo.Properties.Resources.windowCostAudio;
         btnAudio.BackgroundImageLayout = ImageLayout.Zoom;
         btnAudio.Dock = DockStyle.Fill;
         btnAudio.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
@@ -2147,7 +2147,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // btnNormalMax
         // 
         btnNormalMax.AutoSize = true;
-        btnNormalMax.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.windowMax;
+        btnNormalMax.BackgroundImage = ValvaTo.Properties.Resources.windowMax;
         btnNormalMax.BackgroundImageLayout = ImageLayout.Zoom;
         btnNormalMax.Dock = DockStyle.Fill;
         btnNormalMax.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
@@ -2169,7 +2169,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // btnMinize
         // 
         btnMinize.AutoSize = true;
-        btnMinize.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.windowMin;
+        btnMinize.BackgroundImage = ValvaTo.Properties.Resources.windowMin;
         btnMinize.BackgroundImageLayout = ImageLayout.Zoom;
         btnMinize.Dock = DockStyle.Fill;
         btnMinize.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
@@ -2211,7 +2211,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // btnTopmost
         // 
         btnTopmost.AutoSize = true;
-        btnTopmost.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.buttonTopmosted;
+        btnTopmost.BackgroundImage = ValvaTo.Properties.Resources.buttonTopmosted;
         btnTopmost.BackgroundImageLayout = ImageLayout.Zoom;
         btnTopmost.Dock = DockStyle.Fill;
         btnTopmost.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
@@ -2328,7 +2328,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         bottomChildTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 80F));
         bottomChildTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 78F));
         bottomChildTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 28F));
-        bottomChildTableLayoutPanel.Controls.Add(panel1, 2, 0);
+        bottomChildTableLayoutPanel.Controls.Add(homePanel, 2, 0);
         bottomChildTableLayoutPanel.Controls.Add(btnBack, 0, 0);
         bottomChildTableLayoutPanel.Controls.Add(btnTask, 4, 0);
         bottomChildTableLayoutPanel.Dock = DockStyle.Fill;
@@ -2340,18 +2340,18 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         bottomChildTableLayoutPanel.Size = new Size(292, Top_Tool_Column_Normal_Size);
         bottomChildTableLayoutPanel.TabIndex = 3;
         // 
-        // panel1
+        // homePanel
         // 
-        panel1.AutoSize = true;
-        panel1.BackColor = Color.White;
-        panel1.Controls.Add(btnHome);
-        panel1.Controls.Add(btnBle);
-        panel1.Dock = DockStyle.Fill;
-        panel1.Location = new Point(106, 0);
-        panel1.Margin = new Padding(0);
-        panel1.Name = "panel1";
-        panel1.Size = new Size(80, Top_Tool_Column_Normal_Size);
-        panel1.TabIndex = 0;
+        homePanel.AutoSize = true;
+        homePanel.BackColor = Color.White;
+        homePanel.Controls.Add(btnHome);
+        homePanel.Controls.Add(btnBle);
+        homePanel.Dock = DockStyle.Fill;
+        homePanel.Location = new Point(106, 0);
+        homePanel.Margin = new Padding(0);
+        homePanel.Name = "homePanel";
+        homePanel.Size = new Size(80, Top_Tool_Column_Normal_Size);
+        homePanel.TabIndex = 0;
         // 
         // btnHome
         // 
@@ -2377,7 +2377,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // btnBle
         // 
         btnBle.AutoSize = true;
-        btnBle.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.costBleHid;
+        btnBle.BackgroundImage = ValvaTo.Properties.Resources.costBleHid;
         btnBle.BackgroundImageLayout = ImageLayout.Zoom;
         btnBle.Dock = DockStyle.Fill;
         btnBle.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
@@ -2398,7 +2398,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // btnBack
         // 
         btnBack.Anchor = AnchorStyles.None;
-        btnBack.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.buttonBack;
+        btnBack.BackgroundImage = ValvaTo.Properties.Resources.buttonBack;
         btnBack.BackgroundImageLayout = ImageLayout.Zoom;
         btnBack.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
         btnBack.FlatAppearance.BorderSize = 0;
@@ -2417,7 +2417,7 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         // 
         // btnTask
         // 
-        btnTask.BackgroundImage = (System.Drawing.Image)ValvaTo.Properties.Resources.buttonTask;
+        btnTask.BackgroundImage = ValvaTo.Properties.Resources.buttonTask;
         btnTask.BackgroundImageLayout = ImageLayout.Zoom;
         btnTask.Dock = DockStyle.Fill;
         btnTask.FlatAppearance.BorderColor = Color.FromArgb(0, 0, 0, 0);
@@ -2458,8 +2458,8 @@ public partial class CastWindow : Form, IRecipient<CmdEvent.Android_Video_Size_E
         bottomLayoutPanel.PerformLayout();
         bottomChildTableLayoutPanel.ResumeLayout(false);
         bottomChildTableLayoutPanel.PerformLayout();
-        panel1.ResumeLayout(false);
-        panel1.PerformLayout();
+        homePanel.ResumeLayout(false);
+        homePanel.PerformLayout();
         ResumeLayout(false);
         PerformLayout();
     }

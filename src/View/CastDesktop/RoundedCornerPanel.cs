@@ -113,7 +113,7 @@ namespace ValvaTo.View.CastDesktop
                 double step = 0;
                 // With intensity 60 and width 20, baseStep is 60/20/10 = 0.3. The step grows each
                 // pass, so alpha runs from 0 on the 20-pixel stroke to 51 on the 1-pixel stroke.
-                double baseStep = (double)intensity / (double)radius / (radius / 2d);
+                double baseStep = (double)intensity / radius / (radius / 2d);
                 for (int renderingRadius = radius; renderingRadius > 0; renderingRadius--)
                 {
                     using (Pen pen = new Pen(Color.FromArgb((int)alpha, 0, 0, 0), renderingRadius))

@@ -42,7 +42,7 @@ namespace ValvaTo.View.CastDesktop
                 g.CompositingMode = CompositingMode.SourceCopy;
                 double alpha = 0;
                 double step = 0;
-                double baseStep = (double)intensity / (double)radius / (radius / 2d);
+                double baseStep = (double)intensity / radius / (radius / 2d);
                 for (int renderingRadius = radius; renderingRadius > 0; renderingRadius--)
                 {
                     using (Pen pen = new Pen(Color.FromArgb((int)alpha, 0, 0, 0), renderingRadius))

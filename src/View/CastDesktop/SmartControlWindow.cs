@@ -19,7 +19,7 @@ namespace ValvaTo.View.CastDesktop
     {
         private Point point;
         private WindowDialogYesOrNoCost closeCastWindow;
-        private TableLayoutPanel tableLayoutPanel1;
+        private TableLayoutPanel rootLayoutPanel;
         /// <summary>
         /// Native handle of the panel the decoder renders into.
         /// </summary>
@@ -36,7 +36,7 @@ namespace ValvaTo.View.CastDesktop
         private Button btnTopmost;
         private Button btnNormalMax;
         private Label lbName;
-        private ToolTip toolTip1;
+        private ToolTip toolTip;
         private bool begin = false;
         private System.ComponentModel.IContainer components = null;
 
@@ -187,7 +187,7 @@ namespace ValvaTo.View.CastDesktop
 
         private void BtnClose_MouseHover(object sender, EventArgs e)
         {
-            toolTip1.SetToolTip(this.btnClose, "关闭");
+            toolTip.SetToolTip(this.btnClose, "关闭");
             btnClose.BackgroundImage = Resources.windowCloseH;
         }
 
@@ -200,18 +200,18 @@ namespace ValvaTo.View.CastDesktop
             btnNormalMax.BackgroundImage = Resources.windowMaxH;
             if (this.WindowState == FormWindowState.Normal)
             {
-                toolTip1.SetToolTip(this.btnNormalMax, "最大化");
+                toolTip.SetToolTip(this.btnNormalMax, "最大化");
                
             }
             else
             {
-                toolTip1.SetToolTip(this.btnNormalMax, "还原");
+                toolTip.SetToolTip(this.btnNormalMax, "还原");
             }
         }
 
         private void BtnMinize_MouseHover(object sender, EventArgs e)
         {
-            toolTip1.SetToolTip(this.btnMinize, "最小化");
+            toolTip.SetToolTip(this.btnMinize, "最小化");
             btnMinize.BackgroundImage = Resources.windowMinH;
         }
 
@@ -219,11 +219,11 @@ namespace ValvaTo.View.CastDesktop
         {
             if (this.TopMost)
             {
-                toolTip1.SetToolTip(this.btnTopmost, "取消置顶");
+                toolTip.SetToolTip(this.btnTopmost, "取消置顶");
             }
             else
             {
-                toolTip1.SetToolTip(this.btnTopmost, "置顶");
+                toolTip.SetToolTip(this.btnTopmost, "置顶");
             }
             btnTopmost.BackgroundImage = Resources.buttonTopmostH;
         }
@@ -336,12 +336,10 @@ namespace ValvaTo.View.CastDesktop
         private  void SendMouseEvent(BusinessTouchAction businessTouchAction, int x, int y)
         {
             Trace.WriteLine($"发送鼠标事件：{businessTouchAction},X:{x},y:{y}");
-            byte[] TouchAction = new byte[4];
             // BitConverter writes in machine order, so reversing on a little-endian machine gives
             // big-endian bytes. For example, x = 960 is sent as 00 00 03 C0.
-            TouchAction= BitConverter.GetBytes((int)businessTouchAction).Reverse().ToArray();
-            byte[] zero = new byte[4];
-            zero = BitConverter.GetBytes(1).Reverse().ToArray();
+            byte[] touchAction = BitConverter.GetBytes((int)businessTouchAction).Reverse().ToArray();
+            byte[] zero = BitConverter.GetBytes(1).Reverse().ToArray();
             byte[] one = BitConverter.GetBytes(1).Reverse().ToArray();
             byte[] point_x = BitConverter.GetBytes(x).Reverse().ToArray();
             byte[] point_y = BitConverter.GetBytes(y).Reverse().ToArray();
@@ -351,7 +349,7 @@ namespace ValvaTo.View.CastDesktop
             // action, 8 to 11 and 12 to 15 each hold the value 1, 16 to 19 hold x, and 20 to 23
             // hold y.
             byte[] bytes = new byte[24];
-            Buffer.BlockCopy(TouchAction, 0, bytes, 4, TouchAction.Length);
+            Buffer.BlockCopy(touchAction, 0, bytes, 4, touchAction.Length);
             Buffer.BlockCopy(zero, 0, bytes, 8, zero.Length);
             Buffer.BlockCopy(one, 0, bytes, 12, one.Length);
             Buffer.BlockCopy(point_x, 0, bytes, 16, point_x.Length);
@@ -404,7 +402,7 @@ namespace ValvaTo.View.CastDesktop
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
+            rootLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             videoPanel = new System.Windows.Forms.Panel();
             topPanel = new System.Windows.Forms.Panel();
             lbName = new System.Windows.Forms.Label();
@@ -412,27 +410,27 @@ namespace ValvaTo.View.CastDesktop
             btnMinize = new System.Windows.Forms.Button();
             btnNormalMax = new System.Windows.Forms.Button();
             btnClose = new System.Windows.Forms.Button();
-            toolTip1 = new System.Windows.Forms.ToolTip(components);
-            tableLayoutPanel1.SuspendLayout();
+            toolTip = new System.Windows.Forms.ToolTip(components);
+            rootLayoutPanel.SuspendLayout();
             topPanel.SuspendLayout();
             SuspendLayout();
             // 
-            // tableLayoutPanel1
+            // rootLayoutPanel
             // 
-            tableLayoutPanel1.ColumnCount = 1;
-            tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
-            tableLayoutPanel1.Controls.Add(videoPanel, 0, 1);
-            tableLayoutPanel1.Controls.Add(topPanel, 0, 0);
-            tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
-            tableLayoutPanel1.Location = new System.Drawing.Point(0, 0);
-            tableLayoutPanel1.Margin = new System.Windows.Forms.Padding(0);
-            tableLayoutPanel1.Name = "tableLayoutPanel1";
-            tableLayoutPanel1.RowCount = 2;
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(System.Windows.Forms.SizeType.Absolute, 40F));
-            tableLayoutPanel1.RowStyles.Add(new RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
-            tableLayoutPanel1.Size = new System.Drawing.Size(800, 450);
-            tableLayoutPanel1.TabIndex = 0;
+            rootLayoutPanel.ColumnCount = 1;
+            rootLayoutPanel.ColumnStyles.Add(new ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            rootLayoutPanel.ColumnStyles.Add(new ColumnStyle(System.Windows.Forms.SizeType.Absolute, 20F));
+            rootLayoutPanel.Controls.Add(videoPanel, 0, 1);
+            rootLayoutPanel.Controls.Add(topPanel, 0, 0);
+            rootLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            rootLayoutPanel.Location = new System.Drawing.Point(0, 0);
+            rootLayoutPanel.Margin = new System.Windows.Forms.Padding(0);
+            rootLayoutPanel.Name = "rootLayoutPanel";
+            rootLayoutPanel.RowCount = 2;
+            rootLayoutPanel.RowStyles.Add(new RowStyle(System.Windows.Forms.SizeType.Absolute, 40F));
+            rootLayoutPanel.RowStyles.Add(new RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
+            rootLayoutPanel.Size = new System.Drawing.Size(800, 450);
+            rootLayoutPanel.TabIndex = 0;
             // 
             // videoPanel
             // 
@@ -537,19 +535,19 @@ namespace ValvaTo.View.CastDesktop
             btnClose.TabIndex = 0;
             btnClose.UseVisualStyleBackColor = false;
             // 
-            // toolTip1
+            // toolTip
             // 
-            toolTip1.BackColor = System.Drawing.Color.White;
+            toolTip.BackColor = System.Drawing.Color.White;
             // 
             // SmartControlWindow
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(9F, 20F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             ClientSize = new System.Drawing.Size(800, 450);
-            Controls.Add(tableLayoutPanel1);
+            Controls.Add(rootLayoutPanel);
             Name = "SmartControlWindow";
             Text = "SmartControlWindow";
-            tableLayoutPanel1.ResumeLayout(false);
+            rootLayoutPanel.ResumeLayout(false);
             topPanel.ResumeLayout(false);
             topPanel.PerformLayout();
             ResumeLayout(false);
