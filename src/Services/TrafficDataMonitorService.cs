@@ -86,13 +86,13 @@ namespace ValvaTo.Services
                      // myCounter is reset even outside a window, so the first sample inside a
                      // window holds only about one second of data.
                      var bytesPerSecond = myCounter.SampleAndReset();
-                    var mbps =  bytesPerSecond / 1024d / 1024d;
+                    var megabytesPerSecond =  bytesPerSecond / 1024d / 1024d;
                     // Samples are kept only while the stopwatch runs, so traffice holds exactly
                     // one window's per-second rates.
                     if (stopwatch != null && stopwatch.IsRunning)
                     {
-                        traffice.Add(mbps);
-                        AppService.Instance.TraceWriteline($"{mbps:0.00}MBps ({mbps * 8:0.00}Mbps)");
+                        traffice.Add(megabytesPerSecond);
+                        AppService.Instance.TraceWriteline($"{megabytesPerSecond:0.00}MBps ({megabytesPerSecond * 8:0.00}Mbps)");
                     }
                 }
             });
